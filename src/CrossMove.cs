@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CrossMove : MonoBehaviour {
+
+	public CrossMove () 
+	{}
+	/// <summary>
+	/// Restores full size each time the crosshair is shown, undoing any leftover scaling.
+	/// </summary>
+	void OnEnable(){
+		this.transform.localScale = Vector3.one;
+	}
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+				
+	}
+}
