@@ -142,7 +142,7 @@ public class AnimatorGunShowRefreshBullet : StateMachineBehaviour
             // add one bullet and replay the clip. The third calls SetBulletNum(true) and moves on.
             if (curGun.curBulletReloadNum >= curGun.curGunProperty.bulletReloadNum)
             {
-                CameraManager.instance.playerGun.SetBulletNum(true);
+                CameraManager.instance.playerGun.SetBulletNum(true, 0);
                 if (curGun.curGunProperty.isHaveShootReady)
                 {
                     curGun.SetAnimation(GunState.ShootReady, false);

@@ -169,7 +169,7 @@ public class ClownEnemyK : Enemy
 					SoundManager.self.SetEffectAC(SoundManager.self.xiaochouHeadHit);
 				}
 				GamePanel.instance.SetBossBlood(HP, curHp);
-				Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isOn: true);
+				Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isShow: true);
 			}
 			base.ReceiveAttack(ap);
 		}

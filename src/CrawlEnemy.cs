@@ -153,7 +153,7 @@ public class CrawlEnemy : Enemy
 				isWillDead = true;
 				SetDeadType(ap);
 			}
-			Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isOn: true);
+			Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isShow: true);
 		}
 		base.ReceiveAttack(ap);
 	}

@@ -1,10 +1,12 @@
 using UnityEngine;
-using GMGSDK;
 
 /// <summary>
 /// 管理枪，换弹，开火调用触发
 /// </summary>
 public class PlayerGun : MonoBehaviour {
+
+	// The aim point styles that GamePanel.ShowAimPoint switches on.
+	public static class PointStyle { public const int Pullgun = 1, Aim = 2, Larger = 3; }
 
 	[System.NonSerialized]
 	public Transform curTransform;

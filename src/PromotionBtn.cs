@@ -1,4 +1,3 @@
-using GMGSDK;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,7 +40,7 @@ public class PromotionBtn : MonoBehaviour {
         else
         {
             RawImage img = GetComponent<RawImage>();
-            if (btnType==PromotionType.Icon)
+            if (btnType==PromotionType.ICON)
             {
                 img.texture = data.iconTexture;
             }
