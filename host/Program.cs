@@ -57,6 +57,7 @@ public static class StartScene
 
     public static void Main()
     {
+        Debug.Log(PlayerPrefs.HasKey("PlayerLevel") ? "Profile: saved by an earlier run" : "Profile: new");
         Build();
         for (int i = 0; i < 30; i++)
             Frame.Step(1f / 30f);

@@ -56,7 +56,7 @@ public class ConfigData
                     Put(roleConfigData, id, level, new RoleConfigRow { life = int.Parse(c[3]), ep = F(c[4]), iceSkillReducePercent = F(c[5]) });
                     break;
                 case "enemy":
-                    Put(enemyConfigdata, id, level, new EnemyConfigRow { atk = F(c[3]) });
+                    Put(enemyConfigdata, id, level, new EnemyConfigRow { atk = F(c[3]), hp = F(c[4]) });
                     break;
             }
         }

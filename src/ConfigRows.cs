@@ -32,5 +32,6 @@ namespace configData
     public class EnemyConfigRow
     {
         public float atk;
+        public float hp;
     }
 }

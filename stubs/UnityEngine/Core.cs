@@ -841,6 +841,10 @@ namespace UnityEngine
             return o;
         }
         public static void UnloadUnusedAssets() { }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Engine.objects.ToArray().SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
+        }
     }
 
     public static class Time
