@@ -33,6 +33,10 @@ public static class StartScene
         soundManager.uiBtnAS = sound.AddComponent<AudioSource>();
         soundManager.playerSpeakAs = sound.AddComponent<AudioSource>();
         soundManager.ef_UI = new AudioClip { name = "ef_UI" };
+        // The UI click sounds the panels play by index (0..8).
+        soundManager.uiBtnAudioClip = new AudioClip[9];
+        for (int i = 0; i < 9; i++)
+            soundManager.uiBtnAudioClip[i] = new AudioClip { name = "uiBtn" + i };
 
         Make("TaskManager").AddComponent<TaskManager>();
         Make("PromotionManager").AddComponent<PromotionManager>();
