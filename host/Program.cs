@@ -25,9 +25,14 @@ public static class StartScene
             new PayConfig { chargId = 6, itemType = ItemIdEnum.Zuanshi1500, numGet = 1500 },
         };
 
+        // The scene's gun table: slot i holds gun i.
+        for (int i = 0; i < dataManager._savePlayers.haveGuns.Length; i++)
+            dataManager._savePlayers.haveGuns[i] = new DataManager.SaveGunProperty { gunId = i };
+
         GameObject sound = Make("SoundManager");
         SoundManager soundManager = sound.AddComponent<SoundManager>();
         soundManager.bgAS = sound.AddComponent<AudioSource>();
+        soundManager.bgAS.loop = true;
         soundManager.effectAS = sound.AddComponent<AudioSource>();
         soundManager.speakAS = sound.AddComponent<AudioSource>();
         soundManager.uiBtnAS = sound.AddComponent<AudioSource>();
@@ -40,9 +45,16 @@ public static class StartScene
 
         Make("TaskManager").AddComponent<TaskManager>();
         Make("PromotionManager").AddComponent<PromotionManager>();
-        Make("LevelManager").AddComponent<LevelManager>();
         Make("ResourcePool").AddComponent<ResourcePool>();
-        Make("GameManager").AddComponent<GameManager>();
+        // LevelManager sits on GameManager's object, which survives scene loads, so its chapter
+        // loading coroutine runs on through the load.
+        GameObject game = Make("GameManager");
+        game.AddComponent<LevelManager>();
+        game.AddComponent<GameManager>();
+        // The managers a level uses sit under that object too, so they also live on through
+        // chapter loads.
+        foreach (string name in new[] { "InitData", "DataManager", "TaskManager", "PromotionManager" })
+            scene.Find(g => g.name == name).transform.SetParent(game.transform);
 
         foreach (GameObject go in scene)
             go.SetActive(true);

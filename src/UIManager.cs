@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Opens and closes the UI panels. A panel is loaded once from Resources/UIPrefab/ (named after its
-/// EnumUIType), kept under one root that survives scene loads, and afterwards only shown or hidden.
+/// Opens and closes the UI panels. A panel is made from Resources/UIPrefab/ (named after its
+/// EnumUIType) under one root that survives scene loads; closing hides it, and opening it again
+/// replaces it with a new one.
 /// </summary>
 public class UIManager : Singleton<UIManager>
 {
@@ -24,6 +25,13 @@ public class UIManager : Singleton<UIManager>
     public void OpenUI(EnumUIType type)
     {
         GameObject go = GetUIObject(type);
+        // A closed panel is not reused: opening it again makes a new one, so its Start runs again
+        // (the game's panels count on it: the task rows are rebuilt, the boxes open once per panel).
+        if (go != null && !go.activeSelf)
+        {
+            UnityEngine.Object.Destroy(go);
+            go = null;
+        }
         if (go == null)
         {
             if (uiRoot == null)

@@ -35,6 +35,8 @@ public static class GMGSDK
     public static PushType adType = PushType.Video;
     public static AdPlayResultCode adCode = AdPlayResultCode.VIDEO_SUCCESS;
     public static int adCdTime = 0;
+    // Recorded (not in the SDK): the placement of the last ad or video asked for.
+    public static int lastAdPos;
     public static bool shareResult = true;
     // Cross-promotion entries handed out by GetGamePromotionData (none by default).
     public static List<GameShowData> promotionData = new List<GameShowData>();
@@ -46,6 +48,7 @@ public static class GMGSDK
 
     public static void ShowAdAndVideo(int pos, Action<bool, PushType, AdPlayResultCode, int> callback)
     {
+        lastAdPos = pos;
         callback(adResult, adType, adCode, adCdTime);
     }
 

@@ -22,6 +22,7 @@ public class BootTests : World
         Assert.True(Panel(EnumUIType.PanelMain).activeSelf);
         Assert.Equal(EnumUIType.PanelMain, Assert.Single(data.uiPanels));
         Assert.Same(SoundManager.self.ef_UI, SoundManager.self.bgAS.clip);
+        Assert.True(SoundManager.self.bgAS.isPlaying);
     }
 
     [Fact]

@@ -1,0 +1,117 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 28, 29, 31, 32: a level entered, fought, lost and won, through the game's own classes, in
+// the chapter scene LevelScene builds.
+public class LevelTests : World
+{
+    static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
+
+    // Head shots until the enemy dies; returns the shots fired.
+    static int ShootDead(Enemy enemy)
+    {
+        int shots = 0;
+        while (!enemy.isDead && shots < 20)
+        {
+            LevelScene.Shoot();
+            shots++;
+        }
+        return shots;
+    }
+
+    // Frames until the condition holds (at most 10 s).
+    static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+            LevelScene.Frames(1);
+    }
+
+    [Fact]
+    public void Job28_EnterALevel()
+    {
+        Boot();
+        LevelScene.Enter(2);
+
+        Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
+        Assert.False(Panel(EnumUIType.PanelLoading).activeSelf);
+        Assert.True(Panel(EnumUIType.GamePanel).activeSelf);
+        // Placed at the start point, the spring drew the gun and started the wave; the player moved on to P1.
+        Assert.Equal(1, Player.instance.curStayPathPoint);
+        Assert.Equal(LevelScene.path.pathPointTFs[1].position, Player.instance.transform.position);
+        Assert.Equal(GunState.Idle, Gun.curGunStateType);
+        Enemy enemy = Assert.Single(LevelManager.instance.LevelEnemys);
+        Assert.Equal(300, enemy.HP);
+        Assert.Equal(300, enemy.curHp);
+        Assert.True(enemy.isAttackPlay);
+        Assert.Equal(1, LevelManager.instance.curAttackNormalEnemyNum);
+    }
+
+    [Fact]
+    public void Job29_Shoot()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Enemy enemy = LevelManager.instance.LevelEnemys[0];
+        configData.GunConfigRow gun = Gun.curGunProperty.gunData;
+
+        LevelScene.Shoot();
+        Assert.Equal(300 - gun.headDamage * gun.damage, enemy.curHp, 3);
+        Assert.Equal(gun.bulletMaxNum - 1, Gun.curBulletNum);
+
+        int shots = 1 + ShootDead(enemy);
+        Assert.Equal(System.Math.Ceiling(300 / (gun.headDamage * gun.damage)), shots);
+        Assert.True(enemy.isDead);
+        Assert.Equal(1, LevelManager.instance.curKillEnemyNum);
+        Assert.Equal(1, LevelManager.instance.curHeadKillNum);
+        Assert.Equal(1, DataManager.Instance.headKillNumber);
+        Assert.Empty(LevelManager.instance.LevelEnemys);
+        Assert.Equal(gun.bulletMaxNum - shots, Gun.curBulletNum);
+    }
+
+    [Fact]
+    public void Job31_TakeDamageDieRevive()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Player player = Player.instance;
+        Enemy enemy = LevelManager.instance.LevelEnemys[0];
+        float atk = ConfigData.Instance().enemyConfigdata[0][enemy.level].atk;
+
+        Until(() => player.curHp < player.HP);
+        Assert.Equal(player.HP - atk, player.curHp);
+        Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
+
+        player.curHp = atk / 2;
+        Until(() => player.isDead);
+        Assert.Equal(0, player.curHp);
+        Assert.Equal(GameState.Failed, GameManager.instance.gamestate);
+
+        player.SetPlayerRevive();
+        Assert.False(player.isDead);
+        Assert.Equal(player.HP, player.curHp);
+        Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
+        Assert.True(enemy.isDead);   // revival clears the enemies within 10
+    }
+
+    [Fact]
+    public void Job32_WinALevel()
+    {
+        PlayerPrefs.SetInt("saveUnclockChapterI", 2);
+        PlayerPrefs.SetInt("savePassChapterI", 1);
+        Boot();
+        LevelScene.Enter(2);
+        int gold = DataManager.Instance.goldNum;
+
+        ShootDead(LevelManager.instance.LevelEnemys[0]);
+        LevelScene.Frames(3);
+
+        Assert.True(LevelManager.instance.isLastEnemyCreatOver);
+        Assert.Equal(GameState.Win, GameManager.instance.gamestate);
+        Assert.True(Panel(EnumUIType.WinPanel).activeSelf);
+        Assert.Equal(3, DataManager.Instance.saveUnclockChapterI);
+        Assert.Equal(2, DataManager.Instance.savePassChapterI);
+        Assert.Equal(3, PlayerPrefs.GetInt("saveUnclockChapterI"));
+        Assert.Equal(gold + DataManager.Instance.awardgoldNum, DataManager.Instance.goldNum);
+    }
+}
