@@ -98,6 +98,7 @@ public class WinPanel : MonoBehaviour {
                 diamondText.SetActive (false);
             }
             goldAward.text = DataManager.Instance.awardgoldNum.ToString ();
+            awardNumber = DataManager.Instance.awardgoldNum;
             ExpAward.text = DataManager.Instance.awardExp.ToString ();
             DataManager.Instance.goldNum += DataManager.Instance.awardgoldNum;
             // Exp is multiplied by awardExpDouble; 40 * 2 adds 80.
@@ -319,8 +320,7 @@ public class WinPanel : MonoBehaviour {
                 Debug.Log("广告cg");
                 textMess.text = "Congratulations! Double reward";
                 textMess.gameObject.SetActive(true);
-                // awardNumber is never assigned in this class, so its value is 0. With a value of
-                // n, this adds 2n gold and displays 4n.
+                // awardNumber is this win's gold n: this adds 2n gold and displays 4n.
                 DataManager.Instance.goldNum += 2 * awardNumber;
                 DataManager.Instance.SetSaveData();
                 DataManager.Instance.SetLoadData();

@@ -583,6 +583,9 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool active)
         {
+            // Children active before the components run: one that a component's Awake/OnEnable
+            // activates has had its own OnEnable then, as in Unity.
+            Transform[] activeChildren = go.transform.children.Where(t => t.gameObject.activeSelf).ToArray();
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
@@ -597,7 +600,7 @@ namespace UnityEngine
                     mb.StopAllCoroutines();
                 }
             }
-            foreach (Transform child in go.transform.children.ToArray())
+            foreach (Transform child in activeChildren)
                 if (child.gameObject.activeSelf) ActivationChanged(child.gameObject, active);
         }
 

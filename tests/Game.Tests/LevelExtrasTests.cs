@@ -107,4 +107,56 @@ public class LevelExtrasTests : World
         Assert.False(far.isDead);
         Assert.Equal(1, TaskManager.instence.curShotOildrumNum);
     }
+
+    [Fact]
+    public void Job37_StoryAndDialogue()
+    {
+        Boot();
+        // GamePanel prefab content: the chapter story page and the talk panel, both hidden.
+        GameObject prefab = Resources.Load<GameObject>("UIPrefab/GamePanel");
+        GamePanel content = prefab.GetComponent<GamePanel>();
+        content.StoryPage.SetActive(false);
+        StoryPage story = content.StoryPage.GetComponent<StoryPage>() ?? content.StoryPage.AddComponent<StoryPage>();
+        story.BGImg = Child<Image>(content.StoryPage, "BG");
+        story.story1 = Child<RawImage>(content.StoryPage, "Story1", false);
+        story.storyText = Child<Text>(content.StoryPage, "StoryText");
+        story.storyStrs = new[] { "Chapter three.", "Six", "Nine" };
+        content.talkPanel.SetActive(false);
+        TalkMessage talk = content.talkPanel.GetComponent<TalkMessage>() ?? content.talkPanel.AddComponent<TalkMessage>();
+        talk.talkMes = Child<Text>(content.talkPanel, "Text");
+        talk.arrows = Child<Image>(content.talkPanel, "Arrow").gameObject;
+        talk.TalkCD = 5;
+
+        // Chapter 3 opens with its story: the game pauses while the text types and the picture fades.
+        LevelScene.Enter(3);
+        GamePanel panel = GamePanel.instance;
+        StoryPage page = panel.StoryPage.GetComponent<StoryPage>();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("Chapter three.", page.storyText.text);
+        Assert.True(page.story1.gameObject.activeSelf);
+        LevelScene.Frames(180);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(page.story1.gameObject.activeSelf);
+        Assert.False(page.BGImg.gameObject.activeSelf);
+
+        // The player walks into a talk trigger: its lines show one at a time, the game paused.
+        GameObject trigger = new GameObject("Talk");
+        trigger.transform.position = Player.instance.curTransform.position;
+        trigger.AddComponent<BoxCollider>().isTrigger = true;
+        trigger.AddComponent<TalkItem>().tasks = new[] { "Hold on.", "Go!" };
+        LevelScene.Frames(15);
+        TalkMessage message = panel.talkPanel.GetComponent<TalkMessage>();
+        Assert.False(trigger);
+        Assert.True(panel.talkPanel.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("Hold on.", message.talkMes.text);
+        // The line advances when its time runs out.
+        LevelScene.Frames(150);
+        Assert.Equal(1, message.talkIndex);
+        Assert.Equal("Go!", message.talkMes.text);
+        // After the last line the panel hides and the game runs again.
+        message.NextTalk();
+        Assert.False(panel.talkPanel.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }

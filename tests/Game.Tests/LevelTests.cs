@@ -115,3 +115,88 @@ public class LevelTests : World
         Assert.Equal(gold + DataManager.Instance.awardgoldNum, DataManager.Instance.goldNum);
     }
 }
+
+// The rules under those jobs: reload limits, hit sites, the win condition, and what a dead player can do.
+public class LevelRuleTests : World
+{
+    static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
+
+    [Fact]
+    public void Reload_FullMagazineIgnored_EmptyMagazineReloadsOnFire()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        int max = Gun.curGunProperty.gunData.bulletMaxNum;
+
+        GamePanel.instance.RefreshBullet();
+        LevelScene.Frames(2);
+        Assert.Equal(GunState.Idle, Gun.curGunStateType);
+        Assert.Equal(max, Gun.curBulletNum);
+
+        Gun.SetBulletNum(false, -max);
+        LevelScene.Shoot();
+        Assert.Equal(GunState.RefreshBullet, Gun.curGunStateType);
+        Assert.Equal(300, LevelManager.instance.LevelEnemys[0].curHp);   // no shot went out
+        LevelScene.Frames(35);
+        Assert.Equal(GunState.Idle, Gun.curGunStateType);
+        Assert.Equal(max, Gun.curBulletNum);
+    }
+
+    [Fact]
+    public void BodyShots_PlainDamage_KillIsNoHeadshot()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Enemy enemy = LevelManager.instance.LevelEnemys[0];
+        int damage = Gun.curGunProperty.gunData.damage;
+        Transform rig = CameraManager.instance.curTransform;
+        rig.rotation = Quaternion.LookRotation(enemy.transform.Find("Body").position - rig.position);
+
+        LevelScene.Shoot();
+        Assert.Equal(300 - damage, enemy.curHp, 3);
+        for (int i = 0; i < 30 && !enemy.isDead; i++)
+            LevelScene.Shoot();
+        Assert.Equal(1, LevelManager.instance.curKillEnemyNum);
+        Assert.Equal(0, LevelManager.instance.curHeadKillNum);
+        Assert.Equal(1, DataManager.Instance.nomoreKillNumber);
+        Assert.Equal(0, DataManager.Instance.headKillNumber);
+    }
+
+    [Fact]
+    public void NoWinWhileTheWaveLives()
+    {
+        Boot();
+        LevelScene.Enter(2, enemies: 2);
+        Assert.Equal(2, LevelManager.instance.LevelEnemys.Count);
+        Enemy first = LevelManager.instance.LevelEnemys[0];
+
+        for (int i = 0; i < 20 && !first.isDead; i++)
+            LevelScene.Shoot();
+        LevelScene.Frames(3);
+
+        Assert.True(first.isDead);
+        Assert.False(LevelManager.instance.isLastEnemyCreatOver);
+        Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
+        Assert.Null(Panel(EnumUIType.WinPanel));
+    }
+
+    [Fact]
+    public void DeadPlayer_CannotShoot_AndWinIgnoresHits()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Player player = Player.instance;
+        int bullets = Gun.curBulletNum;
+
+        player.ReceiveAttack(new AttackParam { damage = player.HP + 1 });
+        LevelScene.Shoot();
+        Assert.Equal(GameState.Failed, GameManager.instance.gamestate);
+        Assert.Equal(bullets, Gun.curBulletNum);
+        Assert.Equal(300, LevelManager.instance.LevelEnemys[0].curHp);
+
+        player.SetPlayerRevive();
+        GameManager.instance.gamestate = GameState.Win;
+        player.ReceiveAttack(new AttackParam { damage = 10 });
+        Assert.Equal(player.HP, player.curHp);
+    }
+}

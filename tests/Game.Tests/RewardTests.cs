@@ -286,12 +286,15 @@ public class RewardTests : World
         Frames(160);
         Assert.False(page.gameObject.activeSelf);
 
-        // The win screen's video: the double-reward message.
+        // The win screen's video: the double-reward message and twice the win's gold.
+        DataManager.Instance.awardgoldNum = 50;
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.WinPanel);
         WinPanel win = Panel(EnumUIType.WinPanel).GetComponent<WinPanel>();
         Frames(70);
+        int gold = DataManager.Instance.goldNum;
         Click(win.watchVideo.gameObject);
         Assert.Equal("Congratulations! Double reward", win.textMess.text);
+        Assert.Equal(gold + 100, DataManager.Instance.goldNum);
 
         // The gift-pack helper runs the reward on success.
         bool rewarded = false;
