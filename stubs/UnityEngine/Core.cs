@@ -75,7 +75,11 @@ namespace UnityEngine
         {
             List<T> found = new List<T>();
             foreach (GameObject go in Engine.objects.ToArray())
-                if (go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
+                if (go.activeInHierarchy)
+                {
+                    if (go is T self) found.Add(self);
+                    found.AddRange(go.GetComponents<T>());
+                }
             return found.ToArray();
         }
     }
@@ -734,9 +738,11 @@ namespace UnityEngine
         static void Activate(GameObject g)
         {
             if (!g.activeInHierarchy) return;
+            // As in ActivationChanged: a child that an Awake/OnEnable here activates is awake already.
+            Transform[] activeChildren = g.transform.children.Where(t => t.gameObject.activeSelf).ToArray();
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed) { mb.DoAwake(); if (mb.enabled && g.activeInHierarchy) Send(mb, "OnEnable"); }
-            foreach (Transform child in g.transform.children.ToArray()) Activate(child.gameObject);
+            foreach (Transform child in activeChildren) Activate(child.gameObject);
         }
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {

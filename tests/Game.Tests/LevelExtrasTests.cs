@@ -3,8 +3,22 @@ using UnityEngine.UI;
 using Xunit;
 
 // Level extras: scene items, hostage, boss, story and dialogue, tutorial (jobs 33-35, 37, 38).
-public class LevelExtrasTests : World
+public class LevelExtrasTests : World, System.IDisposable
 {
+    // The prefab placeholders outlive a test: take this class's panel content off again.
+    public void Dispose()
+    {
+        GamePanel panel = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>();
+        foreach (Component c in new Component[] { panel.StoryPage.GetComponent<StoryPage>(), panel.talkPanel.GetComponent<TalkMessage>(), panel.skill.GetComponent<SkillSlider>(), panel.getGoldNum.GetComponent<EnemyHurtMess>(), panel.guidePanel })
+            if (c != null) Object.DestroyImmediate(c);
+        panel.guidePanel = null;
+        panel.hstageBlood = panel.transform.Find("hstageBlood").gameObject;
+        panel.guideFigers = new Guidefiger[0];
+        panel.StoryPage.SetActive(true);
+        panel.talkPanel.SetActive(true);
+        Resources.Load<GameObject>("UIPrefab/ChoiceLevelPanel").GetComponent<ChoiceLevelPanel>().step1 = null;
+    }
+
     static T Child<T>(GameObject parent, string name, bool active = true) where T : Component
     {
         GameObject go = new GameObject(name);
@@ -158,5 +172,179 @@ public class LevelExtrasTests : World
         message.NextTalk();
         Assert.False(panel.talkPanel.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Job38_LevelGuideStep()
+    {
+        Boot();
+        // GamePanel prefab content: the skill gauge (full after a second), the guide panel with its
+        // finger, and the finger's place for the skill hint, over the skill button.
+        GamePanel content = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>();
+        SkillSlider slider = content.skill.GetComponent<SkillSlider>() ?? content.skill.AddComponent<SkillSlider>();
+        slider.skillSliderImg = Child<Image>(content.skill, "Gauge");
+        slider.totalFuryPath = slider.addPath = 1;
+        GameObject guide = new GameObject("Guide");
+        guide.transform.SetParent(content.transform, false);
+        guide.SetActive(false);
+        content.guidePanel = guide.AddComponent<GuidePanel>();
+        content.guidePanel.DragObj = Child<Image>(guide, "Drag").gameObject;
+        content.guidePanel.figer = Child<Image>(guide, "Finger").transform;
+        content.guidePanel.talkMes = Child<Text>(guide, "Talk");
+        content.guideFigers = new[] { new Guidefiger { guideType = TeachEnum.放技能, figerParentTf = content.transform, figerTopTf = content.skillBtn.transform, FigerPos = new Vector3(0, 50, 0), talk = "Use your skill!" } };
+        SoundManager.self.playerSkillAc = new[] { new AudioClip { name = "skill" } };
+
+        // Chapter 1 with the tutorial pending: once the gauge is full the skill hint shows.
+        LevelScene.Enter(1);
+        GamePanel panel = GamePanel.instance;
+        panel.flashEffect.SetActive(false);
+        LevelManager.instance.enemyLockTm = 3;
+        Transform finger = panel.guidePanel.figer;
+        Assert.True(panel.guidePanel.gameObject.activeSelf);
+        Assert.Same(panel.transform, finger.parent);
+        Assert.Equal(panel.skillBtn.transform.GetSiblingIndex() + 1, finger.GetSiblingIndex());
+        Assert.Equal("Use your skill!", panel.guidePanel.talkMes.text);
+        Assert.Equal(0f, Time.timeScale);
+        // Only the taught button works: fire is ignored.
+        Assert.True(panel.isCanClickSkill);
+        Assert.False(panel.isCanClickFight || panel.isCanClickReSetBullte);
+        panel.SetAttack();
+        Assert.False(panel.isEnterAttack);
+
+        // Using the skill closes the hint: the finger goes back, the game runs, every button works.
+        EventTriggerListener.Get(panel.skillBtn.gameObject).OnPointerClick(null);
+        Assert.False(panel.guidePanel.gameObject.activeSelf);
+        Assert.Same(panel.guidePanel.transform, finger.parent);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(panel.isCanClickFight && panel.isCanClickReSetBullte);
+        Assert.True(LevelManager.instance.isLockEnemy);
+        // The tutorial is over: a later hint call is ignored.
+        panel.ShowGuide(TeachEnum.开火);
+        Assert.False(panel.guidePanel.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Job34_HostageMode()
+    {
+        Boot();
+        PopUps();
+        // The hostage's health bar prefab, with its two help bubbles.
+        HostageBlood bar = Resources.Load<GameObject>("HostageBlood").GetComponent<HostageBlood>();
+        bar.helpTalk = new[] { Child<Image>(bar.gameObject, "Help0").gameObject, Child<Image>(bar.gameObject, "Help1").gameObject };
+        bar.time = 1;
+        Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>().hstageBlood = bar.gameObject;
+        LevelScene.Enter(2);
+        // In hostage mode the wave's enemies make for their own spot.
+        LevelScene.enemyCreat.EnemyWaves[0].Enemys[0].remoteEnemyTarget = LevelScene.enemyGoal;
+        GameObject hostage = LevelScene.Prefab("Hostage");
+        hostage.AddComponent<Hostage>().HP = 100;
+        GameManager.instance.hostageObj = hostage;
+        // The chapter's defend stretch, where the player walks into the hostage trigger.
+        LevelManager.instance.SetCombatMode(CombatMode.正常守住);
+        GameObject zone = new GameObject("HostageZone");
+        zone.transform.position = Player.instance.curTransform.position;
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        HostageCreatCollider creat = zone.AddComponent<HostageCreatCollider>();
+        creat.hostageCreatPoint = new GameObject("HostagePoint").transform;
+        creat.hostageCreatPoint.position = new Vector3(0, 0, 2);
+        LevelScene.Frames(2);
+
+        Hostage h = Hostage.Instance;
+        Assert.NotNull(h);
+        Assert.Equal(new Vector3(0, 0, 2), h.curTransform.position);
+        Assert.Equal(CombatMode.人质模式, LevelManager.instance.curCombatMode);
+        HostageBlood shown = GamePanel.instance.getGoldNumPar.GetComponentInChildren<HostageBlood>();
+        Assert.Equal(70f, shown.blood.GetComponent<RectTransform>().sizeDelta.x);
+
+        // The enemy's blows land on the hostage, not the player, and the bar falls; its death fails the level.
+        for (int i = 0; i < 600 && !h.isDead; i++) LevelScene.Frames(1);
+        Assert.True(h.isDead);
+        Assert.Equal(GameState.Failed, GameManager.instance.gamestate);
+        Assert.Equal(Player.instance.HP, Player.instance.curHp);
+        LevelScene.Frames(1);
+        Assert.Equal(0f, shown.blood.GetComponent<RectTransform>().sizeDelta.x);
+
+        // Revive brings the hostage back at full health, clears the enemies near it, and play resumes.
+        Player.instance.SetPlayerRevive();
+        Assert.Equal(100f, h.curHp);
+        Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
+        Assert.True(LevelManager.instance.LevelEnemys.TrueForAll(e => e.isWillDead));
+    }
+
+    static ClownEnemyK Clown(string name, GameObject parent)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        go.layer = ConstData.EnemyLayer;
+        go.AddComponent<Animator>();
+        ClownEnemyK k = go.AddComponent<ClownEnemyK>();
+        k.curMonsterId = MonsterId.小丑怪K;
+        k.monsterType = EnemyType.小丑怪K;
+        k.moveSpeed = 0;
+        k.attackCd = 100;
+        k.FirstHead = Child<Transform>(go, "Head1");
+        k.SecondHead = Child<Transform>(go, "Head2");
+        Transform body = Child<Transform>(go, "Body");
+        body.gameObject.layer = ConstData.EnemyLayer;
+        body.localPosition = new Vector3(0, 0.9f, 0);
+        body.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.4f);
+        k.bodyTfs = new[] { body };
+        return k;
+    }
+
+    [Fact]
+    public void Job35_BossFight()
+    {
+        Boot();
+        LevelScene.chapterType = ChapterType.Boss关卡;
+        try { LevelScene.Enter(2); }
+        finally { LevelScene.chapterType = ChapterType.普通关卡; }
+        GamePanel panel = GamePanel.instance;
+        // The boss intro: its head at once, its name a second later.
+        Assert.True(panel.BossHeadImg.activeSelf);
+        Assert.True(panel.bossBg.gameObject.activeSelf);
+
+        // The clown boss on its path (scene input), spawned as EnemyCreat does, in the line of fire.
+        LevelManager.instance.LevelEnemys[0].curTransform.position = new Vector3(10, 0, 3);
+        Transform[] points = new Transform[5];
+        for (int i = 0; i < 5; i++)
+        {
+            points[i] = new GameObject("ClownPoint" + i).transform;
+            points[i].position = new Vector3(i * 3 - 6, 0, 8);
+        }
+        points[2].position = new Vector3(0, 0, 5);
+        ClownEnemyK boss = Clown("ClownK", null);
+        boss.transform.position = points[2].position;
+        boss.clownEnemyHideEffectObj = Fx();
+        boss.fakeClownEnemyK = Clown("FakeClownK", LevelScene.prefabs).gameObject;
+        boss.fakeClownEnemyK.SetActive(true);
+        boss.fakeClownEnemyK.GetComponent<ClownEnemyK>().clownEnemyHideEffectObj = boss.clownEnemyHideEffectObj;
+        boss.clownEnemyBoxObj = LevelScene.Prefab("ClownBox");
+        boss.clownEnemyBoxObj.AddComponent<ClownEnemyBox>();
+        boss.fakeClownEnemyK.GetComponent<ClownEnemyK>().clownEnemyBoxObj = boss.clownEnemyBoxObj;
+        boss.gameObject.SetActive(true);
+        boss.SpawnInit(new EnemyClass { CreatPos = points[2], clownEnemyPathPoints = points, enemyLevel = 1 });
+        boss.transform.position = points[2].position;
+
+        // Each hit (as BulletCreat deals a body shot) shortens the boss bar (590 wide when full).
+        boss.ReceiveAttack(new AttackParam { damage = 50, enemySite = EnemySite.Body });
+        Assert.InRange(boss.curHp, 1, boss.HP - 1);
+        Assert.Equal(boss.curHp / boss.HP * 590, panel.bossBlood.GetComponent<RectTransform>().sizeDelta.x, 3);
+
+        // Decoys: four copies on the path; a hit decoy bursts into a scare box with the real boss's attack.
+        boss.SetSkill(1);
+        ClownEnemyK[] decoys = System.Array.FindAll(Object.FindObjectsOfType<ClownEnemyK>(), k => k.isFake);
+        Assert.Equal(4, decoys.Length);
+        decoys[0].ReceiveAttack(new AttackParam { damage = 10, enemySite = EnemySite.Body });
+        ClownEnemyBox box = Object.FindObjectOfType<ClownEnemyBox>();
+        Assert.Equal(ConfigData.Instance().enemyConfigdata[(int)MonsterId.小丑怪K][1].atk, box.damage);
+        LevelScene.Frames(1);
+        Assert.False(decoys[0]);
+        // Hitting the real boss ends the trick: the other decoys vanish.
+        boss.ReceiveAttack(new AttackParam { damage = 10, enemySite = EnemySite.Body });
+        LevelScene.Frames(1);
+        Assert.False(decoys[1] || decoys[2] || decoys[3]);
     }
 }

@@ -1,18 +1,15 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 
-// A chapter's scene as a level needs it, the test's input (Unity would load it from the chapter's
-// scene file): the player prefab placed by PlayerManager on a two-point path with a SpringPlayer at
-// the start, whose events start an EnemyCreat wave of RemoteEnemy prefabs (head and body colliders,
-// an attack that hits through DistanceAttack), the camera rig with PlayerGun, and the start scene's
-// inspector values a level reads (chapter table, gun prefabs, pools, clips, panel prefab content).
-// Boot first, then Enter. Frames runs frames and plays the gun's animator states as the engine would.
+// A chapter's scene, the test's input: PlayerManager's player on a two-point path whose first
+// SpringPlayer starts an EnemyCreat wave of RemoteEnemy prefabs (Head/Body colliders, an attack
+// hitting through DistanceAttack), the camera rig with PlayerGun, and the start scene's values a
+// level reads. Boot, then Enter. Frames also plays the gun's animator states as the engine would.
 public static class LevelScene
 {
-    public static GameObject prefabs;                 // inactive holder kept with GameManager: its children are prefabs
+    public static GameObject prefabs;                 // inactive holder: its children are prefabs
     public static GameObject enemyPrefab, playerPrefab;
     public static PlayerManager playerManager;
     public static CameraManager cameraManager;
@@ -23,7 +20,6 @@ public static class LevelScene
     public static Transform enemyGoal;                // where the enemies stand to attack
     public static ChapterType chapterType = ChapterType.普通关卡;
 
-    // The chapter table: chapter i is scene "Chapter"+i.
     public static LevelManager.LevelInfor[] Infos()
     {
         LevelManager.LevelInfor[] infos = new LevelManager.LevelInfor[DataManager.Instance.ChapterMaxNum + 3];
@@ -32,8 +28,7 @@ public static class LevelScene
         return infos;
     }
 
-    // Chooses the chapter and loads it through LevelManager.loadGameLevel; once the scene is loaded
-    // its objects are built and 1.5 s pass: the player is placed, the gun drawn, the wave spawned.
+    // Loads the chapter through LevelManager.loadGameLevel, builds its scene, runs 1.5 s.
     public static void Enter(int chapter = 2, int enemies = 1)
     {
         StartSceneValues();
@@ -67,7 +62,6 @@ public static class LevelScene
         SoundManager s = SoundManager.self;
         s.gameStartAc = Clips("start");
         s.enemyWaveUnlockAc = Clips("unlock");
-        s.headShootPlayerAc = Clips("headshot");
 
         GamePanel panel = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>();
         panel.bulletSprite = panel.headKillNums = panel.scoreNums = panel.skillSprit = Digits();
@@ -86,12 +80,11 @@ public static class LevelScene
         return digits;
     }
 
-    // The chapter scene's objects, built inactive and woken together as a loaded scene is.
+    // The chapter scene's objects, woken together as a loaded scene is.
     public static void Build(int chapter, int enemies)
     {
         List<GameObject> scene = new List<GameObject>();
 
-        // Camera rig: CameraManager > tremblingTf > main camera > PlayerGun.
         GameObject rig = Node("CameraRig", null, Vector3.zero, scene);
         cameraManager = rig.AddComponent<CameraManager>();
         cameraManager.tremblingTf = Node("Trembling", rig, Vector3.zero).transform;
@@ -104,7 +97,7 @@ public static class LevelScene
         playerGun.throwBullet = Throw("ThrowBullet", gunRoot, false);
         playerGun.iceCreatBullet = Throw("IceCreat", gunRoot, true);
 
-        // The player's path: P0 (start, with the spring) and P1 one ahead.
+        // Path P0 (spring, start) -> P1.
         GameObject pathGo = Node("PlayerPath", null, Vector3.zero, scene);
         path = pathGo.AddComponent<PathBase>();
         path.curRoleType = RoleType.Player;
@@ -115,7 +108,6 @@ public static class LevelScene
         spring.moveSpeed = 1;
         Trigger<SpringPlayer>("Spring1", p1.gameObject).moveSpeed = 1;
 
-        // The wave: enemies spawn at enemyPoint and attack from enemyGoal.
         enemyPoint = Node("EnemyPoint", null, new Vector3(0, 0, 3), scene).transform;
         enemyGoal = Node("EnemyGoal", null, new Vector3(0, 0, 2.6f), scene).transform;
         enemyPrefab = Enemy();
@@ -133,7 +125,6 @@ public static class LevelScene
             new EventPlayerProperty { eventType = EventPlayerType.Stop, unlockEnemyCreats = new[] { enemyCreat } },
         };
 
-        // PlayerManager places the player prefab at the chapter's creat point.
         playerPrefab = Prefab("Player");
         playerPrefab.layer = ConstData.PlayerLayer;
         playerPrefab.AddComponent<CharacterController>();
@@ -151,7 +142,6 @@ public static class LevelScene
         creator.SetActive(false);
     }
 
-    // A gun prefab: GunProperty with its animator, model and a one-shot BulletCreat.
     public static GameObject Gun(string name, GameGunType type)
     {
         GameObject go = Prefab(name);
@@ -165,8 +155,7 @@ public static class LevelScene
         return go;
     }
 
-    // The enemy prefab: a RemoteEnemy with a Head (tag Head) and a Body collider on the enemy layer,
-    // and an attack whose hit (DistanceAttack) lands half way through the attack clip.
+    // Its attack's hit (DistanceAttack) lands half way through the attack clip.
     public static GameObject Enemy()
     {
         GameObject go = Prefab("Enemy");
@@ -240,8 +229,7 @@ public static class LevelScene
         return t;
     }
 
-    // Runs frames; after each, the gun's animator state behaviours get OnStateEnter when a state
-    // (re)starts and OnStateUpdate every frame, as the engine calls them.
+    // After each frame the gun's state behaviour gets OnStateEnter on a (re)start, then OnStateUpdate.
     public static void Frames(int count, float seconds = 1f / 30f)
     {
         for (int i = 0; i < count; i++)
@@ -289,7 +277,7 @@ public static class LevelScene
         }
     }
 
-    // The fire button: a press (GamePanel.SetAttack) and its release, then frames for the shot.
+    // The fire button pressed and released, then frames for the shot.
     public static void Shoot(int frames = 4)
     {
         GamePanel.instance.SetAttack();

@@ -23,11 +23,14 @@ public class LevelSkillTests : World, IDisposable
         slider.totalFuryPath = 3;
         slider.addPath = 1;
         SoundManager.self.playerSkillAc = new[] { new AudioClip { name = "skill" } };
-        SoundManager.self.uiBtnAudioClip = new[] { new AudioClip { name = "btn0" }, new AudioClip { name = "btn1" } };
+        SoundManager.self.uiBtnAudioClip = new AudioClip[6];
+        for (int i = 0; i < 6; i++) SoundManager.self.uiBtnAudioClip[i] = new AudioClip { name = "btn" + i };
         LevelScene.Enter(2);
         GameManager.instance.fireBallEffect = LevelScene.Prefab("FireBall");
         GameManager.instance.playerGunSkill = new[] { LevelScene.Gun("SkillGun102", GameGunType.火炮枪), LevelScene.Gun("SkillGun103", GameGunType.火炮枪) };
         LevelManager.instance.enemyLockTm = 3;
+        Hud.flashEffect.SetActive(false);
+        Hud.iceEffect.SetActive(false);
         return LevelManager.instance.LevelEnemys[0];
     }
 
@@ -43,9 +46,9 @@ public class LevelSkillTests : World, IDisposable
 
     static void ClickSkill() { EventTriggerListener.Get(Hud.skillBtn.gameObject).OnPointerClick(null); }
 
-    static void Key(KeyCode key)
+    static void Key(KeyCode key, bool down = false)
     {
-        Input.up.Add(key);
+        (down ? Input.down : Input.up).Add(key);
         LevelScene.Frames(1);
     }
 
@@ -54,9 +57,8 @@ public class LevelSkillTests : World, IDisposable
     {
         Enemy enemy = Enter();
         Assert.True(Hud.skill.activeSelf);
-        Seconds(2.2f);
-        Assert.Equal(2f / 3, Gauge.fillAmount, 3);
-        Seconds(1);
+        Assert.InRange(Gauge.fillAmount, 0.3f, 0.4f);   // shown with the gun, one step a second since
+        Seconds(2);
         Assert.Equal(1, Gauge.fillAmount);
         Seconds(2);
         Assert.Equal(1, Gauge.fillAmount);   // a full gauge stops filling
@@ -67,6 +69,8 @@ public class LevelSkillTests : World, IDisposable
         Assert.True(Hud.flashEffect.activeSelf);
         Assert.True(enemy.isLocked);
         Assert.Same(enemy, LevelManager.instance.curLockedEnemy);
+        Transform view = CameraManager.instance.curTransform;
+        Assert.True(Vector3.Dot(view.forward, (enemy.headPoint.position - view.position).normalized) > 0.999f);
         Assert.Equal(1, TaskManager.instence.curUseSkillNum);
         Seconds(3.1f);
         Assert.False(LevelManager.instance.isLockEnemy);
@@ -81,15 +85,15 @@ public class LevelSkillTests : World, IDisposable
     public void Skill_NeedsAFullGauge()
     {
         Enemy enemy = Enter();
-        Seconds(1.5f);
         ClickSkill();
         LevelScene.Frames(1);
         Assert.False(enemy.isLocked);
         Assert.False(Hud.flashEffect.activeSelf);
         Assert.Equal(1, TaskManager.instence.curUseSkillNum);   // the press is counted all the same
         // A kill adds a step as well.
-        LevelScene.Shoot();
-        Assert.True(Gauge.fillAmount > 1.9f / 3);
+        while (!enemy.isDead) LevelScene.Shoot();
+        Assert.Equal(1, SkillSlider.instance.addKillEnemyFuryPath);
+        Assert.Equal((1 + SkillSlider.instance.addTimeFuryPath) / 3, Gauge.fillAmount);
     }
 
     [Fact]
@@ -99,7 +103,7 @@ public class LevelSkillTests : World, IDisposable
         Gun.curGunProperty.curGuntype = GameGunType.散弹枪;
         Seconds(3.1f);
         ClickSkill();
-        LevelScene.Frames(3);
+        Seconds(1.1f);   // the shotgun is put away
         Assert.Null(Gun.curGunProperty);
         Assert.True(Gun.throwBullet.gameObject.activeSelf);
         Assert.True(Player.instance.isInvincible);
@@ -111,7 +115,7 @@ public class LevelSkillTests : World, IDisposable
         Assert.False(Gun.throwBullet.gameObject.activeSelf);
         Assert.False(Player.instance.isInvincible);
         Assert.Equal(0, Gun.curGunI);
-        Assert.NotNull(Gun.curGunProperty);
+        Assert.Equal(Gun.curGunProperty.gunData.bulletMaxNum, Gun.curBulletNum);
     }
 
     [Fact]
@@ -123,12 +127,14 @@ public class LevelSkillTests : World, IDisposable
         float reduce = ConfigData.Instance().roleConfigData[0][DataManager.Instance._savePlayers.level].iceSkillReducePercent;
         Seconds(3.1f);
         ClickSkill();
-        Seconds(1);
+        Seconds(1.8f);   // the gun put away, the ice thrown
         Assert.True(Hud.iceEffect.activeSelf);
         Assert.True(enemy.isBeForzen);
         Assert.Equal(0, enemy.animator.speed);
         Assert.Equal(hp - enemy.HP * reduce, enemy.curHp, 3);
-        Assert.Equal(0, Gun.curGunI);
+        Assert.Equal(100, Gun.curGunI);
+        Seconds(0.5f);
+        Assert.Equal(0, Gun.curGunI);   // the machine gun is back
         Seconds(7);
         Assert.False(enemy.isBeForzen);
     }
@@ -145,7 +151,7 @@ public class LevelSkillTests : World, IDisposable
         Assert.Equal("SkillGun102(Clone)", Gun.curGunProperty.name);
         Assert.Equal(ConfigData.Instance().gunConfigData[102][1].bulletMaxNum, Gun.curBulletNum);
         Assert.False(DataManager.Instance.isClick);   // no reload meanwhile
-        Seconds(13);
+        Seconds(13);   // 13 s after the press the old gun is put back
         Assert.Equal(0, Gun.curGunI);
         Assert.Equal("Gun0(Clone)", Gun.curGunProperty.name);
         Assert.True(DataManager.Instance.isClick);
@@ -154,18 +160,17 @@ public class LevelSkillTests : World, IDisposable
     [Fact]
     public void Job36_PauseAndResume()
     {
-        Enemy enemy = Enter();
+        Enter();
         Seconds(1.1f);
-        float fill = Gauge.fillAmount;
-        Vector3 pos = enemy.transform.position;
+        float fill = Gauge.fillAmount, hp = Player.instance.curHp;
         Hud.SetGamePause();
         Assert.Equal(0, Time.timeScale);
         Assert.True(Hud.pausePanel.activeSelf);
         Assert.True(Hud.notGamePauseImg.activeSelf);
         Assert.False(Hud.gamePauseImg.activeSelf);
-        Seconds(3);
+        Seconds(10);   // nothing runs on game time: no gauge step, no enemy attack
         Assert.Equal(fill, Gauge.fillAmount);
-        Assert.Equal(pos, enemy.transform.position);
+        Assert.Equal(hp, Player.instance.curHp);
 
         Hud.SetGameNotPause();
         Assert.Equal(1, Time.timeScale);
@@ -176,24 +181,25 @@ public class LevelSkillTests : World, IDisposable
     }
 
     [Fact]
-    public void Pause_EscapeKeyAndTheWinRule()
+    public void Pause_EscapeKeyWinAndLeaving()
     {
-        Enter();
-        Key(KeyCode.Escape);
+        Enemy enemy = Enter();
+        Key(KeyCode.Escape, true);
         Assert.Equal(0, Time.timeScale);
         Assert.True(Hud.pausePanel.activeSelf);
         Hud.SetGameNotPause();
-        // Leaving the level's HUD never leaves time stopped.
-        Hud.SetGamePause();
-        Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
-        Assert.Equal(1, Time.timeScale);
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.GamePanel);
         // Once the level is won, pausing is refused.
-        Hud.SetGameNotPause();
-        Hud.isCanStop = false;
+        while (!enemy.isDead) LevelScene.Shoot();
+        LevelScene.Frames(2);
+        Assert.Equal(GameState.Win, GameManager.instance.gamestate);
         Hud.SetGamePause();
+        Key(KeyCode.Escape, true);
         Assert.Equal(1, Time.timeScale);
         Assert.False(Hud.pausePanel.activeSelf);
+        // Leaving the level's HUD never leaves time stopped (a dialogue or boss intro stops it).
+        TimeScale.SetPause(true);
+        Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -201,7 +207,7 @@ public class LevelSkillTests : World, IDisposable
     {
         Enter();
         Key(KeyCode.Alpha3);
-        LevelScene.Frames(40);
+        Seconds(2.1f);   // put away, drawn
         Assert.Equal(3, Gun.curGunI);
         Assert.Equal(3, Gun.oldGunI);
         Assert.Equal("Gun3(Clone)", Gun.curGunProperty.name);
@@ -210,9 +216,13 @@ public class LevelSkillTests : World, IDisposable
         Assert.Single(Gun.GetComponentsInChildren<GunProperty>());
 
         Key(KeyCode.F1);
-        LevelScene.Frames(40);
+        Seconds(2.1f);
         Assert.Equal(10, Gun.curGunI);
         Assert.Equal("Gun10(Clone)", Gun.curGunProperty.name);
+        Assert.True(Hud.skill.activeSelf);
+        Key(KeyCode.F6);   // gun 15 has no skill: its button hides
+        Assert.Equal(15, Gun.oldGunI);
+        Assert.False(Hud.skill.activeSelf);
     }
 
     [Fact]
@@ -224,7 +234,7 @@ public class LevelSkillTests : World, IDisposable
         LevelScene.Frames(1);
         Assert.Equal(GunState.Shoot, Gun.curGunStateType);
         Key(KeyCode.Alpha5);
-        LevelScene.Frames(40);
+        Seconds(2.1f);
         Assert.Equal(0, Gun.curGunI);
         Assert.Equal("Gun0(Clone)", Gun.curGunProperty.name);
     }

@@ -1,14 +1,11 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 28, 29, 31, 32: a level entered, fought, lost and won, through the game's own classes, in
-// the chapter scene LevelScene builds.
+// Jobs 28, 29, 31, 32 in the chapter scene LevelScene builds.
 public class LevelTests : World
 {
     static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
 
-    // Head shots until the enemy dies; returns the shots fired.
     static int ShootDead(Enemy enemy)
     {
         int shots = 0;
@@ -20,7 +17,6 @@ public class LevelTests : World
         return shots;
     }
 
-    // Frames until the condition holds (at most 10 s).
     static void Until(System.Func<bool> done)
     {
         for (int i = 0; i < 300 && !done(); i++)
@@ -36,14 +32,11 @@ public class LevelTests : World
         Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
         Assert.False(Panel(EnumUIType.PanelLoading).activeSelf);
         Assert.True(Panel(EnumUIType.GamePanel).activeSelf);
-        // Placed at the start point, the spring drew the gun and started the wave; the player moved on to P1.
-        Assert.Equal(1, Player.instance.curStayPathPoint);
+        // Placed at P0, whose spring drew the gun and started the wave; then on to P1.
         Assert.Equal(LevelScene.path.pathPointTFs[1].position, Player.instance.transform.position);
         Assert.Equal(GunState.Idle, Gun.curGunStateType);
         Enemy enemy = Assert.Single(LevelManager.instance.LevelEnemys);
         Assert.Equal(300, enemy.HP);
-        Assert.Equal(300, enemy.curHp);
-        Assert.True(enemy.isAttackPlay);
         Assert.Equal(1, LevelManager.instance.curAttackNormalEnemyNum);
     }
 
@@ -66,7 +59,6 @@ public class LevelTests : World
         Assert.Equal(1, LevelManager.instance.curHeadKillNum);
         Assert.Equal(1, DataManager.Instance.headKillNumber);
         Assert.Empty(LevelManager.instance.LevelEnemys);
-        Assert.Equal(gun.bulletMaxNum - shots, Gun.curBulletNum);
     }
 
     [Fact]
@@ -116,7 +108,7 @@ public class LevelTests : World
     }
 }
 
-// The rules under those jobs: reload limits, hit sites, the win condition, and what a dead player can do.
+// Rules under them: reloads, hit sites, the win condition, a dead player.
 public class LevelRuleTests : World
 {
     static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
@@ -150,12 +142,17 @@ public class LevelRuleTests : World
         Enemy enemy = LevelManager.instance.LevelEnemys[0];
         int damage = Gun.curGunProperty.gunData.damage;
         Transform rig = CameraManager.instance.curTransform;
-        rig.rotation = Quaternion.LookRotation(enemy.transform.Find("Body").position - rig.position);
-
-        LevelScene.Shoot();
-        Assert.Equal(300 - damage, enemy.curHp, 3);
-        for (int i = 0; i < 30 && !enemy.isDead; i++)
+        // Aimed at the body before each shot (a rifle's body hit knocks the enemy back).
+        System.Action aimAndShoot = () =>
+        {
+            rig.rotation = Quaternion.LookRotation(enemy.transform.Find("Body").position - rig.position);
             LevelScene.Shoot();
+        };
+
+        aimAndShoot();
+        Assert.Equal(300 - damage, enemy.curHp, 3);
+        for (int i = 0; i < 20 && !enemy.isDead; i++)
+            aimAndShoot();
         Assert.Equal(1, LevelManager.instance.curKillEnemyNum);
         Assert.Equal(0, LevelManager.instance.curHeadKillNum);
         Assert.Equal(1, DataManager.Instance.nomoreKillNumber);

@@ -21,6 +21,8 @@ public class MenuRewardsTests : World, IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        // The sign-in track stays on this file's prefab only: other tests' level selects get a blank page.
+        Object.Destroy(Resources.Load<GameObject>("UIPrefab/SevenDaySignInPagePanel").GetComponent<SignInEvent>());
         Assert.DoesNotContain("Exception", log.ToString());
     }
 
@@ -70,19 +72,14 @@ public class MenuRewardsTests : World, IDisposable
         return new DataManager.ReconmendGuns { gunId = gunId, gunNane = "Gun" + gunId, goldPrice = gold, daimendPrice = diamonds, starNum = 3 };
     }
 
-    // Starts the game (start-scene data: gun ids and the discount list), then opens
-    // the level select as the main menu's play button does.
+    // Starts the game (start-scene data: the discount list), then opens the level select as the
+    // main menu's play button does.
     static ChoiceLevelPanel OpenLevelSelect(bool start = true)
     {
         if (start)
         {
             Dress();
             Boot();
-        }
-        for (int i = 0; i < Data._savePlayers.haveGuns.Length; i++)
-        {
-            Data._savePlayers.haveGuns[i].gunId = i;
-            Data._savePlayers.haveGuns[i].gunName = "Gun" + i;
         }
         Data.reconmendGun = new[] { Offer(3, 1000, 0), Offer(5, 0, 200), Offer(7, 3000, 0) };
         Data.SetLoadData();
