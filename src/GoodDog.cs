@@ -61,6 +61,8 @@ public class GoodDog : RoleBase
 
     void Update()
     {
+        // Its bite (Attacks[0], a NormalSkill) times its steps by this state's time.
+        animaInfo = animator.GetCurrentAnimatorStateInfo(0);
         if (isDead || !isCanMoveToTarget || GameManager.instance.gamestate != GameState.GameRun)
         {
             return;

@@ -27,8 +27,6 @@ public class GunStoreTests : World
         PlayerPrefs.SetInt("GoldNum", gold);
         PlayerPrefs.SetInt("DiamondNum", diamonds);
         Boot();
-        for (int i = 0; i < 16; i++)
-            DataManager.Instance._savePlayers.haveGuns[i].gunId = i;
     }
 
     // The store prefab's content, put into the panel just opened: one entry per gun slot; gun 1

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -89,8 +90,6 @@ public class LevelExtrasTests : World, System.IDisposable
         PopUps();
         LevelScene.Enter(2, 2);
         Transform cam = CameraManager.instance.mainCameraTf.transform;
-        System.Console.WriteLine("CAM " + cam.position + " fwd " + cam.forward + " enemies " + LevelManager.instance.LevelEnemys.Count);
-        foreach (Enemy e in LevelManager.instance.LevelEnemys) System.Console.WriteLine("EN " + e.curTransform.position);
 
         // A gold crate in the line of fire.
         GameObject coins = LevelScene.Prefab("Coins");
@@ -120,6 +119,200 @@ public class LevelExtrasTests : World, System.IDisposable
         Assert.True(near.isDead);
         Assert.False(far.isDead);
         Assert.Equal(1, TaskManager.instence.curShotOildrumNum);
+    }
+
+    // The dogs' animator states, played after each frame as the engine would: OnStateEnter on a
+    // (re)start, then OnStateUpdate.
+    readonly Dictionary<GoodDog, (string state, float time, StateMachineBehaviour b)> dogStates = new Dictionary<GoodDog, (string, float, StateMachineBehaviour)>();
+    void DogFrames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            LevelScene.Frames(1);
+            foreach (GoodDog d in Object.FindObjectsOfType<GoodDog>())
+            {
+                AnimatorStateInfo info = d.animator.GetCurrentAnimatorStateInfo(0);
+                string s = d.curDogState.ToString();
+                dogStates.TryGetValue(d, out var last);
+                if (last.state != s || info.normalizedTime < last.time)
+                {
+                    last.b = s == "Come" ? new AnimatorDogCome() : s == "Attack" ? new AnimatorDogAttack() : s == "Provaction" ? new AnimatorDogProvaction() : (StateMachineBehaviour)new AnimatorDogDead();
+                    last.b.OnStateEnter(d.animator, info, 0);
+                }
+                dogStates[d] = (s, info.normalizedTime, last.b);
+                last.b.OnStateUpdate(d.animator, info, 0);
+            }
+        }
+    }
+
+    // A crate of the given contents in the line of fire, shot.
+    static void ShootCrate(SceneItemType type, System.Action<WoodenBox> contents)
+    {
+        Transform cam = CameraManager.instance.mainCameraTf.transform;
+        WoodenBox crate = Item<WoodenBox>(type + "Crate", ConstData.BarrelTag, cam.position + cam.forward * 1.5f, Vector3.one * 0.5f);
+        crate.curType = type;
+        crate.destroyObj = Fx();
+        contents(crate);
+        LevelScene.Shoot();
+        Assert.False(crate.gameObject.activeSelf);
+    }
+
+    // A pickup prefab a crate drops: a scene item on the ground layer.
+    static GameObject Pickup(string name, SceneItemType type)
+    {
+        GameObject go = LevelScene.Prefab(name);
+        go.layer = ConstData.GroundLayer;
+        go.tag = ConstData.SceneItemTag;
+        go.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+        go.AddComponent<Rigidbody>();
+        SceneItem item = go.AddComponent<SceneItem>();
+        item.curType = type;
+        item.deadEffectObj = Fx();
+        return go;
+    }
+
+    [Fact]
+    public void CrateContents_HpPigHeadAndDogs()
+    {
+        Boot();
+        PopUps();
+        LevelScene.Enter(2, 2);
+        GameManager gm = GameManager.instance;
+        gm.hpAddEffect = gm.pigHeadShowObj = Fx();
+        Player player = Player.instance;
+        player.isInvincible = true;   // the enemies' blows don't count here
+        player.curHp = player.HP - 30;
+
+        // An HP crate drops a health pack; shooting the pack heals, up to full health.
+        ShootCrate(SceneItemType.Hp, c => { c.hpAdd = 50; c.hpAddObj = Pickup("HpPack", SceneItemType.Hp); });
+        Assert.Equal(player.HP - 30, player.curHp);
+        LevelScene.Shoot();
+        Assert.Equal(player.HP, player.curHp);
+        Assert.Equal(1, TaskManager.instence.curFullBloodPassNum);
+
+        // A dog crate: the dog comes, runs at the nearest enemy that is no boss and bites it dead, then goes.
+        Enemy prey = LevelManager.instance.LevelEnemys[0], boss = LevelManager.instance.LevelEnemys[1];
+        boss.isBoss = true;
+        GameObject dog = gm.dogObj = LevelScene.Prefab("Dog");
+        dog.AddComponent<Animator>();
+        GameObject bite = Child<Transform>(dog, "Bite", false).gameObject;
+        DistanceAttack hit = Child<DistanceAttack>(bite, "Hit", false);
+        hit.selfType = SelfType.GoodDog;
+        NormalSkill skill = bite.AddComponent<NormalSkill>();
+        skill.SkillSteps = new[] { new NormalSkill.SkillStep { StartWithAnim = 0.4f, skillStepTF = hit.transform } };
+        dog.AddComponent<GoodDog>().Attacks = new[] { skill };
+        System.Action<WoodenBox> dogs = c => { c.dogCnt = 1; c.hp = 10; c.moveSpeed = 2; c.stayTm = 1; c.boomRadius = 3; };
+        ShootCrate(SceneItemType.Dog, dogs);
+        GoodDog goodDog = Object.FindObjectOfType<GoodDog>();
+        Assert.Equal(GoodDog.DogState.Come, goodDog.curDogState);
+        DogFrames(35);
+        Assert.Same(prey.curTransform, goodDog.target);
+        DogFrames(70);
+        Assert.True(prey.isDead);
+        Assert.False(goodDog);
+        Assert.False(boss.isDead);
+
+        // With only the boss left the next dog taunts after its wait and blows up: the boss loses a fifth of its HP.
+        ShootCrate(SceneItemType.Dog, dogs);
+        goodDog = Object.FindObjectOfType<GoodDog>();
+        DogFrames(60);
+        Assert.Equal(GoodDog.DogState.Provaction, goodDog.curDogState);
+        DogFrames(60);
+        Assert.False(goodDog);
+        Assert.Equal(boss.HP * 0.8f, boss.curHp, 3);
+
+        // A pig-head crate drops a pig head that shrugs off shots for a second, then turns the enemies into pigs.
+        ShootCrate(SceneItemType.PigHead, c => c.pigHeadObj = Pickup("PigHead", SceneItemType.PigHead));
+        SceneItem pig = Object.FindObjectsOfType<SceneItem>()[0];
+        LevelScene.Shoot();
+        Assert.True(pig.gameObject.activeSelf);
+        LevelScene.Frames(30);
+        LevelScene.Shoot();
+        Assert.False(pig.gameObject.activeSelf);
+        Assert.True(boss.isBecomePig);
+        Assert.Equal(1, TaskManager.instence.curShotBoxNum);
+    }
+
+    // A trigger zone of component T at pos (a kinematic body, so the engine reports who enters).
+    static T Zone<T>(Vector3 pos) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void Triggers_GunSwitchCameraEventEnemyStopAndBlackHole()
+    {
+        Boot();
+        PopUps();
+        LevelScene.Enter(2, 2);
+        Player player = Player.instance;
+        player.isInvincible = true;
+        CameraManager cm = CameraManager.instance;
+        Enemy near = LevelManager.instance.LevelEnemys[0], far = LevelManager.instance.LevelEnemys[1];
+
+        // A gun-switch trigger on the path: a rifle in near view goes back to far view, then gun 3 is drawn.
+        cm.ChangeView();
+        Assert.True(cm.isViewNear);
+        GunSwitchTrigger gunTrigger = Zone<GunSwitchTrigger>(player.curTransform.position);
+        gunTrigger.GunI = 3;
+        LevelScene.Frames(70);
+        Assert.False(gunTrigger);
+        Assert.False(cm.isViewNear);
+        Assert.Equal("Gun3(Clone)", cm.playerGun.curGunProperty.name);
+
+        // A stop event with a camera event: its clip plays with the shake rig hidden, then the player's view comes back.
+        GameObject camEvent = new GameObject("CameraEvent");
+        camEvent.SetActive(false);
+        camEvent.AddComponent<GameCameraEvent>().curAnimator = camEvent.AddComponent<Animator>();
+        player.SetPlayerEvent(new[] { new EventPlayerProperty { eventType = EventPlayerType.Stop, curCameraEvent = camEvent.GetComponent<GameCameraEvent>() } });
+        LevelScene.Frames(2);
+        Assert.True(LevelManager.instance.isCameraEvent);
+        Assert.False(cm.tremblingTf.gameObject.activeSelf);
+        LevelScene.Frames(31);
+        Assert.False(camEvent.activeSelf || LevelManager.instance.isCameraEvent || player.isStopDoEvent);
+        Assert.True(cm.tremblingTf.gameObject.activeSelf);
+
+        // An enemy walking into a stop zone gets up (rise clip 1) in place, hittable, then goes on.
+        near.curTransform.gameObject.AddComponent<CapsuleCollider>();
+        SetEnemyStopToDoSomething stop = Zone<SetEnemyStopToDoSomething>(near.curTransform.position);
+        stop.enemyState = EnemyState.起身;
+        stop.enemyComeStateI = 1;
+        LevelScene.Frames(1);
+        Assert.Equal(EnemyState.起身, near.curState);
+        Assert.True(near.isStopToDoSomething);
+        Assert.Equal(1, near.curComeStateI);
+        LevelScene.Frames(32);
+        Assert.False(near.isStopToDoSomething);
+        Assert.NotEqual(EnemyState.起身, near.curState);
+
+        // A black hole: enemies head for it, and when it blows the ones in its reach die; slow motion, then the mode and speed come back.
+        GameManager.instance.enemyWenHaoObj = Fx();
+        far.curTransform.position = new Vector3(10, 0, 3);
+        GameObject hole = new GameObject("BlackHole");
+        hole.SetActive(false);
+        hole.transform.position = near.curTransform.position;
+        hole.AddComponent<Rigidbody>();
+        BlackHole bh = hole.AddComponent<BlackHole>();
+        bh.attractRadius = 2;
+        bh.delayBoomTm = 1;
+        bh.fireBall = Child<Transform>(hole, "FireBall");
+        bh.boomEffectObj = Fx();
+        CombatMode mode = LevelManager.instance.curCombatMode;
+        hole.SetActive(true);
+        Assert.Equal(CombatMode.闹铃炸弹, LevelManager.instance.curCombatMode);
+        Assert.Same(bh.curTransform, ((RemoteEnemy)far).target);
+        LevelScene.Frames(33);
+        Assert.True(near.isDead);
+        Assert.False(far.isDead);
+        Assert.Equal(mode, LevelManager.instance.curCombatMode);
+        Assert.Equal(0.2f, Time.timeScale);
+        LevelScene.Frames(70);
+        Assert.False(hole);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -328,9 +521,13 @@ public class LevelExtrasTests : World, System.IDisposable
         boss.SpawnInit(new EnemyClass { CreatPos = points[2], clownEnemyPathPoints = points, enemyLevel = 1 });
         boss.transform.position = points[2].position;
 
-        // Each hit (as BulletCreat deals a body shot) shortens the boss bar (590 wide when full).
-        boss.ReceiveAttack(new AttackParam { damage = 50, enemySite = EnemySite.Body });
-        Assert.InRange(boss.curHp, 1, boss.HP - 1);
+        // The intro leaves the game paused (nothing in src ends it: the prefab's close does); the
+        // player resumes, the gun finishes drawing, and a shot at the boss's body shortens the
+        // boss bar (590 wide when full).
+        TimeScale.SetPause(false);
+        LevelScene.Frames(2);
+        LevelScene.Shoot();
+        Assert.Equal(boss.HP - CameraManager.instance.playerGun.curGunProperty.gunData.damage, boss.curHp);
         Assert.Equal(boss.curHp / boss.HP * 590, panel.bossBlood.GetComponent<RectTransform>().sizeDelta.x, 3);
 
         // Decoys: four copies on the path; a hit decoy bursts into a scare box with the real boss's attack.
