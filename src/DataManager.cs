@@ -701,10 +701,8 @@ public class DataManager : MonoBehaviour
         DateTime now = DateTime.Now;
         long ticks = now.Ticks;
         string str = now.Ticks.ToString();
-        // Float keeps about 7 significant digits, so this tick count, about 6e17, loses precision
-        // on the order of 1e10 ticks, roughly a second or more.
-        float last = long.Parse(lastTime);
-        float residueValue = (ticks - last) / TimeSpan.TicksPerDay;
+        long last = long.Parse(lastTime);
+        float residueValue = (float)(ticks - last) / TimeSpan.TicksPerDay;
         if ((double)residueValue > 1.0)
         {
             lastTime = str;
@@ -738,7 +736,7 @@ public class DataManager : MonoBehaviour
     {
         DateTime now = DateTime.Now;
         long ticks = now.Ticks;
-        float last = long.Parse(lastTime);
+        long last = long.Parse(lastTime);
         // 36,000,000,000 ticks equal one hour.
         float residueValue = (ticks - last) / 36000000000f;
         if ((double)residueValue > 1.0)
