@@ -10,12 +10,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InQuart, InCirc, OutBack }
+    public enum Ease { Linear, InQuad, OutQuad, InQuart, InCirc, OutBack }
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360 }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    [Flags] public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+    public enum PathType { Linear }
+    public enum PathMode { Full3D }
+    [Flags] public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
 
     public abstract class Tween
     {

@@ -1,10 +1,9 @@
 // Stand-in for Unity's non-core engine components (UnityEngine, UnityEngine.AI): Animator and state
-// behaviours, AudioSource/AudioClip, Camera, Canvas, renderers, Material, textures, Sprite, Rigidbody,
-// ParticleSystem, AnimationCurve, Gizmos, WWW, NavMeshAgent/NavMeshObstacle.
+// behaviours, AudioSource/AudioClip, Camera, Canvas, Renderer, textures, Sprite, Rigidbody,
+// AnimationCurve, Gizmos, WWW, NavMeshAgent/NavMeshObstacle.
 // Plain values are kept; what only a renderer, a speaker, an animation graph or the navigation mesh
 // would show is recorded only.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -15,7 +14,6 @@ namespace UnityEngine
     {
         string state;
         float startTime = Time.time, startNormalized, _speed = 1f;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         float normalized { get { return startNormalized + (Time.time - startTime) * _speed / AnimatorStateInfo.stateLength; } }
         public float speed
@@ -37,15 +35,6 @@ namespace UnityEngine
             startTime = Time.time;
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, normalized); }
-
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
     }
 
     public struct AnimatorStateInfo
@@ -56,7 +45,6 @@ namespace UnityEngine
         internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; time = normalizedTime; }
 
         public float normalizedTime { get { return time; } }
-        public float length { get { return stateLength; } }
         // The short name, or the full path "Layer.State".
         public bool IsName(string n) { return name != null && (n == name || n.EndsWith("." + name)); }
     }
@@ -80,8 +68,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
         public AudioClip lastOneShot; // recorded (not in Unity): the last clip given to PlayOneShot
         bool playing;
         float endTime;
@@ -89,20 +77,13 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && clip != null && (loop || Time.unscaledTime < endTime); } }
         public void Play() { playing = true; endTime = Time.unscaledTime + (clip == null ? 0f : clip.length); }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
     }
 
     // A pinhole camera at the transform looking along its forward axis; the screen is Screen.width x height.
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-
-        public static Camera main
-        {
-            get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); }
-        }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         float halfHeight { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
@@ -126,10 +107,6 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
         }
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            return new Ray(transform.position, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
-        }
     }
 
     public class Canvas : Behaviour
@@ -140,21 +117,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
-        Material _material;
-        public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
-        public Material sharedMaterial { get { return _material; } set { _material = value; } }
-    }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Texture mainTexture;
-        public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
     }
 
     public class Texture : Object
@@ -195,18 +158,17 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
     }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
     // No physics steps run here: forces change the velocity, which is kept.
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1f;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -221,39 +183,10 @@ namespace UnityEngine
         }
     }
 
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play(bool withChildren = true) { isPlaying = true; }
-        public void Stop(bool withChildren = true) { isPlaying = false; }
-    }
-
-    public struct Keyframe
-    {
-        public float time, value;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
-    }
-
-    // Evaluated by straight lines between the keys (no tangents), held flat beyond the ends.
+    // Only held in inspector fields here: nothing evaluates it.
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys = new Keyframe[0];
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public float Evaluate(float time)
-        {
-            if (keys.Length == 0) return 0f;
-            if (time <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-                if (time <= keys[i].time)
-                {
-                    Keyframe a = keys[i - 1], b = keys[i];
-                    return b.time == a.time ? b.value : a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-                }
-            return keys[keys.Length - 1].value;
-        }
     }
 
     // Editor drawing: recorded only.
@@ -261,8 +194,6 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     // Loads file: URLs from disk at once; any other URL fails as it would on a machine with no network.
@@ -282,8 +213,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting { get { return false; } }
-        public bool isDone { get { return true; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
         {
             get
@@ -302,12 +231,9 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f, acceleration = 8f;
-        public bool isStopped;
-        public Vector3 velocity;
         public Vector3 destination { get; set; }
 
         public bool SetDestination(Vector3 target) { destination = target; return true; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
     }
 
     public class NavMeshObstacle : Behaviour { }

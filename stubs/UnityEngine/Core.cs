@@ -33,7 +33,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && IsNull(this)); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return base.GetHashCode(); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
@@ -67,8 +66,6 @@ namespace UnityEngine
             tf?.SetParent(parent, true);
             return copy;
         }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -86,13 +83,11 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
     }
 
     public class TextAsset : Object
     {
         public string text = "";
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
     }
 
@@ -101,11 +96,7 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -152,27 +143,8 @@ namespace UnityEngine
             c.Advance();
             return c;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }));
-        }
         public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; routines.Remove(c); } }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in routines.ToArray()) if (c.stack.Contains(routine)) StopCoroutine(c); }
-        public void StopCoroutine(string methodName) { StopAllCoroutines(); }
         public void StopAllCoroutines() { foreach (Coroutine c in routines) c.done = true; routines.Clear(); }
-
-        public void Invoke(string methodName, float time)
-        {
-            Engine.timers.Add(new Engine.Timer { at = Time.time + time, owner = this, method = methodName });
-        }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.timers.Add(new Engine.Timer { at = Time.time + time, owner = this, method = methodName, repeat = repeatRate });
-        }
-        public void CancelInvoke() { Engine.timers.RemoveAll(t => t.owner == this); }
-        public void CancelInvoke(string methodName) { Engine.timers.RemoveAll(t => t.owner == this && t.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.timers.Any(t => t.owner == this && t.method == methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -187,33 +159,15 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone;
         public float progress;
         public bool allowSceneActivation = true;
-        internal Action finish;
     }
 
     public class Coroutine : YieldInstruction
@@ -260,9 +214,6 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum HideFlags { None = 0 }
-
     public class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
@@ -271,8 +222,6 @@ namespace UnityEngine
         Transform _transform;
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -325,7 +274,6 @@ namespace UnityEngine
                 if (mb.isActiveAndEnabled) Engine.Send(mb, "OnDisable");
                 mb.StopAllCoroutines();
                 if (mb.awoken) Engine.Send(mb, "OnDestroy");
-                Engine.timers.RemoveAll(t => t.owner == mb);
             }
             components.Remove(c);
             c.destroyed = true;
@@ -336,7 +284,7 @@ namespace UnityEngine
             foreach (Transform child in _transform.children.ToArray()) child.gameObject.DestroyNow();
             if (activeInHierarchy && !isAsset) Engine.ActivationChanged(this, false);
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && mb.awoken && !isAsset) { Engine.Send(mb, "OnDestroy"); Engine.timers.RemoveAll(t => t.owner == mb); }
+                if (c is MonoBehaviour mb && mb.awoken && !isAsset) Engine.Send(mb, "OnDestroy");
             foreach (Component c in components) c.destroyed = true;
             destroyed = true;
             _transform.SetParent(null);
@@ -384,25 +332,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                GameObject root = Engine.objects.FirstOrDefault(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy);
-                Transform t = root == null ? null : root.transform.Find(string.Join("/", parts.Skip(1)));
-                return parts.Length == 1 ? root : (t != null && t.gameObject.activeInHierarchy ? t.gameObject : null);
-            }
-            return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
     }
 
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
         Transform _parent;
@@ -414,7 +349,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -470,7 +404,6 @@ namespace UnityEngine
             return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition)
@@ -485,26 +418,13 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-        public Transform FindChild(string n) { return Find(n); }
+        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
         public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
@@ -514,16 +434,11 @@ namespace UnityEngine
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 
     // The stand-in's player loop: advances time and runs one frame of the life cycle.
@@ -558,9 +473,7 @@ namespace UnityEngine
 
         internal class Timer
         {
-            public float at, repeat;
-            public MonoBehaviour owner;
-            public string method;
+            public float at;
             public Action action;
         }
 
@@ -630,14 +543,8 @@ namespace UnityEngine
             foreach (Timer t in timers.ToArray())
             {
                 if (t.at > Time.time + 1e-5f || !timers.Contains(t)) continue;
-                if (t.repeat > 0f) t.at += t.repeat; else timers.Remove(t);
-                if (t.action != null) t.action();
-                else if (t.owner != null && !t.owner.destroyed)
-                {
-                    MethodInfo m = FindMethod(t.owner.GetType(), t.method);
-                    try { m?.Invoke(t.owner, null); }
-                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-                }
+                timers.Remove(t);
+                t.action();
             }
             Each("LateUpdate");
         }
@@ -831,7 +738,6 @@ namespace UnityEngine
         static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path;
@@ -849,7 +755,6 @@ namespace UnityEngine
             if (o != null) loaded[key] = o;
             return o;
         }
-        public static void UnloadUnusedAssets() { }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             return Engine.objects.ToArray().SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
@@ -867,17 +772,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, WindowsEditor, LinuxPlayer }
 
     public static class Application
     {
@@ -892,10 +790,9 @@ namespace UnityEngine
             }
         }
         public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int SystemSetting = -2; }
 
     public static class Screen
     {
@@ -905,7 +802,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Escape = 27, Space = 32,
+        Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         F1 = 282, F2, F3, F4, F5, F6
     }
@@ -953,7 +850,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
@@ -968,7 +864,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponentInParent<Rigidbody>(); } }
     }
 
     public class Collider : Component
@@ -984,23 +879,13 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(size, transform.lossyScale))); } }
     }
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(transform.lossyScale) * radius * 2f); } }
-    }
     public class CapsuleCollider : Collider
     {
         public float radius = 0.5f, height = 2f;
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(new Vector3(radius * 2f, height, radius * 2f), transform.lossyScale))); } }
     }
-    public class MeshCollider : Collider { }
     public class CharacterController : Collider
     {
-        public float radius = 0.5f, height = 2f;
-        public bool isGrounded = true;
-        public void Move(Vector3 motion) { transform.position += motion; }
-        public void SimpleMove(Vector3 speed) { transform.position += speed * Time.deltaTime; }
     }
 
     public static class Physics
@@ -1030,10 +915,6 @@ namespace UnityEngine
         {
             return RaycastAll(origin, direction, maxDistance, layerMask).Length > 0;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -1041,10 +922,7 @@ namespace UnityEngine
     public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
     public class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public class TextAreaAttribute : PropertyAttribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
@@ -1059,10 +937,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     // Loads an empty scene of the given name: every object not kept with DontDestroyOnLoad goes.
     public static class SceneManager
@@ -1077,7 +952,6 @@ namespace UnityEngine.SceneManagement
             active = new Scene { name = sceneName };
             Debug.Log("Scene loaded: " + sceneName);
         }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene("Scene" + sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();
