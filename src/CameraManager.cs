@@ -166,16 +166,16 @@ public class CameraManager : MonoBehaviour
         {
             StopCoroutine(shakeCoroutine);
         }
-        shakeCoroutine = StartCoroutine(Shake(type, strength, attenuation, minStrength, duration));
+        shakeCoroutine = StartCoroutine(Shake(strength, attenuation, minStrength, duration));
     }
 
-    IEnumerator Shake(CameraShakeType type, float strength, float attenuation, float minStrength, float duration)
+    // VerticalShark, the only type: up and down.
+    IEnumerator Shake(float strength, float attenuation, float minStrength, float duration)
     {
-        Vector3 dir = Vector3.up; // VerticalShark
         float sign = 1;
         do
         {
-            tremblingTf.localPosition = dir * strength * sign;
+            tremblingTf.localPosition = Vector3.up * strength * sign;
             sign = -sign;
             yield return new WaitForSeconds(duration);
             strength -= attenuation;

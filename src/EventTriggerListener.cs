@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -13,7 +12,7 @@ public enum EnumTouchEventType
 /// </summary>
 public class EventTriggerListener : MonoBehaviour, IPointerClickHandler
 {
-    private Dictionary<EnumTouchEventType, OnTouchEventHandle> handles = new Dictionary<EnumTouchEventType, OnTouchEventHandle>();
+    private OnTouchEventHandle onClick;
 
     /// <summary>
     /// The listener on go, added if it has none.
@@ -29,19 +28,18 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Replaces the handler of that event type.
+    /// Replaces the handler; OnClick is the only touch event type.
     /// </summary>
     public void SetEventHandle(EnumTouchEventType type, OnTouchEventHandle handle)
     {
-        handles[type] = handle;
+        onClick = handle;
     }
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        OnTouchEventHandle handle;
-        if (handles.TryGetValue(EnumTouchEventType.OnClick, out handle) && handle != null)
+        if (onClick != null)
         {
-            handle(gameObject, null);
+            onClick(gameObject, null);
         }
     }
 }

@@ -30,8 +30,9 @@ public class FlyBullet : MonoBehaviour
         {
             return;
         }
-        RoleBase target = Hostage.Instance != null ? (RoleBase)Hostage.Instance : Player.instance;
-        Vector3 goal = Hostage.Instance != null ? Hostage.Instance.curTransform.position : CameraManager.instance.curTransform.position;
+        RoleBase target = GetTarget();
+        // The player is hit at its view.
+        Vector3 goal = target == Player.instance ? CameraManager.instance.curTransform.position : target.curTransform.position;
         curTransform.LookAt(goal);
         curTransform.position = Vector3.MoveTowards(curTransform.position, goal, moveSpeed * Time.deltaTime);
         if (Vector3.Distance(curTransform.position, goal) <= 0.3f)
@@ -41,9 +42,20 @@ public class FlyBullet : MonoBehaviour
             ap.enemySite = EnemySite.Body;
             ap.hitPoint = goal;
             target.ReceiveAttack(ap);
+            OnHit();
             isDead = true;
             gameObject.SetActive(false);
         }
+    }
+
+    // Poison goes for the hostage when there is one.
+    protected virtual RoleBase GetTarget()
+    {
+        return Hostage.Instance != null ? (RoleBase)Hostage.Instance : Player.instance;
+    }
+
+    protected virtual void OnHit()
+    {
     }
 
     public void SetDead()

@@ -9,12 +9,9 @@ public class GoldDrop : MonoBehaviour
 {
     public float riseHeight = 1;
     public float showTm = 1.5f;
-    [System.NonSerialized]
-    public int goldCnt;
 
     public void SetInit(int goldCnt, Vector3 pos)
     {
-        this.goldCnt = goldCnt;
         transform.DOKill();
         transform.position = pos;
         transform.DOMoveY(pos.y + riseHeight, showTm);

@@ -20,14 +20,6 @@ public class Hostage : RoleBase
         LevelManager.instance.SetCombatMode(CombatMode.人质模式);
     }
 
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
-
     public override void ReceiveAttack(AttackParam ap)
     {
         if (isDead || GameManager.instance.gamestate != GameState.GameRun)

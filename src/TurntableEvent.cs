@@ -23,7 +23,6 @@ public class TurntableEvent : MonoBehaviour
     void Awake()
     {
         self = this;
-        spinning = false;
         isCanExit = true;
     }
 
@@ -49,7 +48,7 @@ public class TurntableEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Spin for the panel's payDiamond; without enough diamonds the diamond shop opens instead.
+    /// Spin for the panel's payDiamond (TurntablePanel.SetDiamondGet has checked the balance).
     /// </summary>
     public void PayDiamondStartTurntable()
     {
@@ -57,16 +56,7 @@ public class TurntableEvent : MonoBehaviour
         {
             return;
         }
-        TurntablePanel panel = FindObjectOfType<TurntablePanel>();
-        int cost = panel != null ? panel.payDiamond : 0;
-        if (DataManager.Instance.diamondNum < cost)
-        {
-            DataManager.Instance.goldAndDiamond = 2;
-            Singleton<UIManager>.mInstance.OpenUI(EnumUIType.GoldAndDiamondShopPanel);
-            DataManager.Instance.uiPanels.Add(EnumUIType.GoldAndDiamondShopPanel);
-            return;
-        }
-        DataManager.Instance.diamondNum -= cost;
+        DataManager.Instance.diamondNum -= FindObjectOfType<TurntablePanel>().payDiamond;
         StartCoroutine(Spin());
     }
 
