@@ -41,8 +41,7 @@ public class BootTests : World
         PlayerPrefs.Save();
 
         // A new start: the scene is built again and reads the saved profile.
-        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
-            if (go.transform.parent == null) Object.Destroy(go);
+        NewStart();
         Boot();
 
         DataManager data = DataManager.Instance;

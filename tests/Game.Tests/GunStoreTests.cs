@@ -6,18 +6,6 @@ using Xunit;
 // Guns: browse the store, buy, upgrade, equip, and the level-up reward (jobs 19-23).
 public class GunStoreTests : World
 {
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static void Click(Component c)
-    {
-        EventTriggerListener.Get(c.gameObject).OnPointerClick(null);
-    }
-
     // A saved profile at this player level whose hourly offer was just drawn (by the level select,
     // which the store is reached from); the start scene's gun slots carry gun ids 0..15.
     static void Profile(int level = 1, int gold = 0, int diamonds = 0)
@@ -44,16 +32,16 @@ public class GunStoreTests : World
         store.starSp = new[] { new Sprite(), new Sprite() };
         store.stars = new Image[5];
         for (int s = 0; s < 5; s++)
-            store.stars[s] = Child(store.transform, "star" + s).AddComponent<Image>();
+            store.stars[s] = Child<Image>(store.gameObject, "star" + s);
         store.guns = new GunItem[16];
         for (int i = 0; i < 16; i++)
         {
             GameObject go = new GameObject("gun" + i);
             go.SetActive(false);
             GunItem gun = go.AddComponent<GunItem>();
-            gun.gun = Child(go.transform, "btn").AddComponent<Button>();
-            gun.gunModel = Child(go.transform, "model");
-            gun.choiceGunImg = Child(go.transform, "choice");
+            gun.gun = Child<Button>(go, "btn");
+            gun.gunModel = Child<Transform>(go, "model").gameObject;
+            gun.choiceGunImg = Child<Transform>(go, "choice").gameObject;
             gun.gunImg = new Texture2D(1, 1);
             gun.gunID = i;
             gun.gunName = "Gun" + i;
@@ -251,11 +239,11 @@ public class GunStoreTests : World
         if (prefab.GetComponent<UpgradePanel>() == null)
         {
             UpgradePanel p = prefab.AddComponent<UpgradePanel>();
-            p.backBtn = Child(prefab.transform, "backBtn").AddComponent<Button>();
-            p.goBtn = Child(prefab.transform, "goBtn").AddComponent<Button>();
-            p.tip = Child(prefab.transform, "tip").AddComponent<Text>();
-            p.Lv = Child(prefab.transform, "Lv").AddComponent<Text>();
-            p.gride = Child(prefab.transform, "gride").transform;
+            p.backBtn = Child<Button>(prefab, "backBtn");
+            p.goBtn = Child<Button>(prefab, "goBtn");
+            p.tip = Child<Text>(prefab, "tip");
+            p.Lv = Child<Text>(prefab, "Lv");
+            p.gride = Child<Transform>(prefab, "gride");
         }
         TaskManager.instence.gunsImg = new GameObject[16];
         for (int i = 0; i < 16; i++)

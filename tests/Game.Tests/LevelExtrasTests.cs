@@ -10,8 +10,9 @@ public class LevelExtrasTests : World, System.IDisposable
     public void Dispose()
     {
         GamePanel panel = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>();
-        foreach (Component c in new Component[] { panel.StoryPage.GetComponent<StoryPage>(), panel.talkPanel.GetComponent<TalkMessage>(), panel.skill.GetComponent<SkillSlider>(), panel.getGoldNum.GetComponent<EnemyHurtMess>(), panel.guidePanel })
+        foreach (Component c in new Component[] { panel.StoryPage.GetComponent<StoryPage>(), panel.talkPanel.GetComponent<TalkMessage>(), panel.getGoldNum.GetComponent<EnemyHurtMess>(), panel.guidePanel })
             if (c != null) Object.DestroyImmediate(c);
+        LevelScene.RemoveSkillGauge();
         panel.guidePanel = null;
         panel.hstageBlood = panel.transform.Find("hstageBlood").gameObject;
         panel.guideFigers = new Guidefiger[0];
@@ -20,22 +21,13 @@ public class LevelExtrasTests : World, System.IDisposable
         Resources.Load<GameObject>("UIPrefab/ChoiceLevelPanel").GetComponent<ChoiceLevelPanel>().step1 = null;
     }
 
-    static T Child<T>(GameObject parent, string name, bool active = true) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.SetActive(active);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
     [Fact]
     public void Job38_MenuTutorialStep()
     {
         Boot();
         // Scene content of the level-select prefab: the guide step on the play button, hidden.
-        GameObject prefab = Resources.Load<GameObject>("UIPrefab/ChoiceLevelPanel");
-        ChoiceLevelPanel content = prefab.GetComponent<ChoiceLevelPanel>();
-        content.PageBtns = new[] { Child<PageInfo>(prefab, "p1"), Child<PageInfo>(prefab, "p2"), Child<PageInfo>(prefab, "p3") };
+        ChoiceLevelPanel content = LevelSelectPages();
+        GameObject prefab = content.gameObject;
         content.recommendPage = Child<RecommendPanel>(prefab, "recommend", false);
         content.step1 = Child<TeachStep>(prefab, "step1", false);
         DataManager.Instance.reconmendGun = new[] { new DataManager.ReconmendGuns { gunId = 1 }, new DataManager.ReconmendGuns { gunId = 2 } };
@@ -89,18 +81,11 @@ public class LevelExtrasTests : World, System.IDisposable
         Boot();
         PopUps();
         LevelScene.Enter(2, 2);
-        Transform cam = CameraManager.instance.mainCameraTf.transform;
 
         // A gold crate in the line of fire.
         GameObject coins = LevelScene.Prefab("Coins");
         coins.AddComponent<GoldDrop>();
-        WoodenBox crate = Item<WoodenBox>("GoldCrate", ConstData.BarrelTag, cam.position + cam.forward * 1.5f, Vector3.one * 0.5f);
-        crate.curType = SceneItemType.Gold;
-        crate.goldCnt = 50;
-        crate.goldAddObj = coins;
-        crate.destroyObj = Fx();
-        LevelScene.Shoot();
-        Assert.False(crate.gameObject.activeSelf);
+        ShootCrate(SceneItemType.Gold, c => { c.goldCnt = 50; c.goldAddObj = coins; });
         Assert.Equal(50, DataManager.Instance.goldNum);
         Assert.Equal(50, PlayerPrefs.GetInt("GoldNum"));
 
@@ -108,7 +93,7 @@ public class LevelExtrasTests : World, System.IDisposable
         // enemy within its radius and sets off the linked barrel; the enemy out of reach lives.
         Enemy near = LevelManager.instance.LevelEnemys[0], far = LevelManager.instance.LevelEnemys[1];
         far.curTransform.position = new Vector3(10, 0, 3);
-        OilBox barrel = Item<OilBox>("Barrel", ConstData.OilBoxTag, cam.position + cam.forward * 1.5f, Vector3.one * 0.5f);
+        OilBox barrel = Item<OilBox>("Barrel", ConstData.OilBoxTag, InLineOfFire(), Vector3.one * 0.5f);
         OilBox linked = Item<OilBox>("Linked", ConstData.OilBoxTag, new Vector3(-10, 0, 0), Vector3.one);
         barrel.damageRadius = linked.damageRadius = 2.5f;
         barrel.relationOilBox = new[] { linked };
@@ -145,11 +130,16 @@ public class LevelExtrasTests : World, System.IDisposable
         }
     }
 
+    static Vector3 InLineOfFire()
+    {
+        Transform cam = CameraManager.instance.mainCameraTf.transform;
+        return cam.position + cam.forward * 1.5f;
+    }
+
     // A crate of the given contents in the line of fire, shot.
     static void ShootCrate(SceneItemType type, System.Action<WoodenBox> contents)
     {
-        Transform cam = CameraManager.instance.mainCameraTf.transform;
-        WoodenBox crate = Item<WoodenBox>(type + "Crate", ConstData.BarrelTag, cam.position + cam.forward * 1.5f, Vector3.one * 0.5f);
+        WoodenBox crate = Item<WoodenBox>(type + "Crate", ConstData.BarrelTag, InLineOfFire(), Vector3.one * 0.5f);
         crate.curType = type;
         crate.destroyObj = Fx();
         contents(crate);
@@ -347,10 +337,8 @@ public class LevelExtrasTests : World, System.IDisposable
         Assert.False(page.BGImg.gameObject.activeSelf);
 
         // The player walks into a talk trigger: its lines show one at a time, the game paused.
-        GameObject trigger = new GameObject("Talk");
-        trigger.transform.position = Player.instance.curTransform.position;
-        trigger.AddComponent<BoxCollider>().isTrigger = true;
-        trigger.AddComponent<TalkItem>().tasks = new[] { "Hold on.", "Go!" };
+        TalkItem trigger = Zone<TalkItem>(Player.instance.curTransform.position);
+        trigger.tasks = new[] { "Hold on.", "Go!" };
         LevelScene.Frames(15);
         TalkMessage message = panel.talkPanel.GetComponent<TalkMessage>();
         Assert.False(trigger);
@@ -374,9 +362,7 @@ public class LevelExtrasTests : World, System.IDisposable
         // GamePanel prefab content: the skill gauge (full after a second), the guide panel with its
         // finger, and the finger's place for the skill hint, over the skill button.
         GamePanel content = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>();
-        SkillSlider slider = content.skill.GetComponent<SkillSlider>() ?? content.skill.AddComponent<SkillSlider>();
-        slider.skillSliderImg = Child<Image>(content.skill, "Gauge");
-        slider.totalFuryPath = slider.addPath = 1;
+        LevelScene.SkillGauge(1);
         GameObject guide = new GameObject("Guide");
         guide.transform.SetParent(content.transform, false);
         guide.SetActive(false);
@@ -385,7 +371,6 @@ public class LevelExtrasTests : World, System.IDisposable
         content.guidePanel.figer = Child<Image>(guide, "Finger").transform;
         content.guidePanel.talkMes = Child<Text>(guide, "Talk");
         content.guideFigers = new[] { new Guidefiger { guideType = TeachEnum.放技能, figerParentTf = content.transform, figerTopTf = content.skillBtn.transform, FigerPos = new Vector3(0, 50, 0), talk = "Use your skill!" } };
-        SoundManager.self.playerSkillAc = new[] { new AudioClip { name = "skill" } };
 
         // Chapter 1 with the tutorial pending: once the gauge is full the skill hint shows.
         LevelScene.Enter(1);
@@ -405,7 +390,7 @@ public class LevelExtrasTests : World, System.IDisposable
         Assert.False(panel.isEnterAttack);
 
         // Using the skill closes the hint: the finger goes back, the game runs, every button works.
-        EventTriggerListener.Get(panel.skillBtn.gameObject).OnPointerClick(null);
+        Click(panel.skillBtn);
         Assert.False(panel.guidePanel.gameObject.activeSelf);
         Assert.Same(panel.guidePanel.transform, finger.parent);
         Assert.Equal(1f, Time.timeScale);
@@ -435,10 +420,7 @@ public class LevelExtrasTests : World, System.IDisposable
         GameManager.instance.hostageObj = hostage;
         // The chapter's defend stretch, where the player walks into the hostage trigger.
         LevelManager.instance.SetCombatMode(CombatMode.正常守住);
-        GameObject zone = new GameObject("HostageZone");
-        zone.transform.position = Player.instance.curTransform.position;
-        zone.AddComponent<BoxCollider>().isTrigger = true;
-        HostageCreatCollider creat = zone.AddComponent<HostageCreatCollider>();
+        HostageCreatCollider creat = Zone<HostageCreatCollider>(Player.instance.curTransform.position);
         creat.hostageCreatPoint = new GameObject("HostagePoint").transform;
         creat.hostageCreatPoint.position = new Vector3(0, 0, 2);
         LevelScene.Frames(2);

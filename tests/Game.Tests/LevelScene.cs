@@ -71,6 +71,26 @@ public static class LevelScene
         headKill.headKilliMg = headKill.killNumberObjTranPra = panel.HeadKillEffect.transform;
     }
 
+    // The GamePanel prefab's skill gauge, full after `steps` one-second steps, and the skill's clip.
+    public static SkillSlider SkillGauge(float steps)
+    {
+        GameObject skill = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>().skill;
+        SkillSlider slider = skill.AddComponent<SkillSlider>();
+        slider.skillSliderImg = skill.AddComponent<Image>();
+        slider.totalFuryPath = steps;
+        slider.addPath = 1;
+        SoundManager.self.playerSkillAc = Clips("skill");
+        return slider;
+    }
+
+    // The prefab placeholders outlive a test: take the gauge off again.
+    public static void RemoveSkillGauge()
+    {
+        GameObject skill = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>().skill;
+        foreach (Component c in new Component[] { skill.GetComponent<SkillSlider>(), skill.GetComponent<Image>() })
+            if (c != null) Object.DestroyImmediate(c);
+    }
+
     static AudioClip[] Clips(string name) { return new[] { new AudioClip { name = name } }; }
 
     static Sprite[] Digits()
@@ -275,6 +295,15 @@ public static class LevelScene
             case GunState.ShootReady: return new AnimatorGunShowShootReady();
             default: return new AnimatorGunShowIdle();
         }
+    }
+
+    // Shots until the enemy is dead (at most 20); returns how many.
+    public static int ShootDead(Enemy enemy)
+    {
+        int shots = 0;
+        for (; shots < 20 && !enemy.isDead; shots++)
+            Shoot();
+        return shots;
     }
 
     // The fire button pressed and released, then frames for the shot.

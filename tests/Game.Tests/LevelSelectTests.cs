@@ -8,13 +8,6 @@ using Xunit;
 // level (33) and the online-time reward.
 public class LevelSelectTests : World
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
-
     static T Copy<T>(GameObject parent) where T : Component
     {
         return Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent.transform).GetComponent<T>();
@@ -34,12 +27,11 @@ public class LevelSelectTests : World
             curType = i == 32 ? ChapterType.金猪关卡 : i == 33 ? ChapterType.无尽关卡 : ChapterType.普通关卡
         }).ToArray();
 
-        GameObject prefab = Resources.Load<GameObject>("UIPrefab/ChoiceLevelPanel");
-        ChoiceLevelPanel content = prefab.GetComponent<ChoiceLevelPanel>();
-        content.PageBtns = new PageInfo[3];
+        ChoiceLevelPanel content = LevelSelectPages();
+        GameObject prefab = content.gameObject;
         for (int p = 0; p < 3; p++)
         {
-            PageInfo page = content.PageBtns[p] = Child<PageInfo>(prefab, "page" + p);
+            PageInfo page = content.PageBtns[p];
             page.levelBtns = Enumerable.Range(p * 10, p == 2 ? 12 : 10).Select(id =>
             {
                 LevelBtnInfo level = Child<LevelBtnInfo>(page.gameObject, "level" + id);
@@ -58,15 +50,7 @@ public class LevelSelectTests : World
         content.recommendPage = Child<RecommendPanel>(prefab, "recommend");
         content.dragIndexImg = Enumerable.Range(0, 3).Select(i => Child<Transform>(prefab, "mark" + i).gameObject).ToArray();
 
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.ChoiceLevelPanel);
-        DataManager.Instance.uiPanels.Add(EnumUIType.ChoiceLevelPanel);
-        Frames(1);
-        return Panel(EnumUIType.ChoiceLevelPanel).GetComponent<ChoiceLevelPanel>();
-    }
-
-    static void Click(Component button)
-    {
-        EventTriggerListener.Get(button.gameObject).OnPointerClick(null);
+        return Open<ChoiceLevelPanel>(EnumUIType.ChoiceLevelPanel);
     }
 
     [Fact]

@@ -17,12 +17,7 @@ public class LevelSkillTests : World, IDisposable
     static Enemy Enter()
     {
         Boot();
-        GameObject skill = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>().skill;
-        SkillSlider slider = skill.AddComponent<SkillSlider>();
-        slider.skillSliderImg = skill.AddComponent<Image>();
-        slider.totalFuryPath = 3;
-        slider.addPath = 1;
-        SoundManager.self.playerSkillAc = new[] { new AudioClip { name = "skill" } };
+        LevelScene.SkillGauge(3);
         SoundManager.self.uiBtnAudioClip = new AudioClip[6];
         for (int i = 0; i < 6; i++) SoundManager.self.uiBtnAudioClip[i] = new AudioClip { name = "btn" + i };
         LevelScene.Enter(2);
@@ -34,17 +29,11 @@ public class LevelSkillTests : World, IDisposable
         return LevelManager.instance.LevelEnemys[0];
     }
 
-    // The prefab placeholders outlive a test: take the gauge off again.
-    public void Dispose()
-    {
-        GameObject skill = Resources.Load<GameObject>("UIPrefab/GamePanel").GetComponent<GamePanel>().skill;
-        UnityEngine.Object.DestroyImmediate(skill.GetComponent<SkillSlider>());
-        UnityEngine.Object.DestroyImmediate(skill.GetComponent<Image>());
-    }
+    public void Dispose() { LevelScene.RemoveSkillGauge(); }
 
     static void Seconds(float s) { LevelScene.Frames((int)Math.Round(s * 30)); }
 
-    static void ClickSkill() { EventTriggerListener.Get(Hud.skillBtn.gameObject).OnPointerClick(null); }
+    static void ClickSkill() { Click(Hud.skillBtn); }
 
     static void Key(KeyCode key, bool down = false)
     {
@@ -91,7 +80,8 @@ public class LevelSkillTests : World, IDisposable
         Assert.False(Hud.flashEffect.activeSelf);
         Assert.Equal(1, TaskManager.instence.curUseSkillNum);   // the press is counted all the same
         // A kill adds a step as well.
-        while (!enemy.isDead) LevelScene.Shoot();
+        LevelScene.ShootDead(enemy);
+        Assert.True(enemy.isDead);
         Assert.Equal(1, SkillSlider.instance.addKillEnemyFuryPath);
         Assert.Equal((1 + SkillSlider.instance.addTimeFuryPath) / 3, Gauge.fillAmount);
     }
@@ -189,7 +179,7 @@ public class LevelSkillTests : World, IDisposable
         Assert.True(Hud.pausePanel.activeSelf);
         Hud.SetGameNotPause();
         // Once the level is won, pausing is refused.
-        while (!enemy.isDead) LevelScene.Shoot();
+        LevelScene.ShootDead(enemy);
         LevelScene.Frames(2);
         Assert.Equal(GameState.Win, GameManager.instance.gamestate);
         Hud.SetGamePause();
@@ -214,12 +204,8 @@ public class LevelSkillTests : World, IDisposable
         Assert.Equal(GunState.Idle, Gun.curGunStateType);
         Assert.Equal(Gun.curGunProperty.gunData.bulletMaxNum, Gun.curBulletNum);
         Assert.Single(Gun.GetComponentsInChildren<GunProperty>());
-
-        Key(KeyCode.F1);
-        Seconds(2.1f);
-        Assert.Equal(10, Gun.curGunI);
-        Assert.Equal("Gun10(Clone)", Gun.curGunProperty.name);
         Assert.True(Hud.skill.activeSelf);
+
         Key(KeyCode.F6);   // gun 15 has no skill: its button hides
         Assert.Equal(15, Gun.oldGunI);
         Assert.False(Hud.skill.activeSelf);

@@ -6,17 +6,6 @@ public class LevelTests : World
 {
     static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
 
-    static int ShootDead(Enemy enemy)
-    {
-        int shots = 0;
-        while (!enemy.isDead && shots < 20)
-        {
-            LevelScene.Shoot();
-            shots++;
-        }
-        return shots;
-    }
-
     static void Until(System.Func<bool> done)
     {
         for (int i = 0; i < 300 && !done(); i++)
@@ -52,7 +41,7 @@ public class LevelTests : World
         Assert.Equal(300 - gun.headDamage * gun.damage, enemy.curHp, 3);
         Assert.Equal(gun.bulletMaxNum - 1, Gun.curBulletNum);
 
-        int shots = 1 + ShootDead(enemy);
+        int shots = 1 + LevelScene.ShootDead(enemy);
         Assert.Equal(System.Math.Ceiling(300 / (gun.headDamage * gun.damage)), shots);
         Assert.True(enemy.isDead);
         Assert.Equal(1, LevelManager.instance.curKillEnemyNum);
@@ -95,7 +84,7 @@ public class LevelTests : World
         LevelScene.Enter(2);
         int gold = DataManager.Instance.goldNum;
 
-        ShootDead(LevelManager.instance.LevelEnemys[0]);
+        LevelScene.ShootDead(LevelManager.instance.LevelEnemys[0]);
         LevelScene.Frames(3);
 
         Assert.True(LevelManager.instance.isLastEnemyCreatOver);
@@ -167,8 +156,7 @@ public class LevelRuleTests : World
         Assert.Equal(2, LevelManager.instance.LevelEnemys.Count);
         Enemy first = LevelManager.instance.LevelEnemys[0];
 
-        for (int i = 0; i < 20 && !first.isDead; i++)
-            LevelScene.Shoot();
+        LevelScene.ShootDead(first);
         LevelScene.Frames(3);
 
         Assert.True(first.isDead);

@@ -84,17 +84,7 @@ public class MenuRewardsTests : World, IDisposable
         Data.reconmendGun = new[] { Offer(3, 1000, 0), Offer(5, 0, 200), Offer(7, 3000, 0) };
         Data.SetLoadData();
         Frames(1);
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.ChoiceLevelPanel);
-        Data.uiPanels.Add(EnumUIType.ChoiceLevelPanel);
-        Frames(1);
-        return Panel(EnumUIType.ChoiceLevelPanel).GetComponent<ChoiceLevelPanel>();
-    }
-
-    // The game is closed and started again; the profile stays.
-    static void NewStart()
-    {
-        foreach (Transform t in Resources.FindObjectsOfTypeAll<Transform>().Where(t => t.parent == null))
-            Object.Destroy(t.gameObject);
+        return Open<ChoiceLevelPanel>(EnumUIType.ChoiceLevelPanel);
     }
 
     // A profile signed in today, owning gun 5.
@@ -108,11 +98,6 @@ public class MenuRewardsTests : World, IDisposable
     static string HoursAgo(double hours)
     {
         return (DateTime.Now.Ticks - (long)(hours * TimeSpan.TicksPerHour)).ToString();
-    }
-
-    static void Click(Component button)
-    {
-        EventTriggerListener.Get(button.gameObject).OnPointerClick(null);
     }
 
     [Fact]
@@ -181,7 +166,7 @@ public class MenuRewardsTests : World, IDisposable
         Click(panel.recommendBtn);
         Assert.True(panel.recommendPage.gameObject.activeSelf);
 
-        // Within the hour the offer stays; an hour later another unowned gun is offered.
+        // Within the hour the offer stays; just over an hour later another unowned gun is offered.
         NewStart();
         panel = OpenLevelSelect();
         Assert.Equal(7, panel.recommendPage.gunID);
@@ -274,14 +259,7 @@ public class MenuRewardsTests : World, IDisposable
         SignedInToday();
         ChoiceLevelPanel panel = OpenLevelSelect();
         GMGSDK.shareResult = false;
-        try
-        {
-            Click(panel.faceBookBtn);
-        }
-        finally
-        {
-            GMGSDK.shareResult = true;
-        }
+        Click(panel.faceBookBtn);
         Assert.Equal(0, Data.diamondNum);
         Assert.True(panel.faceBookBtn.gameObject.activeSelf);
         Assert.Null(Panel(EnumUIType.AwardPagePanel));

@@ -8,24 +8,13 @@ using Xunit;
 
 // Main menu and services: panel navigation and back (job 3), the award page (4), sound (6), the
 // play button (7), the top bar's shop (8) and cross-promotion (9).
-public class MenuTests : World, IDisposable
+public class MenuTests : World
 {
-    public MenuTests() { GMGSDK.promotionData = new List<GameShowData>(); }
-    public void Dispose() { GMGSDK.promotionData = new List<GameShowData>(); }
-
     // Boots and gives the start scene's SoundManager its UI click clips (scene content).
     static void BootMenu()
     {
         Boot();
         SoundManager.self.uiBtnAudioClip = Enumerable.Range(0, 9).Select(i => new AudioClip { name = "ui" + i, length = 0.2f }).ToArray();
-    }
-
-    static T Child<T>(Component parent, string name, bool active = true) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(active);
-        go.transform.SetParent(parent.transform, false);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     // A part of an open panel as its prefab holds it: built inactive, given its inspector fields, then woken.
@@ -40,31 +29,19 @@ public class MenuTests : World, IDisposable
         return part;
     }
 
-    static void Click(Component button)
-    {
-        EventTriggerListener.Get(button.gameObject).OnPointerClick(null);
-    }
-
     // The main menu's bottom bar; its promotion button is hidden until promotions load.
     static UnderframePanel BottomBar(Action<GameObject> promotionButton = null)
     {
         UnderframePanel bar = Part<UnderframePanel>(EnumUIType.PanelMain, p =>
         {
-            p.playBtn = Child<Button>(p, "play");
-            p.videoBtn = Child<Button>(p, "video");
-            p.textMess = Child<Text>(p, "mess");
-            p.gdBtn = Child<Button>(p, "promotion", false);
+            p.playBtn = Child<Button>(p.gameObject, "play");
+            p.videoBtn = Child<Button>(p.gameObject, "video");
+            p.textMess = Child<Text>(p.gameObject, "mess");
+            p.gdBtn = Child<Button>(p.gameObject, "promotion", false);
             if (promotionButton != null) promotionButton(p.gdBtn.gameObject);
         });
         Frames(1);
         return bar;
-    }
-
-    // The level-select prefab's three page buttons, which it reads when it wakes.
-    static void LevelSelectPages()
-    {
-        GameObject prefab = Resources.Load<GameObject>("UIPrefab/ChoiceLevelPanel");
-        prefab.GetComponent<ChoiceLevelPanel>().PageBtns = Enumerable.Range(0, 3).Select(i => Child<PageInfo>(prefab.transform, "page" + i)).ToArray();
     }
 
     static AwardPagePanel OpenAwardPage(AwardType type, int num, int icon = 0)
@@ -74,10 +51,7 @@ public class MenuTests : World, IDisposable
         DataManager.Instance.awardtype = type;
         DataManager.Instance.awardNum = num;
         DataManager.Instance.gunsp = icon;
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.AwardPagePanel);
-        DataManager.Instance.uiPanels.Add(EnumUIType.AwardPagePanel);
-        Frames(1);
-        return Panel(EnumUIType.AwardPagePanel).GetComponent<AwardPagePanel>();
+        return Open<AwardPagePanel>(EnumUIType.AwardPagePanel);
     }
 
     [Fact]
@@ -224,10 +198,10 @@ public class MenuTests : World, IDisposable
     {
         TopPanel top = Part<TopPanel>(EnumUIType.PanelMain, p =>
         {
-            p.goldBtn = Child<Button>(p, "goldBtn");
-            p.DiamondBtn = Child<Button>(p, "diamondBtn");
-            p.gold = Child<Text>(p, "gold");
-            p.diamond = Child<Text>(p, "diamond");
+            p.goldBtn = Child<Button>(p.gameObject, "goldBtn");
+            p.DiamondBtn = Child<Button>(p.gameObject, "diamondBtn");
+            p.gold = Child<Text>(p.gameObject, "gold");
+            p.diamond = Child<Text>(p.gameObject, "diamond");
             p.UItype = EnumUIType.PanelMain;
         });
         Frames(1);
@@ -329,7 +303,7 @@ public class MenuTests : World, IDisposable
         // With a detail page, the click shows the entry's picture there.
         GMGSDK.promotionData.Add(Promotion(8, 64));
         BootMenu();
-        PromotionDetailUI detail = Part<PromotionDetailUI>(EnumUIType.PanelMain, p => p.img = Child<RawImage>(p, "img"));
+        PromotionDetailUI detail = Part<PromotionDetailUI>(EnumUIType.PanelMain, p => p.img = Child<RawImage>(p.gameObject, "img"));
         Button button = BottomBar(PromotionButton(true)).gdBtn;
         Frames(4);
         button.onClick.Invoke();

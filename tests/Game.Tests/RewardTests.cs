@@ -9,10 +9,6 @@ public class RewardTests : World
 {
     public RewardTests()
     {
-        GMGSDK.adResult = true;
-        GMGSDK.adType = PushType.Video;
-        GMGSDK.adCode = AdPlayResultCode.VIDEO_SUCCESS;
-        GMGSDK.adCdTime = 0;
         Boot();
         // Prefab content: the award page's icons, and the wheel that the TurntablePanel carries.
         AwardPagePanel award = Resources.Load<GameObject>("UIPrefab/AwardPagePanel").GetComponent<AwardPagePanel>();
@@ -24,16 +20,6 @@ public class RewardTests : World
             wheel.transform.SetParent(turntable.transform);
             wheel.AddComponent<TurntableEvent>();
         }
-    }
-
-    static void Click(GameObject go) { EventTriggerListener.Get(go).OnPointerClick(null); }
-
-    static T Open<T>(EnumUIType type) where T : Component
-    {
-        Singleton<UIManager>.mInstance.OpenUI(type);
-        DataManager.Instance.uiPanels.Add(type);
-        Frames(1);
-        return Panel(type).GetComponent<T>();
     }
 
     static AwardPagePanel Award()
@@ -73,11 +59,11 @@ public class RewardTests : World
         TurntablePanel panel = Open<TurntablePanel>(EnumUIType.TurntablePanel);
         int[] before = Wallet();
 
-        Click(panel.freeGetBtn.gameObject);
+        Click(panel.freeGetBtn);
         Assert.True(TurntableEvent.self.spinning);
         Assert.Equal(2, DataManager.Instance.getAawardCount);
         // No exit mid-spin.
-        Click(panel.backBtn.gameObject);
+        Click(panel.backBtn);
         Assert.True(panel.gameObject.activeSelf);
 
         Frames(130);
@@ -87,7 +73,7 @@ public class RewardTests : World
 
         CloseAward();
         Assert.True(panel.gameObject.activeSelf);
-        Click(panel.backBtn.gameObject);
+        Click(panel.backBtn);
         Assert.False(panel.gameObject.activeSelf);
         Assert.True(Panel(EnumUIType.PanelMain).activeSelf);
     }
@@ -100,7 +86,7 @@ public class RewardTests : World
         DataManager.Instance.diamondNum = 5;
 
         // Too few diamonds: the diamond shop opens and nothing is charged.
-        Click(panel.diamondGetBtn.gameObject);
+        Click(panel.diamondGetBtn);
         Assert.False(TurntableEvent.self.spinning);
         Assert.Equal(5, DataManager.Instance.diamondNum);
         Assert.Equal(2, DataManager.Instance.goldAndDiamond);
@@ -108,11 +94,11 @@ public class RewardTests : World
 
         // A failed video spins nothing; a watched one uses a video turn.
         GMGSDK.adResult = false;
-        Click(panel.videoGetBtn.gameObject);
+        Click(panel.videoGetBtn);
         Assert.False(TurntableEvent.self.spinning);
         Assert.Equal(5, DataManager.Instance.watchVideoTurnTableNum);
         GMGSDK.adResult = true;
-        Click(panel.videoGetBtn.gameObject);
+        Click(panel.videoGetBtn);
         Assert.True(TurntableEvent.self.spinning);
         Assert.Equal(4, DataManager.Instance.watchVideoTurnTableNum);
         Assert.Equal(1, TaskManager.instence.curFinishLuckAwardNum);
@@ -121,18 +107,18 @@ public class RewardTests : World
 
         // Enough diamonds: they pay the spin.
         DataManager.Instance.diamondNum = 10;
-        Click(panel.diamondGetBtn.gameObject);
+        Click(panel.diamondGetBtn);
         Assert.True(TurntableEvent.self.spinning);
         Assert.Equal(0, DataManager.Instance.diamondNum);
         Frames(130);
         CloseAward();
 
         // The free turn is taken, and the next one waits 5 minutes.
-        Click(panel.freeGetBtn.gameObject);
+        Click(panel.freeGetBtn);
         Assert.True(TurntableEvent.self.spinning);
         Frames(130);
         CloseAward();
-        Click(panel.freeGetBtn.gameObject);
+        Click(panel.freeGetBtn);
         Assert.False(TurntableEvent.self.spinning);
         Assert.Equal(2, DataManager.Instance.getAawardCount);
 
@@ -175,14 +161,14 @@ public class RewardTests : World
         Assert.Equal(new[] { 13, 14 }, chosen.Take(2).Select(t => t.index));
         Assert.Equal(10, panel.tf.childCount);
         int[] day = chosen.Select(t => t.index).ToArray();
-        Click(panel.backBtn.gameObject);
+        Click(panel.backBtn);
 
         // Play: a turntable spin counts toward the lucky-wheel task (row 14).
         TurntablePanel wheel = Open<TurntablePanel>(EnumUIType.TurntablePanel);
-        Click(wheel.diamondGetBtn.gameObject);
+        Click(wheel.diamondGetBtn);
         Frames(130);
         CloseAward();
-        Click(wheel.backBtn.gameObject);
+        Click(wheel.backBtn);
         Assert.Equal(1, TaskManager.instence.curFinishLuckAwardNum);
 
         // Later the same day the same tasks show.
@@ -198,7 +184,7 @@ public class RewardTests : World
         Assert.True(luck.getBtn.gameObject.activeSelf);
         Assert.False(luck.countBtn.gameObject.activeSelf);
         float ep = DataManager.Instance._savePlayers.curEp;
-        Click(luck.getBtn.gameObject);
+        Click(luck.getBtn);
         Assert.Equal(ep + 15, DataManager.Instance._savePlayers.curEp);
         Assert.True(chosen[1].isGetAward);
         Assert.False(luck.gameObject.activeSelf);
@@ -216,7 +202,7 @@ public class RewardTests : World
     {
         BoxPanel panel = Open<BoxPanel>(EnumUIType.BoxPanel);
         int[] before = Wallet();
-        Click(panel.woodBut.gameObject);
+        Click(panel.woodBut);
         Assert.NotNull(Award());
         int[] gain = Gain(before);
         Assert.Contains(gain, new[] { new[] { 30, 0, 0 }, new[] { 0, 2, 0 }, new[] { 0, 0, 20 } });
@@ -229,40 +215,40 @@ public class RewardTests : World
     public void BoxesOpenOnceCopperAfterAVideoGoldFromLevelTen()
     {
         BoxPanel panel = Open<BoxPanel>(EnumUIType.BoxPanel);
-        Click(panel.woodBut.gameObject);
+        Click(panel.woodBut);
         CloseAward();
 
         // The wood box opens once.
         int[] before = Wallet();
-        Click(panel.woodBut.gameObject);
+        Click(panel.woodBut);
         Assert.Null(Award());
         Assert.Equal(before, Wallet());
 
         // Copper: a failed video gives nothing and may be tried again; a watched one gives a roll.
         GMGSDK.adResult = false;
-        Click(panel.cuprumBut.gameObject);
+        Click(panel.cuprumBut);
         Assert.Null(Award());
         Assert.Equal(DataManager.Instance.ADPos, GMGSDK.lastAdPos);
         GMGSDK.adResult = true;
-        Click(panel.cuprumBut.gameObject);
+        Click(panel.cuprumBut);
         Assert.Contains(Gain(before), new[] { new[] { 65, 0, 0 }, new[] { 0, 4, 0 }, new[] { 0, 0, 78 } });
         CloseAward();
 
         // Gold below level 10: nothing, and the box is used up.
         before = Wallet();
-        Click(panel.goldBut.gameObject);
+        Click(panel.goldBut);
         Assert.Null(Award());
         Assert.Equal(before, Wallet());
 
         // Back always goes to the tasks.
         TaskInput();
-        Click(panel.backBtn.gameObject);
+        Click(panel.backBtn);
         Assert.True(Panel(EnumUIType.TaskPanel).activeSelf);
 
         // At level 10 the next win's gold box gives a roll.
         DataManager.Instance._savePlayers.level = 10;
         panel = Open<BoxPanel>(EnumUIType.BoxPanel);
-        Click(panel.goldBut.gameObject);
+        Click(panel.goldBut);
         Assert.Contains(Gain(before), new[] { new[] { 88, 0, 0 }, new[] { 0, 6, 0 }, new[] { 0, 0, 100 } });
     }
 
@@ -273,7 +259,7 @@ public class RewardTests : World
         DataManager.Instance.PayConfigItems = DataManager.Instance.PayConfigItems.Append(new PayConfig { chargId = 20, itemType = ItemIdEnum.ShopVideoZuanShi, numGet = 5 }).ToArray();
         UnderframePanel under = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UnderframePanel")).GetComponent<UnderframePanel>();
         Frames(1);
-        Click(under.videoBtn.gameObject);
+        Click(under.videoBtn);
         Assert.Equal(5, DataManager.Instance.diamondNum);
         CloseAward();
 
@@ -292,7 +278,7 @@ public class RewardTests : World
         WinPanel win = Panel(EnumUIType.WinPanel).GetComponent<WinPanel>();
         Frames(70);
         int gold = DataManager.Instance.goldNum;
-        Click(win.watchVideo.gameObject);
+        Click(win.watchVideo);
         Assert.Equal("Congratulations! Double reward", win.textMess.text);
         Assert.Equal(gold + 100, DataManager.Instance.goldNum);
 
@@ -310,7 +296,7 @@ public class RewardTests : World
         GMGSDK.adCdTime = 30;
         UnderframePanel under = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UnderframePanel")).GetComponent<UnderframePanel>();
         Frames(1);
-        Click(under.videoBtn.gameObject);
+        Click(under.videoBtn);
         Assert.Equal(0, DataManager.Instance.diamondNum);
         Assert.Null(Panel(EnumUIType.AwardPagePanel));
         Assert.Contains("30 seconds", under.textMess.text);
@@ -325,7 +311,7 @@ public class RewardTests : World
         Frames(70);
         int gold = DataManager.Instance.goldNum;
         GMGSDK.adType = PushType.PushVideo;
-        Click(win.watchVideo.gameObject);
+        Click(win.watchVideo);
         Assert.Equal(gold, DataManager.Instance.goldNum);
         Assert.Contains("30 seconds", win.textMess.text);
 
