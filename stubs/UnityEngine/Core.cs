@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine core (UnityEngine): the object model, the MonoBehaviour life cycle,
-// coroutines, Invoke, Time, Resources, PlayerPrefs, Physics ray tests and triggers, Input, Debug.
+// coroutines, Time, Resources, PlayerPrefs, Physics ray tests and triggers, Input, Debug.
 // Unity itself can't be had here; this keeps its plain behaviour so the game's scripts run.
 // Frame.Step is the only member that Unity does not have: the host and tests advance frames with it.
 using System;

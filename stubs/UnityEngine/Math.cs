@@ -1,5 +1,5 @@
 // Stands in for Unity's UnityEngine math value types (Vector2, Vector3, Quaternion, Color, Mathf,
-// Random, Rect, Bounds, Ray, LayerMask): real float maths, left-handed Y-up like Unity, Unity's public names.
+// Random, Rect, Bounds, Ray): real float maths, left-handed Y-up like Unity, Unity's public names.
 using System;
 
 namespace UnityEngine
