@@ -23,7 +23,12 @@ public static class StartScene
             new PayConfig { chargId = 4, itemType = ItemIdEnum.ZuanShi165, numGet = 165 },
             new PayConfig { chargId = 5, itemType = ItemIdEnum.ZuanShi715, numGet = 715 },
             new PayConfig { chargId = 6, itemType = ItemIdEnum.Zuanshi1500, numGet = 1500 },
+            new PayConfig { chargId = 7, itemType = ItemIdEnum.ShopVideoJinBi, numGet = 500 },
+            new PayConfig { chargId = 8, itemType = ItemIdEnum.ShopVideoZuanShi, numGet = 5 },
+            new PayConfig { chargId = 9, itemType = ItemIdEnum.GunsBag, numGet = 1 },
         };
+        // The gun bag's guns.
+        dataManager.gunsBagId = new int[] { 4, 8, 12 };
 
         // The scene's gun table: slot i holds gun i.
         for (int i = 0; i < dataManager._savePlayers.haveGuns.Length; i++)

@@ -617,10 +617,15 @@ public class ChoiceLevelPanel : MonoBehaviour
             // saved index from Awake is shown again.
             if (DataManager.Instance.JudgeTimeIsMoreOneHour(DataManager.Instance.lastHourTime))
             {
-                int changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
-                // Draws again until the gun is neither owned nor the current offer. If every gun
-                // is owned, or the list has only the current entry, this loop never ends.
-                while (FindDiscountGun(changegunId))
+                // Draws again until the gun is neither owned nor the current offer. When no such
+                // gun is left, the current offer stays.
+                bool isNewGunLeft = false;
+                for (int i = 0; i < DataManager.Instance.reconmendGun.Length; i++)
+                {
+                    isNewGunLeft |= !FindDiscountGun(i);
+                }
+                int changegunId = isNewGunLeft ? ran.Next(0, DataManager.Instance.reconmendGun.Length) : DataManager.Instance.disCountGunIndex;
+                while (isNewGunLeft && FindDiscountGun(changegunId))
                 {
                     changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
                 }

@@ -71,4 +71,13 @@ public class GameManager : MonoBehaviour {
         GMGSDK.SendPageLog(false, "PanelLoading", "PanelMain", "next");
         SoundManager.self.SetPlayBgAC(SoundManager.self.ef_UI);
     }
+
+    private void Update()
+    {
+        // The device's back key runs the back handler of the panel on top.
+        if (Input.GetKeyDown(KeyCode.Escape) && Singleton<UIManager>.mInstance.PanelAction.Count > 0)
+        {
+            Singleton<UIManager>.mInstance.PanelAction[Singleton<UIManager>.mInstance.PanelAction.Count - 1]();
+        }
+    }
 }

@@ -390,11 +390,6 @@ public class GunStorePagePanel : MonoBehaviour
                 {
                     upMessage.SetActive(false);
                 }
-                // Replaces the serialized array with one of empty slots, so assigning
-                // curGunMessages[a].text in the loop below dereferences null whenever gunMessage
-                // is non-empty.
-                this.curGunMessages = new Text[guns[i].gunMessage.Length];
-
                 this.curGunLevelNum = guns[i].gunLevel;
                 this.upgradePayDiamond = guns[i].upgradePayDiamond;
                 this.upgradePayGold = guns[i].upgradePayGold;

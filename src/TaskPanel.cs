@@ -122,7 +122,33 @@ public class TaskPanel : MonoBehaviour
     void Update()
     {
         SetGirdeMove();
+        SetExpUp();
         SetExpSlider();
+    }
+
+    /// <summary>
+    /// While isShowExpup, the EXP earned moves onto the bar. A full bar below maxLevel raises the
+    /// level by one, the rest carrying over, and the level-up page gives that level's reward; a
+    /// further level waits until that page is closed.
+    /// </summary>
+    private void SetExpUp()
+    {
+        if (!DataManager.Instance.isShowExpup || DataManager.Instance.uiPanels.Contains(EnumUIType.UpdratePanel))
+        {
+            return;
+        }
+        ep = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers.level].ep;
+        if (DataManager.Instance._savePlayers.level < DataManager.Instance.maxLevel && DataManager.Instance._savePlayers.curEp >= ep)
+        {
+            DataManager.Instance._savePlayers.level += 1;
+            DataManager.Instance._savePlayers.curEp -= ep;
+            DataManager.Instance.isLevelUp = true;
+            DataManager.Instance._savePlayers.lastEp = DataManager.Instance._savePlayers.curEp;
+            DataManager.Instance.SetSaveData();
+            Singleton<UIManager>.mInstance.OpenUI(EnumUIType.UpdratePanel);
+            ShowRoleLevelUnlockAwrd();
+        }
+        DataManager.Instance._savePlayers.lastEp = DataManager.Instance._savePlayers.curEp;
     }
 
     private void OnEnable()

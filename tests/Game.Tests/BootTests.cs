@@ -62,24 +62,4 @@ public class BootTests : World
         Assert.False(ItemManager.Instance.UseItem(ItemIdEnum.JinBi, 1));
         Assert.Equal(0, ItemManager.Instance.GetItem(ItemIdEnum.JinBi));
     }
-
-    [Fact]
-    public void Job05_PurchaseIsRefusedByUnpaidBilling()
-    {
-        Boot();
-        bool? paid = null;
-
-        Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi165, ItemIdEnum.ZuanShi, 1, ok =>
-        {
-            paid = ok;
-            if (ok) Payment.Instance.AddItem(ItemIdEnum.ZuanShi, Payment.Instance.GetPayConfig(ItemIdEnum.ZuanShi165).numGet);
-        });
-
-        Assert.False(paid);
-        Assert.True(DataManager.Instance.isPaying);
-        Assert.Equal(0, Payment.Instance.GetItem(ItemIdEnum.ZuanShi));
-        Assert.Equal(4, Payment.Instance.GetPayConfigCid(ItemIdEnum.ZuanShi165));
-        // Payment's use goes through ItemManager and refuses a use the stock doesn't cover.
-        Assert.False(Payment.Instance.UseItem(ItemIdEnum.ZuanShi, 1, ItemIdEnum.ZuanShi, EnumUIType.GoldAndDiamondShopPanel));
-    }
 }

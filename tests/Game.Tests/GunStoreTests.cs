@@ -33,6 +33,7 @@ public class GunStoreTests : World
         store.stars = new Image[5];
         for (int s = 0; s < 5; s++)
             store.stars[s] = Child<Image>(store.gameObject, "star" + s);
+        store.curGunMessages = new[] { Child<Text>(store.gameObject, "message1"), Child<Text>(store.gameObject, "message2") };
         store.guns = new GunItem[16];
         for (int i = 0; i < 16; i++)
         {
@@ -49,6 +50,7 @@ public class GunStoreTests : World
             gun.payGold = i == 1 ? 500 : -1;
             gun.payDiamond = i == 2 ? 60 : -1;
             gun.roleLevelLimit = i == 3 ? 5 : 1;
+            gun.gunMessage = new[] { "Gun" + i + " line 1", "Gun" + i + " line 2" };
             go.transform.SetParent(store.transform, false);
             go.SetActive(true);
             store.guns[i] = gun;
@@ -86,6 +88,7 @@ public class GunStoreTests : World
         Assert.Equal("39", store.curupGunDemager.text);
         Assert.Equal("30", store.curGunBolliterNum.text);
         Assert.Equal("270", store.upPrice.text);
+        Assert.Equal("Gun2 line 2", store.curGunMessages[1].text);
         Assert.Equal("60", store.price.text);
         Assert.True(store.diamondImg.gameObject.activeSelf);
         Assert.False(store.goldImg.gameObject.activeSelf);
@@ -232,19 +235,10 @@ public class GunStoreTests : World
         Assert.Equal(0, PlayerPrefs.GetInt("SaveSelectGunIs"));
     }
 
-    // The UpdratePanel prefab carries UpgradePanel; the scene's TaskManager holds the reward icons.
+    // The scene's TaskManager holds the reward icons.
     static UpgradePanel OpenLevelUp()
     {
-        GameObject prefab = Resources.Load<GameObject>("UIPrefab/UpdratePanel");
-        if (prefab.GetComponent<UpgradePanel>() == null)
-        {
-            UpgradePanel p = prefab.AddComponent<UpgradePanel>();
-            p.backBtn = Child<Button>(prefab, "backBtn");
-            p.goBtn = Child<Button>(prefab, "goBtn");
-            p.tip = Child<Text>(prefab, "tip");
-            p.Lv = Child<Text>(prefab, "Lv");
-            p.gride = Child<Transform>(prefab, "gride");
-        }
+        LevelUpPrefab();
         TaskManager.instence.gunsImg = new GameObject[16];
         for (int i = 0; i < 16; i++)
             TaskManager.instence.gunsImg[i] = new GameObject("gunImg" + i);

@@ -174,6 +174,7 @@ public class LevelSkillTests : World, IDisposable
     public void Pause_EscapeKeyWinAndLeaving()
     {
         Enemy enemy = Enter();
+        Assert.Empty(Singleton<UIManager>.mInstance.PanelAction);
         Key(KeyCode.Escape, true);
         Assert.Equal(0, Time.timeScale);
         Assert.True(Hud.pausePanel.activeSelf);

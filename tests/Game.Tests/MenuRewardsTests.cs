@@ -181,6 +181,21 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
+    public void HourlyDrawWithNothingNewKeepsTheOffer()
+    {
+        // Gun 7 is drawn; then guns 3 and 5 are owned and 7 is the offer, so an hour later it stays.
+        SignedInToday();
+        PlayerPrefs.SetInt("SaveGunI3IsHave", 1);
+        OpenLevelSelect();
+        Assert.Equal(2, Data.disCountGunIndex);
+        PlayerPrefs.SetString("LastHoruTime", HoursAgo(1.1));
+        NewStart();
+        ChoiceLevelPanel panel = OpenLevelSelect();
+        Assert.Equal(7, panel.recommendPage.gunID);
+        Assert.StartsWith("59:", panel.discountTimeStr.text);
+    }
+
+    [Fact]
     public void Job17_GunBagOffer()
     {
         SignedInToday();
@@ -189,11 +204,24 @@ public class MenuRewardsTests : World, IDisposable
         Assert.True(Panel(EnumUIType.GunsBag).activeSelf);
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(EnumUIType.GunsBag, Data.uiPanels.Last());
+        GunsBag bag = Panel(EnumUIType.GunsBag).GetComponent<GunsBag>();
+        Frames(1);
 
-        // Bought (the bag page's purchase sets and saves the flag): the button goes, also after a
-        // new start.
-        Data.isBuyGunsBag = true;
-        Data.SetSaveData();
+        // Unpaid: nothing changes.
+        Click(bag.buyBtn);
+        Assert.False(Data.isBuyGunsBag);
+        Assert.False(Data.isPaying);
+        Assert.True(bag.gameObject.activeSelf);
+
+        // Paid: the bag's guns (4, 8, 12 in the start scene) are owned and saved, the award page
+        // shows the bag, and the button goes, also after a new start.
+        GMGSDK.chargeResult = true;
+        Click(bag.buyBtn);
+        Assert.Equal(new[] { 4, 5, 8, 12 }, Data._savePlayers.haveGuns.Where(g => g.gunId > 0 && g.isHave).Select(g => g.gunId));
+        Assert.Equal(1, PlayerPrefs.GetInt("SaveGunI8IsHave"));
+        Assert.Equal(1, PlayerPrefs.GetInt("isBuyGunsBag"));
+        Assert.False(bag.gameObject.activeSelf);
+        Assert.Equal(new[] { EnumUIType.PanelMain, EnumUIType.ChoiceLevelPanel, EnumUIType.AwardPagePanel }, Data.uiPanels);
         Frames(1);
         Assert.False(panel.gunsBag.gameObject.activeSelf);
         NewStart();

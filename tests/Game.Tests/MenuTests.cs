@@ -44,10 +44,15 @@ public class MenuTests : World
         return bar;
     }
 
-    static AwardPagePanel OpenAwardPage(AwardType type, int num, int icon = 0)
+    static void AwardIcons()
     {
         Resources.Load<GameObject>("UIPrefab/AwardPagePanel").GetComponent<AwardPagePanel>().awardsp =
             Enumerable.Range(0, 5).Select(i => new Texture2D(64, 64) { name = "award" + i }).ToArray();
+    }
+
+    static AwardPagePanel OpenAwardPage(AwardType type, int num, int icon = 0)
+    {
+        AwardIcons();
         DataManager.Instance.awardtype = type;
         DataManager.Instance.awardNum = num;
         DataManager.Instance.gunsp = icon;
@@ -70,18 +75,68 @@ public class MenuTests : World
         Assert.Single(back);
 
         // The back key runs the top panel's handler: the store closes and the level select reopens.
-        back.Last()();
+        BackKey();
         Assert.False(Panel(EnumUIType.GunStorePagePanel).activeSelf);
         levelSelect = Panel(EnumUIType.ChoiceLevelPanel);
         Assert.True(levelSelect.activeSelf);
         Assert.Equal(new[] { EnumUIType.PanelMain, EnumUIType.ChoiceLevelPanel }, DataManager.Instance.uiPanels);
         Assert.Single(back);
 
-        back.Last()();
+        BackKey();
         Assert.False(levelSelect.activeSelf);
         Assert.True(Panel(EnumUIType.PanelMain).activeSelf);
         Assert.Equal(new[] { EnumUIType.PanelMain }, DataManager.Instance.uiPanels);
         Assert.Empty(back);
+        // With no panel handler left, the key does nothing.
+        BackKey();
+        Assert.True(Panel(EnumUIType.PanelMain).activeSelf);
+        Assert.Equal(new[] { EnumUIType.PanelMain }, DataManager.Instance.uiPanels);
+    }
+
+    // The device's back key, held down for one frame.
+    static void BackKey()
+    {
+        Input.down.Add(KeyCode.Escape);
+        Frames(1);
+    }
+
+    [Fact]
+    public void Job05_BuyAPackInTheShop()
+    {
+        BootMenu();
+        AwardIcons();
+        Click(TopBar().goldBtn);
+        GoldAndDiamondShopPanel shop = Panel(EnumUIType.GoldAndDiamondShopPanel).GetComponent<GoldAndDiamondShopPanel>();
+        Frames(1);
+        Assert.True(shop.goldPage.activeSelf);
+        Assert.False(shop.diamondPage.activeSelf);
+
+        // Billing answers unpaid: nothing is granted, and the paying flag is cleared.
+        Click(shop.gold65000Btn);
+        Assert.Equal(0, DataManager.Instance.goldNum);
+        Assert.False(DataManager.Instance.isPaying);
+        Assert.Null(Panel(EnumUIType.AwardPagePanel));
+
+        // Paid: the award page credits the pack's numGet and saves it.
+        GMGSDK.chargeResult = true;
+        Click(shop.gold65000Btn);
+        AwardPagePanel page = Panel(EnumUIType.AwardPagePanel).GetComponent<AwardPagePanel>();
+        Assert.True(page.gameObject.activeSelf);
+        Assert.Equal("award4", page.awardImg.texture.name);
+        Assert.Equal(65000, PlayerPrefs.GetInt("GoldNum"));
+        Frames(1);
+        Click(page.doneBtn);
+
+        // The page's free video pays the shop video's gold; back returns to the main menu.
+        Click(shop.videoBtn);
+        Assert.Equal(65500, DataManager.Instance.goldNum);
+        Assert.Equal((int)VedioWatchPos.ShopVideo, GMGSDK.lastAdPos);
+        Frames(1);
+        Click(Panel(EnumUIType.AwardPagePanel).GetComponent<AwardPagePanel>().doneBtn);
+        Click(shop.backBtn);
+        Assert.False(shop.gameObject.activeSelf);
+        Assert.True(Panel(EnumUIType.PanelMain).activeSelf);
+        Assert.Equal(new[] { EnumUIType.PanelMain }, DataManager.Instance.uiPanels);
     }
 
     [Fact]

@@ -151,6 +151,44 @@ public class RewardTests : World
     }
 
     [Fact]
+    public void Job23_ExpEarnedRaisesTheLevel()
+    {
+        // 290 of level 3's 300 EXP: the bar shows it and no level is gained.
+        TaskInput();
+        LevelUpPrefab();
+        DataManager.Instance._savePlayers.level = 3;
+        DataManager.Instance._savePlayers.curEp = 290;
+        TaskManager.instence.curFinishLuckAwardNum = 1;
+        TaskPanel panel = Open<TaskPanel>(EnumUIType.TaskPanel);
+        Assert.Equal("290/300", panel.expText.text);
+        Assert.Null(Panel(EnumUIType.UpdratePanel));
+
+        // A task's 15 EXP, once its award page closes: level 4 with 5 carried, saved, and the
+        // level-up page gives level 4's 300 gold.
+        Frames(40);
+        Click(panel.tf.GetComponentsInChildren<TaskIt>().Single(t => t.taskId == 14).getBtn);
+        Frames(1);
+        Assert.Equal(3, DataManager.Instance._savePlayers.level);
+        CloseAward();
+        Frames(2);
+        Assert.Equal(4, PlayerPrefs.GetInt("PlayerLevel"));
+        Assert.Equal(5, PlayerPrefs.GetFloat("CurEp"));
+        Assert.True(DataManager.Instance.isLevelUp);
+        Assert.Equal("5/430", panel.expText.text);
+        UpgradePanel up = Panel(EnumUIType.UpdratePanel).GetComponent<UpgradePanel>();
+        Assert.Equal("Lv.4", up.Lv.text);
+        Assert.Equal(300, DataManager.Instance.goldNum);
+
+        // The top level gains none.
+        Click(up.backBtn);
+        DataManager.Instance._savePlayers.level = DataManager.Instance.maxLevel;
+        DataManager.Instance._savePlayers.curEp = 5000;
+        Frames(1);
+        Assert.Equal(15, DataManager.Instance._savePlayers.level);
+        Assert.False(Panel(EnumUIType.UpdratePanel).activeSelf);
+    }
+
+    [Fact]
     public void Job25_DailyTasks()
     {
         TaskInput();
@@ -256,7 +294,6 @@ public class RewardTests : World
     public void Job27_VideoForAnAward()
     {
         // Main menu video button: the diamonds set for the shop video.
-        DataManager.Instance.PayConfigItems = DataManager.Instance.PayConfigItems.Append(new PayConfig { chargId = 20, itemType = ItemIdEnum.ShopVideoZuanShi, numGet = 5 }).ToArray();
         UnderframePanel under = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UnderframePanel")).GetComponent<UnderframePanel>();
         Frames(1);
         Click(under.videoBtn);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -68,6 +69,21 @@ public abstract class World
         go.transform.SetParent(parent.transform, false);
         go.SetActive(active);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    // The UpdratePanel prefab carries UpgradePanel.
+    protected static void LevelUpPrefab()
+    {
+        GameObject prefab = Resources.Load<GameObject>("UIPrefab/UpdratePanel");
+        if (prefab.GetComponent<UpgradePanel>() == null)
+        {
+            UpgradePanel p = prefab.AddComponent<UpgradePanel>();
+            p.backBtn = Child<Button>(prefab, "backBtn");
+            p.goBtn = Child<Button>(prefab, "goBtn");
+            p.tip = Child<Text>(prefab, "tip");
+            p.Lv = Child<Text>(prefab, "Lv");
+            p.gride = Child<Transform>(prefab, "gride");
+        }
     }
 
     // The level-select prefab's three pages, which it reads when it wakes.
