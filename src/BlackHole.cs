@@ -77,7 +77,6 @@ public class BlackHole : MonoBehaviour
         ap.gunType = GameGunType.散弹枪;
         // The default damage is int.MaxValue; bosses and the named heavy type instead take a share
         // of their current HP.
-        ap.damage = 0x7fffffff;
         ap.enemySite = EnemySite.Body;
         ap.isSpecialDead = true;
         // Iterates backwards because a hit enemy may leave LevelEnemys during ReceiveAttack.
@@ -85,10 +84,9 @@ public class BlackHole : MonoBehaviour
         {
             if (Vector3.Distance(LevelManager.instance.LevelEnemys[i].curTransform.position, curTransform.position) <= attractRadius)
             {
+                ap.damage = 0x7fffffff;
                 if (LevelManager.instance.LevelEnemys[i].isBoss)
                 {
-                    // ap is reused across targets, so after a boss or heavy enemy the lowered
-                    // damage carries over to later ordinary enemies.
                     ap.damage = LevelManager.instance.LevelEnemys[i].HP * 0.2f;
                 }
                 else if (LevelManager.instance.LevelEnemys[i].curMonsterId == MonsterId.胖普通怪)

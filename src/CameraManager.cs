@@ -12,7 +12,8 @@ public enum CameraShakeType
 /// 主镜头. The rig is this object (curTransform, follows the player's head and turns to aim) >
 /// tremblingTf (shakes, tilts on death, hidden during camera events) > mainCameraTf > playerGun.
 /// Fires through the gun, switches the near (sniper) view, locks on enemies, and tells GamePanel
-/// about enemies out of view on the left or right, which QuickChangeCamera turns to.
+/// about enemies out of view on the left or right, which QuickChangeCamera turns to. A drag on
+/// the screen turns the view.
 /// </summary>
 public class CameraManager : MonoBehaviour
 {
@@ -35,6 +36,8 @@ public class CameraManager : MonoBehaviour
     Vector3 lockPos;
     Enemy leftEnemy, rightEnemy;
     Coroutine shakeCoroutine;
+    bool isDrag;
+    Vector3 dragPos;
 
     void Awake()
     {
@@ -44,7 +47,32 @@ public class CameraManager : MonoBehaviour
 
     void Update()
     {
+        CheckDrag();
         CheckSideEnemy();
+    }
+
+    /// <summary>
+    /// While the screen is held, its movement turns the view at GamePanel's crossStarMoveSpeed (the
+    /// press itself only takes the position); a drag ends the drag hint (滑动) when it shows.
+    /// </summary>
+    void CheckDrag()
+    {
+        if (!Input.GetMouseButton(0) || GamePanel.instance == null)
+        {
+            isDrag = false;
+            return;
+        }
+        Vector3 delta = (Input.mousePosition - dragPos) * GamePanel.instance.crossStarMoveSpeed;
+        if (isDrag && delta != Vector3.zero)
+        {
+            curTransform.eulerAngles += new Vector3(-delta.y, delta.x, 0);
+            if (GuidePanel.Instance != null && GuidePanel.Instance.DragObj.activeSelf)
+            {
+                GuidePanel.Instance.SetGuidePanelInit();
+            }
+        }
+        isDrag = true;
+        dragPos = Input.mousePosition;
     }
 
     void LateUpdate()

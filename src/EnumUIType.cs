@@ -13,6 +13,7 @@ public enum EnumUIType
     TurntablePanel,
     GunStorePagePanel,
     WinPanel,
+    PanelFailed,
     PanelTutorial,
     PanelLoading,
     GoldAndDiamondShopPanel,

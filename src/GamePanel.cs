@@ -270,6 +270,11 @@ public class GamePanel : MonoBehaviour {
     public bool isNeedGuide;
 
     /// <summary>
+    /// 第0章下一个要显示的教学提示（滑动、开火、换子弹依次，TeachCollider使用）
+    /// </summary>
+    public int guideI;
+
+    /// <summary>
     /// 判断是否可以开枪
     /// </summary>
     public bool isCanClickFight;
@@ -391,6 +396,9 @@ public class GamePanel : MonoBehaviour {
     public void SetEndlessLevel(int count) {
         if(LevelManager.instance.curChapterType==ChapterType.无尽关卡) {
             endlessLevel.SetActive(true);
+            // The counter shows the wave now coming: the first plus the waves cleared.
+            bociNum = DataManager.Instance.boci + count;
+            SetBatch();
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 人质. Its appearance switches the level to hostage mode: enemies go for it (DistanceAttack hits
-/// only the hostage), and its death fails the level like the player's.
+/// only the hostage), and its death fails the level like the player's (PanelFailed opens).
 /// </summary>
 public class Hostage : RoleBase
 {
@@ -32,6 +32,7 @@ public class Hostage : RoleBase
             curHp = 0;
             isDead = true;
             GameManager.instance.gamestate = GameState.Failed;
+            Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelFailed);
         }
     }
 

@@ -103,7 +103,8 @@ public class OilBox : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < LevelManager.instance.LevelEnemys.Count; i++)
+        // Iterates backwards because a hit enemy may leave LevelEnemys during ReceiveAttack.
+        for (int i = LevelManager.instance.LevelEnemys.Count - 1; i >= 0; i--)
         {
             // Damage is reset for every enemy because the same ap object is reused. Bosses take
             // 20% of their HP and the fat normal type takes 50%; everything else takes

@@ -145,7 +145,7 @@ public class Player : RoleBase {
 	    
 	    CheckPlayerMove ();
         //让人物无障碍贴到对应需贴附位置
-	    if(curRoleMoveState==RoleMoveState.Stop&&targetTf!=null){
+	    if(curRoleMoveState==RoleMoveState.Move&&targetTf!=null){
 	        Vector3 dir = (targetTf.position - curTransform.position).normalized;
 	        curTransform.position = Vector3.MoveTowards(curTransform.position,targetTf.position,curMoveSpeed*Time.deltaTime);
 	    }
@@ -202,6 +202,8 @@ public class Player : RoleBase {
 				isStopDoEvent = false;
                 //在消灭完一波怪之后随机播放节节语音(避免连续点击消灭全屏怪然后语音被覆盖)
                 SoundManager.self.SetPlayPlayerSpeak(SoundManager.self.enemyWaveUnlockAc[UnityEngine.Random.Range(0, SoundManager.self.enemyWaveUnlockAc.Length)]);
+                //每清完一波，在本章的奖励箱点刷出奖励箱
+                PlayerManager.Instance.CreatWaveAwardBox();
             }
         }
 	}
@@ -358,6 +360,7 @@ public class Player : RoleBase {
 	        isDead = true;
 	        CameraManager.instance.SetPlayerDeadCamera(true);
 	        GameManager.instance.gamestate = GameState.Failed;
+	        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelFailed);
         }
         //鲁莽狂尼受击节节语音
         if (UnityEngine.Random.Range(0, 100) < 40)
@@ -386,11 +389,12 @@ public class Player : RoleBase {
 	    ap.hitPoint = Vector3.zero;
 	    ap.isSpecialDead = true;
 	    // In hostage mode the hostage is revived and the 10-unit clear centres on it; the hero's
-	    // HP and state are left alone.
+	    // HP and state are left alone. Both loops walk backwards, as a killed enemy leaves LevelEnemys
+	    // at once.
 	    if (LevelManager.instance.curCombatMode == CombatMode.人质模式)
 	    {
 	        Hostage.Instance.SetRelive();
-            for (int i = 0; i < LevelManager.instance.LevelEnemys.Count; i++)
+            for (int i = LevelManager.instance.LevelEnemys.Count - 1; i >= 0; i--)
             {
                 // The two clown enemy types are never cleared by revival.
                 if (LevelManager.instance.LevelEnemys[i].monsterType != EnemyType.小丑怪J && LevelManager.instance.LevelEnemys[i].monsterType != EnemyType.小丑怪K  && Vector3.Distance(LevelManager.instance.LevelEnemys[i].curTransform.position, Hostage.Instance.curTransform.position) <= 10)
@@ -406,7 +410,7 @@ public class Player : RoleBase {
 	        isDead = false;
 	        CameraManager.instance.SetPlayerDeadCamera(false);
 	        GameManager.instance.gamestate = GameState.GameRun;
-	        for (int i = 0; i < LevelManager.instance.LevelEnemys.Count; i++)
+	        for (int i = LevelManager.instance.LevelEnemys.Count - 1; i >= 0; i--)
 	        {
 	            if (LevelManager.instance.LevelEnemys[i].monsterType != EnemyType.小丑怪J && LevelManager.instance.LevelEnemys[i].monsterType != EnemyType.小丑怪K && Vector3.Distance(LevelManager.instance.LevelEnemys[i].curTransform.position, curTransform.position) <= 10)
 	            {

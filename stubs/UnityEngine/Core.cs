@@ -811,12 +811,13 @@ namespace UnityEngine
     public static class Input
     {
         public static HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        public static HashSet<int> mouseUp = new HashSet<int>();
+        public static HashSet<int> mouseUp = new HashSet<int>(), mouseHeld = new HashSet<int>();
         public static Vector3 mousePosition;
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
+        public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
     }
 
     // Kept in memory, written to a file on Save (and read back from it at the next start).

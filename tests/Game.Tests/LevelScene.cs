@@ -28,8 +28,9 @@ public static class LevelScene
         return infos;
     }
 
-    // Loads the chapter through LevelManager.loadGameLevel, builds its scene, runs 1.5 s.
-    public static void Enter(int chapter = 2, int enemies = 1)
+    // Loads the chapter through LevelManager.loadGameLevel, builds its scene (plus the test's own
+    // scene content, if given), runs 1.5 s.
+    public static void Enter(int chapter = 2, int enemies = 1, System.Action scene = null)
     {
         StartSceneValues();
         DataManager.Instance.curSelectChapterI = chapter;
@@ -38,6 +39,7 @@ public static class LevelScene
         for (int i = 0; i < 10 && menuObject != null; i++)
             Frame.Step(1f / 30f);
         Build(chapter, enemies);
+        if (scene != null) scene();
         Frames(45);
     }
 

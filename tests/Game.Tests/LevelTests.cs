@@ -21,8 +21,8 @@ public class LevelTests : World
         Assert.Equal(GameState.GameRun, GameManager.instance.gamestate);
         Assert.False(Panel(EnumUIType.PanelLoading).activeSelf);
         Assert.True(Panel(EnumUIType.GamePanel).activeSelf);
-        // Placed at P0, whose spring drew the gun and started the wave; then on to P1.
-        Assert.Equal(LevelScene.path.pathPointTFs[1].position, Player.instance.transform.position);
+        // Placed at P0, whose spring drew the gun and started the wave, which holds it there.
+        Assert.Equal(LevelScene.path.pathPointTFs[0].position, Player.instance.transform.position);
         Assert.Equal(GunState.Idle, Gun.curGunStateType);
         Enemy enemy = Assert.Single(LevelManager.instance.LevelEnemys);
         Assert.Equal(300, enemy.HP);
