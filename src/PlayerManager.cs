@@ -55,10 +55,6 @@ public class PlayerManager : MonoBehaviour {
 	}
 
 	public void CreatWaveAwardBox(){
-		// A chapter with no crate points has no wave crate.
-		if (awardBoxCreatPoints == null || awardBoxCreatPoints.Length == 0) {
-			return;
-		}
 		if (CurAwardBox != null) {
 			CurAwardBox.SetActive (false);
 		}

@@ -223,16 +223,6 @@ public class LevelExtrasTests : World, System.IDisposable
         Assert.Equal(1, TaskManager.instence.curShotBoxNum);
     }
 
-    // A trigger zone of component T at pos (a kinematic body, so the engine reports who enters).
-    static T Zone<T>(Vector3 pos) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<Rigidbody>().isKinematic = true;
-        return go.AddComponent<T>();
-    }
-
     [Fact]
     public void Triggers_GunSwitchCameraEventEnemyStopAndBlackHole()
     {
@@ -247,7 +237,7 @@ public class LevelExtrasTests : World, System.IDisposable
         // A gun-switch trigger on the path: a rifle in near view goes back to far view, then gun 3 is drawn.
         cm.ChangeView();
         Assert.True(cm.isViewNear);
-        GunSwitchTrigger gunTrigger = Zone<GunSwitchTrigger>(player.curTransform.position);
+        GunSwitchTrigger gunTrigger = LevelScene.Zone<GunSwitchTrigger>(player.curTransform.position);
         gunTrigger.GunI = 3;
         LevelScene.Frames(70);
         Assert.False(gunTrigger);
@@ -268,7 +258,7 @@ public class LevelExtrasTests : World, System.IDisposable
 
         // An enemy walking into a stop zone gets up (rise clip 1) in place, hittable, then goes on.
         near.curTransform.gameObject.AddComponent<CapsuleCollider>();
-        SetEnemyStopToDoSomething stop = Zone<SetEnemyStopToDoSomething>(near.curTransform.position);
+        SetEnemyStopToDoSomething stop = LevelScene.Zone<SetEnemyStopToDoSomething>(near.curTransform.position);
         stop.enemyState = EnemyState.起身;
         stop.enemyComeStateI = 1;
         LevelScene.Frames(1);
@@ -337,7 +327,7 @@ public class LevelExtrasTests : World, System.IDisposable
         Assert.False(page.BGImg.gameObject.activeSelf);
 
         // The player walks into a talk trigger: its lines show one at a time, the game paused.
-        TalkItem trigger = Zone<TalkItem>(Player.instance.curTransform.position);
+        TalkItem trigger = LevelScene.Zone<TalkItem>(Player.instance.curTransform.position);
         trigger.tasks = new[] { "Hold on.", "Go!" };
         LevelScene.Frames(15);
         TalkMessage message = panel.talkPanel.GetComponent<TalkMessage>();
@@ -420,7 +410,7 @@ public class LevelExtrasTests : World, System.IDisposable
         GameManager.instance.hostageObj = hostage;
         // The chapter's defend stretch, where the player walks into the hostage trigger.
         LevelManager.instance.SetCombatMode(CombatMode.正常守住);
-        HostageCreatCollider creat = Zone<HostageCreatCollider>(Player.instance.curTransform.position);
+        HostageCreatCollider creat = LevelScene.Zone<HostageCreatCollider>(Player.instance.curTransform.position);
         creat.hostageCreatPoint = new GameObject("HostagePoint").transform;
         creat.hostageCreatPoint.position = new Vector3(0, 0, 2);
         LevelScene.Frames(2);

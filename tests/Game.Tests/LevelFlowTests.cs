@@ -36,16 +36,6 @@ public class LevelFlowTests : World, System.IDisposable
         LevelScene.Frames(1);
     }
 
-    // A trigger zone of component T at pos (a kinematic body, so the engine reports who enters).
-    static T Zone<T>(Vector3 pos) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<Rigidbody>().isKinematic = true;
-        return go.AddComponent<T>();
-    }
-
     [Fact]
     public void Job28_MovesOnOnceTheWaveIsCleared()
     {
@@ -72,9 +62,8 @@ public class LevelFlowTests : World, System.IDisposable
         });
         Assert.Equal(Vector3.zero, Hero.transform.position);   // held by the wave
 
-        // The wave cleared, the player walks on (this chapter has no crate points: no crate, no error).
+        // The wave cleared, the player walks on.
         LevelScene.ShootDead(LevelManager.instance.LevelEnemys[0]);
-        LevelScene.playerManager.CreatWaveAwardBox();
         LevelScene.Frames(30);
         float z = Hero.transform.position.z;
         Assert.InRange(z, 0.5f, 1.5f);
@@ -136,7 +125,7 @@ public class LevelFlowTests : World, System.IDisposable
         System.Func<string> hint = () =>
         {
             // The enemy's head and body enter a new zone at once: one hint.
-            Zone<TeachCollider>(at).GetComponent<BoxCollider>().size = new Vector3(1, 4, 1);
+            LevelScene.Zone<TeachCollider>(at).GetComponent<BoxCollider>().size = new Vector3(1, 4, 1);
             LevelScene.Frames(1);
             return panel.guidePanel.gameObject.activeSelf ? panel.guidePanel.talkMes.text : null;
         };
@@ -238,7 +227,7 @@ public class LevelFlowTests : World, System.IDisposable
         hostage.AddComponent<Hostage>().HP = 100;
         System.Func<int> zone = () =>
         {
-            Zone<HostageCreatCollider>(Hero.curTransform.position).hostageCreatPoint = LevelScene.enemyGoal;
+            LevelScene.Zone<HostageCreatCollider>(Hero.curTransform.position).hostageCreatPoint = LevelScene.enemyGoal;
             LevelScene.Frames(2);
             return GamePanel.instance.getGoldNumPar.GetComponentsInChildren<HostageBlood>().Length;
         };
@@ -307,16 +296,8 @@ public class LevelFlowTests : World, System.IDisposable
     public void Job33_WaveCrate()
     {
         Boot();
-        WoodenBox crate = null;
-        // Scene input: the chapter's one crate point, hidden.
-        LevelScene.Enter(2, scene: () =>
-        {
-            GameObject point = new GameObject("CratePoint");
-            point.SetActive(false);
-            crate = point.AddComponent<WoodenBox>();
-            crate.destroyObj = LevelScene.Prefab("Fx");
-            LevelScene.playerManager.playerCreats[0].awardBoxCreatPoints = new[] { point };
-        });
+        LevelScene.Enter(2);
+        WoodenBox crate = LevelScene.playerManager.playerCreats[0].awardBoxCreatPoints[0].GetComponent<WoodenBox>();
         Assert.False(crate.gameObject.activeSelf);
 
         LevelScene.ShootDead(LevelManager.instance.LevelEnemys[0]);

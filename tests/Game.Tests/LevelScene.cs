@@ -157,7 +157,11 @@ public static class LevelScene
         GameObject pm = Node("PlayerManager", null, Vector3.zero, scene);
         playerManager = pm.AddComponent<PlayerManager>();
         playerManager.playerPre = playerPrefab;
-        playerManager.playerCreats = new[] { new PlayerManager.PlayerCreat { pathBase = pathGo.transform, creatPoint = p0, chapterI = chapter, awardBoxCreatPoints = new GameObject[0] } };
+        // The chapter's one wave crate point, hidden.
+        GameObject cratePoint = Node("CratePoint", null, new Vector3(3, 0, 8));
+        cratePoint.SetActive(false);
+        cratePoint.AddComponent<WoodenBox>().destroyObj = Prefab("Fx");
+        playerManager.playerCreats = new[] { new PlayerManager.PlayerCreat { pathBase = pathGo.transform, creatPoint = p0, chapterI = chapter, awardBoxCreatPoints = new[] { cratePoint } } };
 
         foreach (GameObject go in scene)
             go.SetActive(true);
@@ -209,6 +213,16 @@ public static class LevelScene
     public static GameObject Prefab(string name)
     {
         return Node(name, prefabs, Vector3.zero);
+    }
+
+    // A trigger zone of component T at pos (a kinematic body, so the engine reports who enters).
+    public static T Zone<T>(Vector3 pos) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        return go.AddComponent<T>();
     }
 
     static GameObject Node(string name, GameObject parent, Vector3 localPos, List<GameObject> scene = null)
