@@ -30,6 +30,13 @@ public class AwardPagePanel : MonoBehaviour
     public Texture VipImg;
     public Texture gunsBagImg;
 
+    private Vector3 awardImgPos;
+
+    void Awake()
+    {
+        awardImgPos = awardImg.transform.localPosition;
+    }
+
     // Use this for initialization
     void Start()
     {
@@ -52,6 +59,11 @@ public class AwardPagePanel : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
+        // Each award starts from the plain layout: the image shown at its place, the other two views hidden.
+        awardImg.gameObject.SetActive(true);
+        awardImg.transform.localPosition = awardImgPos;
+        goldAndDiamond.SetActive(false);
+        sorry.SetActive(false);
         switch (DataManager.Instance.awardtype)
         {
             case AwardType.BuyDiamond:
@@ -103,8 +115,8 @@ public class AwardPagePanel : MonoBehaviour
             case AwardType.GetGun:
                 {
                     titleText.text = "Purchase Succeeds";
-                    // Gun, skin and bag cases move the image down to -182 in local space; these
-                    // cases never restore it, so later awards keep that offset.
+                    // Gun, skin and bag cases move the image down to -182 in local space; OnEnable
+                    // puts it back for the next award.
                     awardImg.texture = gunsprite[DataManager.Instance.gunsp];
                     awardImg.SetNativeSize();
                     awardImg.transform.localPosition = new Vector3(0, -182, 0);
@@ -129,8 +141,7 @@ public class AwardPagePanel : MonoBehaviour
             case AwardType.GoldAndDiam:
                 {
                     titleText.text = "Congratulations!";
-                    // Only these cases turn the award image off; none of the shown code turns it
-                    // back on.
+                    // Only these cases turn the award image off; OnEnable turns it back on.
                     awardImg.gameObject.SetActive(false);
                     goldAndDiamond.SetActive(true);
                     sorry.SetActive(false);

@@ -403,15 +403,25 @@ public class ChoiceLevelPanel : MonoBehaviour
         }
 
         // This runs every frame. The reroll happens only after isRestDiscountGun was set above,
-        // and the flag is cleared at once, so one purchase causes one reroll. Unlike
-        // ShowRecommend, this pick does not skip owned guns or the current index.
+        // and the flag is cleared at once, so one purchase causes one reroll. As in
+        // ShowRecommend, the pick skips owned guns and the current index; with none left, the
+        // offer stays.
         if(DataManager.Instance.isChangeReconMendeGun)
         {
-            if (isRestDiscountGun)
+            bool isNewGunLeft = false;
+            for (int i = 0; isRestDiscountGun && i < DataManager.Instance.reconmendGun.Length; i++)
+            {
+                isNewGunLeft |= !FindDiscountGun(i);
+            }
+            if (isNewGunLeft)
             {
                 isRestDiscountGun = false;
 
                 int changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
+                while (FindDiscountGun(changegunId))
+                {
+                    changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
+                }
                 DataManager.Instance.disCountGunIndex = changegunId;
                 SetDisCountInit(changegunId);
                 ChangeReconmend();

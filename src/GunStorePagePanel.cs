@@ -314,8 +314,8 @@ public class GunStorePagePanel : MonoBehaviour
                     }
                 }
 
-                // Diamond price wins when both are set. When neither is, buyPrice keeps the
-                // previous gun's value, and the discount branch below overwrites "FREE".
+                // Diamond price wins when both are set. When neither is, buyPrice is 0 and the
+                // label reads "FREE".
                 if (guns[i].payDiamond > 0)
                 {
                     diamondImg.gameObject.SetActive(true);
@@ -333,6 +333,7 @@ public class GunStorePagePanel : MonoBehaviour
                     diamondImg.gameObject.SetActive(false);
                     goldImg.gameObject.SetActive(false);
                     price.text = "FREE";
+                    buyPrice = 0;
                 }
 
                 if (guns[i].isDisCount)
@@ -347,7 +348,7 @@ public class GunStorePagePanel : MonoBehaviour
                 else
                 {
                     oldPrice.gameObject.SetActive(false);
-                    price.text = buyPrice + string.Empty;
+                    price.text = buyPrice > 0 ? buyPrice + string.Empty : "FREE";
                     disCountImg.gameObject.SetActive(false);
                 }
 
@@ -550,22 +551,20 @@ public class GunStorePagePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Gold is checked first with &gt;= 0, so a gold cost of 0 takes the gold branch, and the
-    /// diamond branch runs only for a negative gold cost.
+    /// A gold cost above 0 is paid in gold; otherwise the diamond cost, where it is 0 or more.
     /// </summary>
     public void SetUpgrade()
     {
-        if (upgradePayGold >= 0)
+        if (upgradePayGold > 0)
         {
             if (DataManager.Instance.goldNum - upgradePayGold >= 0)
             {
                 SoundManager.self.SetPlayUIBtnSound(SoundManager.self.uiBtnAudioClip[4]);
-                // The task upgrade counter goes up once funds pass, even when the gun is already
-                // at max level and nothing is charged.
-                TaskManager.instence.curUpgradeGunNum++;
 
                 if (curGunLevelNum < gunMaskLevel)
                 {
+                    // The task upgrade counter goes up only for an upgrade that happens.
+                    TaskManager.instence.curUpgradeGunNum++;
                     // Deactivating the effect first makes SetActive(true) restart it on a repeat
                     // click; the coroutine below hides it after 1 second.
                     if (efffect.activeSelf)
@@ -609,10 +608,9 @@ public class GunStorePagePanel : MonoBehaviour
         {
             if (DataManager.Instance.diamondNum - upgradePayDiamond >= 0)
             {
-                TaskManager.instence.curUpgradeGunNum++;
-
                 if (curGunLevelNum < gunMaskLevel)
                 {
+                    TaskManager.instence.curUpgradeGunNum++;
                     if (efffect.activeSelf)
                     {
                         efffect.SetActive(false);

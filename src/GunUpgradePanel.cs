@@ -152,9 +152,8 @@ public class GunUpgradePanel : MonoBehaviour {
                 if (gunId == guns[i].gunId)
                 {
                     gunNameImg.sprite = guns[i].gunName;
-                    // && binds tighter than ||, and gunId cannot equal both 4 and 5, so only gun 9
-                    // shows damage as "damage*bulletMaxNum".
-                    if (gunId == 4 && gunId == 5 || gunId == 9)
+                    // Guns 4, 5 and 9 show damage as "damage*bulletMaxNum".
+                    if (gunId == 4 || gunId == 5 || gunId == 9)
                     {
                         gunDemage.text = ConfigData.Instance().gunConfigData[gunId][lv].damage + "*" + ConfigData.Instance().gunConfigData[gunId][lv].bulletMaxNum;
                     }

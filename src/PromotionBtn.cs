@@ -50,8 +50,8 @@ public class PromotionBtn : MonoBehaviour {
             }
 
             Button btn = GetComponent<Button>();
-            // Adds a listener on every enable, so a button enabled repeatedly gets one listener
-            // per enable.
+            // The listener of an earlier enable is taken off first, so a click runs it once.
+            btn.onClick.RemoveListener(OnBtnClick);
             btn.onClick.AddListener(OnBtnClick);
 
             // Logs one display of this promotion by slot and game id each time the button is shown

@@ -96,9 +96,11 @@ public class PromotionManager : MonoBehaviour
 
                 //加载是否成功
                 //检测加载的icon是否是1x1的空图片。
-                if (string.IsNullOrEmpty(iconWWW.error) && iconWWW.texture != null && iconWWW.texture.width > 32)
+                // Each read of texture makes a new copy, so it is read once.
+                Texture2D iconTexture = string.IsNullOrEmpty(iconWWW.error) ? iconWWW.texture : null;
+                if (iconTexture != null && iconTexture.width > 32)
                 {
-                    vo.iconTexture = iconWWW.texture;
+                    vo.iconTexture = iconTexture;
                     break;
                 }
                 else
@@ -117,9 +119,10 @@ public class PromotionManager : MonoBehaviour
                 yield return bannerWWW;
 
                 //加载是否成功
-                if (string.IsNullOrEmpty(bannerWWW.error) && bannerWWW.texture != null && bannerWWW.texture.width > 32)
+                Texture2D bannerTexture = string.IsNullOrEmpty(bannerWWW.error) ? bannerWWW.texture : null;
+                if (bannerTexture != null && bannerTexture.width > 32)
                 {
-                    vo.bannerTexture = bannerWWW.texture;
+                    vo.bannerTexture = bannerTexture;
                     break;
                 }
                 else
@@ -137,9 +140,10 @@ public class PromotionManager : MonoBehaviour
                 yield return imgWWW;
 
                 //加载是否成功
-                if (string.IsNullOrEmpty(imgWWW.error) && imgWWW.texture != null && imgWWW.texture.width > 32)
+                Texture2D imgTexture = string.IsNullOrEmpty(imgWWW.error) ? imgWWW.texture : null;
+                if (imgTexture != null && imgTexture.width > 32)
                 {
-                    vo.imgTexture = imgWWW.texture;
+                    vo.imgTexture = imgTexture;
                     break;
                 }
                 else

@@ -40,9 +40,8 @@ public class SignInEvent : MonoBehaviour
             // "Days" counts sign-ins already claimed and is 0 when the key is absent; every
             // earlier slot is greyed before today's reward is shown.
             days = PlayerPrefs.GetInt("Days");
-            // days indexes shadows and lights directly, so both arrays need at least as many
-            // entries as the highest saved count, or this loop throws.
-            for (int i = 0; i < days; i++)
+            // After the seventh claim days passes the slots; every slot is then greyed.
+            for (int i = 0; i < days && i < shadows.Length; i++)
             {
                 shadows[i].SetActive(true);
                 lights[i].SetActive(false);
@@ -60,7 +59,7 @@ public class SignInEvent : MonoBehaviour
         {
             Debug.Log("时间没到，还不能签到");
             days = PlayerPrefs.GetInt("Days");
-            for (int i = 0; i < days; i++)
+            for (int i = 0; i < days && i < shadows.Length; i++)
             {
                 shadows[i].SetActive(true);
                 lights[i].SetActive(false);

@@ -95,6 +95,7 @@ public class SoundManager : MonoBehaviour
         SetEffectAudioVolume(soundvoice);
         SetSpeakAudioVolume(soundvoice);
         SetPlayerSpeakAudioVolume(soundvoice);
+        uiBtnAS.volume = soundvoice;
     }
 
 

@@ -29,7 +29,7 @@ public class TaskPanel : MonoBehaviour
     public Transform gride;
     private GameObject obj;
     private GameObject obj1;
-    private bool isleft = true;
+    private bool isleft = false;
     private bool isright = true;
     void Start()
     {

@@ -64,19 +64,17 @@ public class TurntablePanel : MonoBehaviour
         {
             SetBack();
         }
+        // Each Set... method plays the button sound itself.
         if (go == diamondGetBtn.gameObject)
         {
-            SoundManager.self.SetPlayUIBtnSound(SoundManager.self.uiBtnAudioClip[1]);
             SetDiamondGet();
         }
         if (go == videoGetBtn.gameObject)
         {
-            SoundManager.self.SetPlayUIBtnSound(SoundManager.self.uiBtnAudioClip[1]);
             SetVideoGet();
         }
         if (go == freeGetBtn.gameObject)
         {
-            SoundManager.self.SetPlayUIBtnSound(SoundManager.self.uiBtnAudioClip[1]);
             SetFreeGet();
         }
 

@@ -183,7 +183,8 @@ public class GunStoreTests : World
         Profile(gold: 100, diamonds: 20);
         DataManager.Instance._savePlayers.haveGuns[5].isHave = true;
         GunStorePagePanel store = OpenStore(5);
-        // Gun 5 upgrades for diamonds only (15 at level 1).
+        // Gun 5 upgrades for diamonds only (15 at level 1), also beside a gold cost of 0.
+        store.upgradePayGold = 0;
         Click(store.UpgradeBtn);
         Assert.Equal(5, DataManager.Instance.diamondNum);
         Assert.Equal(100, DataManager.Instance.goldNum);

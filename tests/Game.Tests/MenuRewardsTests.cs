@@ -279,6 +279,18 @@ public class MenuRewardsTests : World, IDisposable
         Assert.Equal(100, Data.diamondNum);
         Assert.Equal(7, PlayerPrefs.GetInt("Days"));
         Assert.False(panel.sevensDayBtn.gameObject.activeSelf);
+
+        // Later days open the page with all seven slots claimed and give nothing more.
+        for (int day = 8; day <= 9; day++)
+        {
+            PlayerPrefs.SetString("FirstSignTime", HoursAgo(30));
+            NewStart();
+            OpenLevelSelect();
+            Frames(1);
+            Assert.Equal(day, PlayerPrefs.GetInt("Days"));
+        }
+        Assert.True(Panel(EnumUIType.SevenDaySignInPagePanel).GetComponent<SignInEvent>().shadows[6].activeSelf);
+        Assert.Equal(100, Data.diamondNum);
     }
 
     [Fact]
@@ -301,11 +313,18 @@ public class MenuRewardsTests : World, IDisposable
         ChoiceLevelPanel panel = OpenLevelSelect();
         Assert.Equal(7, panel.recommendPage.gunID);
         Data._savePlayers.haveGuns[7].isHave = true;
-        // Each frame draws again while the offer is owned, until it lands on the one gun left.
-        Frames(60);
+        // The next frame draws the one gun left.
+        Frames(1);
         Assert.Equal(3, panel.recommendPage.gunID);
         Assert.Equal(0, PlayerPrefs.GetInt("disCountGunIndex"));
         Assert.True(Data._savePlayers.haveGuns[3].isDiscount);
+
+        // Once every gun is owned, the offer and its hour stay.
+        Data._savePlayers.haveGuns[3].isHave = true;
+        Data.lastHourTime = HoursAgo(0.5);
+        Frames(3);
+        Assert.Equal(3, panel.recommendPage.gunID);
+        Assert.StartsWith("29:", panel.discountTimeStr.text);
     }
 
     [Fact]

@@ -173,6 +173,11 @@ public class MenuTests : World
         OpenAwardPage(AwardType.GoldAndDiam, 1).SetBack();
         Assert.Equal(5000, PlayerPrefs.GetInt("GoldNum"));
         Assert.Equal(280, PlayerPrefs.GetInt("DiamondNum"));
+        // The next award shows its icon again, and the pack's view goes.
+        AwardPagePanel page = OpenAwardPage(AwardType.BuyGold, 10, 4);
+        Assert.True(page.awardImg.gameObject.activeSelf);
+        Assert.False(page.goldAndDiamond.activeSelf);
+        page.SetBack();
         Assert.Equal(new[] { EnumUIType.PanelMain }, DataManager.Instance.uiPanels);
     }
 
@@ -350,6 +355,11 @@ public class MenuTests : World
         Assert.Equal(64, button.GetComponent<RawImage>().texture.width);
         Assert.Contains("promotion log: pos 1 game 7", shown);
         Assert.Contains("open promotion pos:1 id:7 url:store/7", Log(() => button.onClick.Invoke()));
+
+        // Shown again, one click still opens the link once.
+        button.gameObject.SetActive(false);
+        button.gameObject.SetActive(true);
+        Assert.Single(Log(() => button.onClick.Invoke()).Split('\n'), l => l.Contains("open promotion"));
     }
 
     [Fact]
