@@ -102,9 +102,9 @@ public class BulletCreat : MonoBehaviour
             List<RaycastHit> raycastHitList = new List<RaycastHit>();
             for (int j = 0; j < hits.Length; j++)
             {
-                // Colliders are deduplicated by transform name, so different objects that share a
-                // name count as a single hit.
-                if (!isHaveSameName(raycastHitList, hits[j].transform.name))
+                // Colliders are deduplicated by transform, so each object counts as one hit, even
+                // where objects share a name.
+                if (!isHaveSameName(raycastHitList, hits[j].transform))
                 {
                     raycastHitList.Add(hits[j]); ;
                 }
@@ -337,11 +337,11 @@ public class BulletCreat : MonoBehaviour
     }
 
     //是否有相同的对象
-    bool isHaveSameName(List<RaycastHit> list, string name)
+    bool isHaveSameName(List<RaycastHit> list, Transform target)
     {
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].transform.name == name)
+            if (list[i].transform == target)
                 return true;
         }
         return false;

@@ -125,6 +125,8 @@ public class EnemyCreat : MonoBehaviour
         // Starts true so the boss-stay delay is applied only after the last enemy of a boss wave
         // clears isSetDelay.
         isSetDelay = true;
+        // A creator enabled again starts a new run.
+        isModeStart = isSpawnOver = isAllOver = isCreatBoss = isCreatingBoss = false;
         StartSpawnEnemy();
         isWaveCreatOver = false;
         curEnemyCreatlist.Clear();
@@ -191,6 +193,8 @@ public class EnemyCreat : MonoBehaviour
                 // spawning over.
                 CurWaveI++;
                 CurBiontCreatI = 0;
+                // The next wave spawns its own bosses.
+                isCreatingBoss = false;
                 if (CurWaveI < EnemyWaves.Length)
                 {
                     WaitTime = EnemyWaves[CurWaveI].creatDelayTm;
@@ -328,6 +332,11 @@ public class EnemyCreat : MonoBehaviour
                 {
                     return;
                 }
+            }
+            // The last boss spawned counts too.
+            if (boss != null && !boss.isDead)
+            {
+                return;
             }
             //全部死亡
             isAllOver = true;

@@ -1371,11 +1371,11 @@ public class GamePanel : MonoBehaviour {
                 switch (guidetype)
                 {
                     case TeachEnum.滑动:
-                        // The finger moves to +60, then back to -60, and this repeats without end.
+                        // The finger moves to +60, then between -60 and +60 without end.
                         guidePanel.figer.transform.DOLocalMove(new Vector3(60, 0, 0), 0.75f).OnComplete(delegate ()
                         {
-                            guidePanel.figer.transform.DOLocalMove(new Vector3(-60, 0, 0), 0.75f);
-                        }).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+                            guidePanel.figer.transform.DOLocalMove(new Vector3(-60, 0, 0), 0.75f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        }).SetUpdate(true);
                         guidePanel.talkMes.text = guideFigers[i].talk;
                         // Each hint enables only the button it teaches.
                         isCanClickFight = false;

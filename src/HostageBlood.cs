@@ -99,7 +99,7 @@ public class HostageBlood : MonoBehaviour
             Transform ObjectHit = hitInfo.collider.gameObject.transform;
             // Any hit before the target (another object, a different layer or a different Enemy)
             // counts as blocking, so the target is out of view.
-            if (ObjectHit.gameObject.layer != ConstData.EnemyLayer || ObjectHit.GetComponentInParent<Enemy>() != enemy)
+            if (ObjectHit.gameObject.layer != ConstData.EnemyLayer || ObjectHit.GetComponentInParent<Enemy>() != enemy.GetComponentInParent<Enemy>())
             {
                 return false;
             }

@@ -307,8 +307,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// With no earlier target, the last living candidate in list order wins. Otherwise the
     /// candidate nearest the previous target wins, and on a tie the later one wins because the
-    /// check uses &lt;=. lastLockEnemy moves during the loop, so later distances are measured from
-    /// the newest pick.
+    /// check uses &lt;=. Every distance is measured from where the previous target was.
     /// </summary>
     void GetTheNearEnemy()
     {
@@ -329,15 +328,16 @@ public class LevelManager : MonoBehaviour
         else
         {
             float minDistance = float.MaxValue;
+            Vector3 lastPos = lastLockEnemy.curTransform.position;
             for (int i = 0; i < lockedEnemys.Count; i++)
             {
                 if (lockedEnemys[i] != null)
                 {
                     if (!lockedEnemys[i].isWillDead)
                     {
-                        if (Vector3.Distance(lockedEnemys[i].curTransform.position, lastLockEnemy.curTransform.position) <= minDistance)
+                        if (Vector3.Distance(lockedEnemys[i].curTransform.position, lastPos) <= minDistance)
                         {
-                            minDistance = Vector3.Distance(lockedEnemys[i].curTransform.position, lastLockEnemy.curTransform.position);
+                            minDistance = Vector3.Distance(lockedEnemys[i].curTransform.position, lastPos);
                             curLockedEnemy = lockedEnemys[i];
                             lastLockEnemy = curLockedEnemy;
                         }

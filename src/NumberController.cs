@@ -15,7 +15,7 @@ public class NumberController : MonoBehaviour
 
     /// <summary>
     /// Only the first 4 entries are written, because numbers are padded to 4 digits. The loop in
-    /// SetDelaySlideNumber still walks all 8, and entries 4 to 7 stay 0.
+    /// SetDelaySlideNumber walks one entry per digit column.
     /// </summary>
     public int[] eachBitNums = new int[8];        //分析得到的数每一位数
     private int targetNumber;                     //需要得到的目标数目
@@ -117,7 +117,7 @@ public class NumberController : MonoBehaviour
        
         // Leading zeros are skipped, so their columns stay hidden. A target of 0 shows nothing.
         bool judgefirstbitiszero = false;
-        for (int i = 0; i < eachBitNums.Length; i++)
+        for (int i = 0; i < numberParents.Length; i++)
         {
             if (judgefirstbitiszero == false)
             {
@@ -136,7 +136,7 @@ public class NumberController : MonoBehaviour
                         SetAlwaysSlideNumber(numberParents[j]);
                     }
 
-                    if (i == eachBitNums.Length - 1)
+                    if (i == numberParents.Length - 1)
                     {
                         isFinalState = true;
                     }
@@ -147,7 +147,7 @@ public class NumberController : MonoBehaviour
             }
             else
             {
-                if (i == eachBitNums.Length - 1)
+                if (i == numberParents.Length - 1)
                 {
                     isFinalState = true;
                     numberPanel.transform.DOScale(new Vector3(1, 1, 1), 0.1f).SetLoops(1, LoopType.Yoyo).SetDelay(0.3f);

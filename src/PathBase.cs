@@ -48,8 +48,9 @@ public class PathBase : MonoBehaviour
         GetPathPoints(curStayPathPoint);
         TweenParams tp = new TweenParams();
         // With speed-based tweening, the DOPath duration argument is read as speed in units per
-        // second.
-        tp.SetSpeedBased();
+        // second; in time mode it is the duration.
+        if (timeValue == TimeValue.speed)
+            tp.SetSpeedBased();
         //curStayPathPoint代表已经在那个脚标点上，如果是没到终点就继续下一个点  
         curTween = moveTF.DOPath(pathPoints, moveSpeed, pathType, pathMode, 10).SetAs(tp).SetEase(Ease.Linear).SetOptions(isClosePath, lockPosition, lockRotation).SetLookAt(0f);
         return curTween;
@@ -60,8 +61,8 @@ public class PathBase : MonoBehaviour
         float v;
         if (timeValue == TimeValue.speed)
         {
-            // timeScale is the ratio to the current speed, e.g. 6 / 3 gives 2×. This assumes
-            // curMoveSpeed is not zero.
+            // v is the ratio to the current speed, e.g. 6 / 3 gives 2×; timeScale takes it on, so
+            // it stays the ratio to the tween's own speed. This assumes curMoveSpeed is not zero.
             v = value / curMoveSpeed;
         }
         else
@@ -70,7 +71,7 @@ public class PathBase : MonoBehaviour
         }
         curMoveSpeed = value;
         if (curTween != null)
-            curTween.timeScale = v;
+            curTween.timeScale *= v;
     }
 
     //获得pathpoints

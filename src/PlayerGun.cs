@@ -259,7 +259,8 @@ public class PlayerGun : MonoBehaviour {
 			if(curGunStateType != GunState.Idle)return false;
 			break;
 		case GunState.ShowOver:
-			if(curGunStateType != GunState.Idle)return false;
+			// StartSwitch lets a reload be broken off by a new gun.
+			if(curGunStateType != GunState.Idle && curGunStateType != GunState.RefreshBullet)return false;
 			break;
 		}
 		return true;

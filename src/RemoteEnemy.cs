@@ -164,9 +164,9 @@ public class RemoteEnemy : Enemy
 
             if(colliderWallPoint != null)
             {
-                // A 1-unit ray backward from the wall point decides if knockback is blocked by a
-                // wall behind the enemy.
-                if(Physics.Raycast(colliderWallPoint.position, -Vector3.forward, 1, ConstData.GroundLayerMask | ConstData.DefaultLayerMask))
+                // A 1-unit ray backward (along the enemy's own back, as knockback moves) from the
+                // wall point decides if knockback is blocked by a wall behind the enemy.
+                if(Physics.Raycast(colliderWallPoint.position, -curTransform.forward, 1, ConstData.GroundLayerMask | ConstData.DefaultLayerMask))
                 {
                     isColliderOnWall = true;
                 }

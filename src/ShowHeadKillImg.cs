@@ -51,6 +51,7 @@ public class ShowHeadKillImg : MonoBehaviour
         // scale as the rest scale.
         curkillNumScale = killNumberObjTranPra.localScale;  
         lastTimer = 0;
+        isCanBack = false;
         headKilliMg.localScale = new Vector3(1, 1, 1);
     }  
 	// Use this for initialization

@@ -65,6 +65,8 @@ public class ShowSkillEffect : MonoBehaviour
 
     private void OnEnable()
     {
+        // An enemy's skill aims at the player.
+        target = Player.instance;
         // 创建特效
         for (int i = 0; i < spawns.Length; i++)
         {
@@ -132,9 +134,9 @@ public class ShowSkillEffect : MonoBehaviour
         if (spawns[index].isOnGround)
         {
             RaycastHit hit;
-            // Ground snap casts 100 units down from the role, not from the start point, and keeps
-            // the start point when nothing is hit.
-            if (Physics.Raycast(roleBase.transform.position, -Vector3.up, out hit, 100, ConstData.GroundLayerMask))
+            // Ground snap casts 100 units down from the start point, and keeps the start point when
+            // nothing is hit.
+            if (Physics.Raycast(initPoint, -Vector3.up, out hit, 100, ConstData.GroundLayerMask))
             {
                 initPoint = hit.point;
             }
@@ -172,7 +174,7 @@ public class ShowSkillEffect : MonoBehaviour
     private Vector3 getTargetPosition()
     {
         Vector3 pos = Vector3.zero;
-        // For a player this returns the world origin; for others the target must already be set.
+        // For a player this returns the world origin; for others the player, set in OnEnable.
         if (roleBase.GetComponent<Player>() == null)
         {
             pos = target.curTransform.position;

@@ -68,17 +68,17 @@ public class Spring : MonoBehaviour
     /// </summary>
     public void SetPlayerMove(RoleBase roleBase)
     {
+        float speed = moveSpeed;
         if((roleBase as BossEnemy)!=null)
         {
             BossEnemy boss = roleBase as BossEnemy;
             if(boss.isVoilent)
             {
-                // This multiplies the shared moveSpeed field, so every violent boss passing
-                // through compounds it.
-                moveSpeed *= boss.violentSpeedAdd;
+                // Only this move is faster; the trigger's moveSpeed stays for later roles.
+                speed *= boss.violentSpeedAdd;
             }
         }
-        roleBase.moveTween = springPath.SetPathMove(roleBase.curTransform, moveSpeed, roleBase.curStayPathPoint);
+        roleBase.moveTween = springPath.SetPathMove(roleBase.curTransform, speed, roleBase.curStayPathPoint);
         roleBase.PathPoints(springPath.pathPoints);
     }
 

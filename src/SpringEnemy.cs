@@ -14,9 +14,9 @@ public class SpringEnemy : Spring {
             return;
         SetPathPointActive(other.gameObject);
         Enemy enemy = roleBase as Enemy;
-            // The next waypoint is read only when the role has not arrived; the last point sets
-            // isArriveGoal, so curPointI+1 stays in range there.
-            if (!enemy.isArriveGoal)
+            // The next waypoint is read only when the role has not arrived and there is one; a boss
+            // never arrives, so at the last point it keeps its target.
+            if (!enemy.isArriveGoal && curPointI + 1 < springPath.pathPointTFs.Length)
                 enemy.targetTf = springPath.pathPointTFs[curPointI + 1];
         enemy.crawlForward = transform.rotation;
 

@@ -66,6 +66,9 @@ public class StoryPage : MonoBehaviour {
         // Typing and the fade-in start together; the text fade-out starts after 3.5s even if
         // typing has not finished.
         rw.gameObject.SetActive(true);
+        // The last story faded the text and hid the mask; both come back.
+        BGImg.gameObject.SetActive(true);
+        storyText.color = new Color(storyText.color.r, storyText.color.g, storyText.color.b, 1);
         ShowStoryText(str);
         // Every tween uses SetUpdate(true) because the game is paused for the whole interlude.
         rw.DOFade(1, 3.5f).SetUpdate(true).OnComplete(delegate () {

@@ -99,7 +99,7 @@ public class WinPanel : MonoBehaviour {
             }
             goldAward.text = DataManager.Instance.awardgoldNum.ToString ();
             awardNumber = DataManager.Instance.awardgoldNum;
-            ExpAward.text = DataManager.Instance.awardExp.ToString ();
+            ExpAward.text = (DataManager.Instance.awardExp * DataManager.Instance.awardExpDouble).ToString ();
             DataManager.Instance.goldNum += DataManager.Instance.awardgoldNum;
             // Exp is multiplied by awardExpDouble; 40 * 2 adds 80.
             DataManager.Instance._savePlayers.curEp += (DataManager.Instance.awardExp * DataManager.Instance.awardExpDouble);
