@@ -343,6 +343,12 @@ public class LevelExtrasTests : World, System.IDisposable
         message.NextTalk();
         Assert.False(panel.talkPanel.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+
+        // Shown again, the story's text and mask come back.
+        page.gameObject.SetActive(false);
+        page.gameObject.SetActive(true);
+        Assert.Equal(1f, page.storyText.color.a);
+        Assert.True(page.BGImg.gameObject.activeSelf);
     }
 
     [Fact]

@@ -305,4 +305,40 @@ public class LevelFlowTests : World, System.IDisposable
         Assert.True(crate.gameObject.activeSelf);
         Assert.True(crate.isAwardBox);
     }
+
+    static void Kill(Enemy e) { e.ReceiveAttack(new AttackParam { damage = e.HP, enemySite = EnemySite.Body }); LevelScene.Frames(10); }
+
+    [Fact]
+    public void Job28_BossWaves_EachBringsItsBossAndTheLastBossHoldsTheEnd()
+    {
+        Boot();
+        LevelScene.Enter(2, scene: () =>
+        {
+            GameObject bossPrefab = LevelScene.Enemy();
+            bossPrefab.GetComponent<Enemy>().isBoss = true;
+            BossClass boss = new BossClass { Obj = bossPrefab, CreatPos = LevelScene.enemyPoint, firstWaveDelay = 0.1f, waveDelay = 0.1f };
+            Wave first = LevelScene.enemyCreat.EnemyWaves[0];
+            first.BossEnemys = new[] { boss };
+            LevelScene.enemyCreat.EnemyWaves = new[] { first, new Wave { Enemys = first.Enemys, BossEnemys = new[] { boss }, creatDelayTm = 0 } };
+            LevelScene.enemyCreat.isLast = false;
+        });
+        System.Func<Enemy[]> bosses = () => LevelManager.instance.LevelEnemys.FindAll(e => e.isBoss).ToArray();
+        Assert.Single(bosses());
+        Kill(LevelManager.instance.LevelEnemys.Find(e => !e.isBoss));
+        Assert.Equal(2, bosses().Length);
+        Kill(LevelManager.instance.LevelEnemys.Find(e => !e.isBoss));
+
+        // The waves are spawned, but the run is over only once the bosses are dead too.
+        LevelScene.Frames(10);
+        Assert.False(LevelScene.enemyCreat.isAllOver);
+        foreach (Enemy boss in bosses()) Kill(boss);
+        Assert.True(LevelScene.enemyCreat.isAllOver);
+
+        // Enabled again, the creator runs its waves anew.
+        LevelScene.enemyCreat.gameObject.SetActive(false);
+        LevelScene.enemyCreat.gameObject.SetActive(true);
+        LevelScene.Frames(10);
+        Assert.False(LevelScene.enemyCreat.isAllOver);
+        Assert.Single(bosses());
+    }
 }

@@ -85,6 +85,11 @@ public class LevelSelectTests : World
     static void EnterLevelScene()
     {
         GameObject hud = Resources.Load<GameObject>("UIPrefab/GamePanel");
+        // The score counter: four digit columns.
+        NumberController score = hud.GetComponent<GamePanel>().ScorePanel = Child<NumberController>(hud, "ScorePanel");
+        score.numberPanel = score.gameObject;
+        score.numberParents = Enumerable.Range(0, 4).Select(i => Child<Transform>(score.gameObject, "column" + i)).ToArray();
+        score.numberObjs = score.numberParents.Select(t => t.gameObject).ToArray();
         GameObject countdown = hud.GetComponent<GamePanel>().CutTimeShow;
         countdown.SetActive(false);
         CutTimeShow cut = countdown.GetComponent<CutTimeShow>() ?? countdown.AddComponent<CutTimeShow>();
@@ -134,6 +139,11 @@ public class LevelSelectTests : World
         // shots and 4 other kills.
         Assert.True(LevelManager.instance.isInPigHeadTm);
         Assert.True(Spawn().isBecomePig);
+        // A kill rolls the HUD's four-column counter to 10, and the counter settles back to size.
+        GamePanel.instance.ShowScoreAndHead(false, false);
+        Frames(24);
+        Assert.Equal(50, GamePanel.instance.ScorePanel.numberParents[2].localPosition.y);
+        Assert.Equal(Vector3.one, GamePanel.instance.ScorePanel.numberPanel.transform.localScale);
         DataManager.Instance.headKillNumber = 3;
         DataManager.Instance.nomoreKillNumber = 4;
 

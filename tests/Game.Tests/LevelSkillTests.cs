@@ -213,7 +213,7 @@ public class LevelSkillTests : World, IDisposable
     }
 
     [Fact]
-    public void SwitchGun_RefusedMidShot()
+    public void SwitchGun_RefusedMidShot_TakenMidReload()
     {
         Enter();
         GamePanel.instance.SetAttack();
@@ -224,5 +224,14 @@ public class LevelSkillTests : World, IDisposable
         Seconds(2.1f);
         Assert.Equal(0, Gun.curGunI);
         Assert.Equal("Gun0(Clone)", Gun.curGunProperty.name);
+
+        // A reload is broken off by the new gun.
+        Gun.SetBulletNum(false, -Gun.curBulletNum);
+        GamePanel.instance.RefreshBullet();
+        LevelScene.Frames(1);
+        Assert.Equal(GunState.RefreshBullet, Gun.curGunStateType);
+        Key(KeyCode.Alpha5);
+        Seconds(2.1f);
+        Assert.Equal("Gun5(Clone)", Gun.curGunProperty.name);
     }
 }

@@ -184,4 +184,73 @@ public class LevelRuleTests : World
         player.ReceiveAttack(new AttackParam { damage = 10 });
         Assert.Equal(player.HP, player.curHp);
     }
+
+    [Fact]
+    public void Penetration_ReachesASecondEnemyOfTheSamePrefab()
+    {
+        PlayerPrefs.SetInt("SaveGunI0Level", 6);   // gun 0 goes through one enemy from level 6
+        Boot();
+        LevelScene.Enter(2, enemies: 2);
+        Enemy a = LevelManager.instance.LevelEnemys[0], b = LevelManager.instance.LevelEnemys[1];
+        b.curTransform.position = a.curTransform.position + new Vector3(0, 0, 1);
+
+        LevelScene.Shoot();
+        Assert.True(a.curHp < a.HP);
+        Assert.True(b.curHp < b.HP);
+    }
+
+    [Fact]
+    public void EnemySkillEffect_StartsAtThePlayer()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Enemy enemy = LevelManager.instance.LevelEnemys[0];
+        // A skill step object of the enemy (as NormalSkill shows it) whose effect starts at its target.
+        GameObject step = new GameObject("SkillStep");
+        step.SetActive(false);
+        step.transform.SetParent(enemy.transform, false);
+        ShowSkillEffect effect = step.AddComponent<ShowSkillEffect>();
+        GameObject fx = LevelScene.Prefab("SkillFx");
+        effect.spawns = new[] { new ShowSkillEffect.Spawn { startPoint = ShowSkillEffect.CreatPoint.Target, EffectNeedShows = new[] { new ShowSkillEffect.EffectNeedShow { Obj = fx } } } };
+        step.SetActive(true);
+
+        GameObject shown = System.Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("SkillFx") && t.gameObject != fx).gameObject;
+        Assert.Equal(Player.instance.curTransform.position, shown.transform.position);
+    }
+
+    [Fact]
+    public void EnemyPath_ABossAtTheLastPointStillTakesItsTrigger()
+    {
+        Boot();
+        LevelScene.Enter(2);
+        Enemy boss = LevelManager.instance.LevelEnemys[0];
+        boss.isBoss = true;
+        boss.gameObject.AddComponent<BoxCollider>();
+        // An enemy path of two points; the trigger at the last one faces sideways.
+        GameObject pathGo = new GameObject("EnemyPath");
+        pathGo.SetActive(false);
+        PathBase path = pathGo.AddComponent<PathBase>();
+        path.curRoleType = RoleType.Enemy;
+        Transform p0 = new GameObject("E0").transform, p1 = new GameObject("E1").transform;
+        p0.SetParent(pathGo.transform, false);
+        p1.SetParent(pathGo.transform, false);
+        p1.localPosition = new Vector3(5, 0, 3);
+        path.pathPointTFs = new[] { p0, p1 };
+        GameObject trigger = new GameObject("SpringEnemy");
+        trigger.transform.SetParent(p1, false);
+        trigger.transform.rotation = Quaternion.Euler(0, 90, 0);
+        trigger.AddComponent<BoxCollider>().isTrigger = true;
+        trigger.AddComponent<Rigidbody>().isKinematic = true;
+        trigger.AddComponent<SpringEnemy>();
+        pathGo.SetActive(true);
+
+        // Walking the path from its first point, not at the wave's goal.
+        boss.curStayPathPoint = 0;
+        boss.isArriveGoal = false;
+        boss.curTransform.position = p1.position;
+        LevelScene.Frames(2);
+        Assert.Equal(1, boss.curStayPathPoint);
+        Assert.False(boss.isArriveGoal);
+        Assert.Equal(trigger.transform.rotation, boss.crawlForward);
+    }
 }
