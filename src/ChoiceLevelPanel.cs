@@ -408,12 +408,7 @@ public class ChoiceLevelPanel : MonoBehaviour
         // offer stays.
         if(DataManager.Instance.isChangeReconMendeGun)
         {
-            bool isNewGunLeft = false;
-            for (int i = 0; isRestDiscountGun && i < DataManager.Instance.reconmendGun.Length; i++)
-            {
-                isNewGunLeft |= !FindDiscountGun(i);
-            }
-            if (isNewGunLeft)
+            if (isRestDiscountGun && IsNewGunLeft())
             {
                 isRestDiscountGun = false;
 
@@ -629,11 +624,7 @@ public class ChoiceLevelPanel : MonoBehaviour
             {
                 // Draws again until the gun is neither owned nor the current offer. When no such
                 // gun is left, the current offer stays.
-                bool isNewGunLeft = false;
-                for (int i = 0; i < DataManager.Instance.reconmendGun.Length; i++)
-                {
-                    isNewGunLeft |= !FindDiscountGun(i);
-                }
+                bool isNewGunLeft = IsNewGunLeft();
                 int changegunId = isNewGunLeft ? ran.Next(0, DataManager.Instance.reconmendGun.Length) : DataManager.Instance.disCountGunIndex;
                 while (isNewGunLeft && FindDiscountGun(changegunId))
                 {
@@ -674,6 +665,19 @@ public class ChoiceLevelPanel : MonoBehaviour
         if(DataManager.Instance.reconmendGun[index].isHave || DataManager.Instance.disCountGunIndex== index)
         {
             return true;
+        }
+        return false;
+    }
+
+    // True while some gun can still be offered.
+    bool IsNewGunLeft()
+    {
+        for (int i = 0; i < DataManager.Instance.reconmendGun.Length; i++)
+        {
+            if (!FindDiscountGun(i))
+            {
+                return true;
+            }
         }
         return false;
     }
