@@ -130,10 +130,13 @@ public class EnemyCreat : MonoBehaviour
         StartSpawnEnemy();
         isWaveCreatOver = false;
         curEnemyCreatlist.Clear();
+        curBossCreatlist.Clear();
     }
 
     //生成怪兽
     List<Enemy> curEnemyCreatlist = new List<Enemy>();
+    // Every boss spawned in this run.
+    List<Enemy> curBossCreatlist = new List<Enemy>();
 
     void CreatEnemy()
     {
@@ -237,6 +240,7 @@ public class EnemyCreat : MonoBehaviour
                 ssw.enemyLevel = BossEnemys[i].enemyLevel;
                 ssw.isKeyEnemy = BossEnemys[i].isKeyEnemy;
                 boss.SpawnInit(ssw);
+                curBossCreatlist.Add(boss);
             }
         }
         isCreatBoss = true;
@@ -333,10 +337,13 @@ public class EnemyCreat : MonoBehaviour
                     return;
                 }
             }
-            // The last boss spawned counts too.
-            if (boss != null && !boss.isDead)
+            // Every boss spawned counts too.
+            for (int i = 0; i < curBossCreatlist.Count; i++)
             {
-                return;
+                if (!curBossCreatlist[i].isDead)
+                {
+                    return;
+                }
             }
             //全部死亡
             isAllOver = true;

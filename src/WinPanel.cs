@@ -79,6 +79,7 @@ public class WinPanel : MonoBehaviour {
             totalScore.text = Convert.ToString (score) + "";
             // Gold-pig levels pay 10 gold per kill of either kind; 7 kills give 70.
             goldAward.text = ((DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) * 10) + "";
+            awardNumber = (DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) * 10;
             DataManager.Instance.goldNum += (DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) * 10;
             diamondText.SetActive (false);
             ExpText.SetActive (false);

@@ -331,7 +331,11 @@ public class LevelFlowTests : World, System.IDisposable
         // The waves are spawned, but the run is over only once the bosses are dead too.
         LevelScene.Frames(10);
         Assert.False(LevelScene.enemyCreat.isAllOver);
-        foreach (Enemy boss in bosses()) Kill(boss);
+        // The first wave's boss outlives the second's.
+        Enemy firstBoss = bosses()[0];
+        Kill(bosses()[1]);
+        Assert.False(LevelScene.enemyCreat.isAllOver);
+        Kill(firstBoss);
         Assert.True(LevelScene.enemyCreat.isAllOver);
 
         // Enabled again, the creator runs its waves anew.

@@ -155,6 +155,12 @@ public class LevelSelectTests : World
         Assert.True(Panel(EnumUIType.WinPanel).activeSelf);
         Assert.Equal(70, DataManager.Instance.goldNum);
         Assert.Equal(70, PlayerPrefs.GetInt("GoldNum"));
+
+        // The video adds twice this win's gold here too.
+        WinPanel win = Panel(EnumUIType.WinPanel).GetComponent<WinPanel>();
+        Frames(3, 1f);
+        Click(win.watchVideo);
+        Assert.Equal(210, DataManager.Instance.goldNum);
     }
 
     [Fact]
