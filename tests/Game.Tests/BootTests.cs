@@ -4,7 +4,7 @@ using Xunit;
 public class BootTests : World
 {
     [Fact]
-    public void Job01_Boot()
+    public void BootOpensTheMainMenu()
     {
         Boot();
 
@@ -26,7 +26,7 @@ public class BootTests : World
     }
 
     [Fact]
-    public void Job02_SaveAndLoadProgress()
+    public void SaveAndLoadProgress()
     {
         Boot();
         DataManager.Instance.goldNum = 500;

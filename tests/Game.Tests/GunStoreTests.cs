@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Guns: browse the store, buy, upgrade, equip, and the level-up reward (jobs 19-23).
+// Guns: browse the store, buy, upgrade, equip, and the level-up reward.
 public class GunStoreTests : World
 {
     // A saved profile at this player level whose hourly offer was just drawn (by the level select,
@@ -71,7 +71,7 @@ public class GunStoreTests : World
     }
 
     [Fact]
-    public void Job19_BrowseTheGunStore()
+    public void BrowseTheGunStore()
     {
         Profile();
         DataManager.Instance._savePlayers.haveGuns[2].gunStarNum = 4;
@@ -107,7 +107,7 @@ public class GunStoreTests : World
     }
 
     [Fact]
-    public void Job20_BuyAGun()
+    public void BuyAGun()
     {
         Profile(gold: 800);
         GunStorePagePanel store = OpenStore(1);
@@ -159,7 +159,7 @@ public class GunStoreTests : World
     }
 
     [Fact]
-    public void Job21_UpgradeAGun()
+    public void UpgradeAGun()
     {
         Profile(gold: 1000);
         GunStorePagePanel store = OpenStore(0);
@@ -208,7 +208,7 @@ public class GunStoreTests : World
     }
 
     [Fact]
-    public void Job22_EquipAGun()
+    public void EquipAGun()
     {
         Profile();
         DataManager.Instance._savePlayers.haveGuns[1].isHave = true;
@@ -251,7 +251,7 @@ public class GunStoreTests : World
     }
 
     [Fact]
-    public void Job23_LevelUpReward()
+    public void LevelUpReward()
     {
         Profile(level: 5);
         UpgradePanel up = OpenLevelUp();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Level extras: scene items, hostage, boss, story and dialogue, tutorial (jobs 33-35, 37, 38).
+// Level extras: scene items, hostage, boss, story and dialogue, tutorial.
 public class LevelExtrasTests : World, System.IDisposable
 {
     // The prefab placeholders outlive a test: take this class's panel content off again.
@@ -22,7 +22,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job38_MenuTutorialStep()
+    public void MenuTutorialStep()
     {
         Boot();
         // Scene content of the level-select prefab: the guide step on the play button, hidden.
@@ -76,7 +76,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job33_SceneItems()
+    public void SceneItems()
     {
         Boot();
         PopUps();
@@ -296,7 +296,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job37_StoryAndDialogue()
+    public void StoryAndDialogue()
     {
         Boot();
         // GamePanel prefab content: the chapter story page and the talk panel, both hidden.
@@ -352,7 +352,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job38_LevelGuideStep()
+    public void LevelGuideStep()
     {
         Boot();
         // GamePanel prefab content: the skill gauge (full after a second), the guide panel with its
@@ -399,7 +399,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job34_HostageMode()
+    public void HostageMode()
     {
         Boot();
         PopUps();
@@ -466,7 +466,7 @@ public class LevelExtrasTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job35_BossFight()
+    public void BossFight()
     {
         Boot();
         LevelScene.chapterType = ChapterType.Boss关卡;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The flow of a level (jobs 12, 28, 29, 31, 33, 34, 38): moving on, aiming, the first chapter's
+// The flow of a level: moving on, aiming, the first chapter's
 // hints, the fail screen, hostage mode, blasts, the endless counter and the wave crate.
 public class LevelFlowTests : World, System.IDisposable
 {
@@ -37,7 +37,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job28_MovesOnOnceTheWaveIsCleared()
+    public void MovesOnOnceTheWaveIsCleared()
     {
         Boot();
         // Scene input: P1 is 6 ahead, and its spring starts the last wave, 3 beyond it.
@@ -80,7 +80,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job29_DragTurnsTheView()
+    public void DragTurnsTheView()
     {
         Boot();
         GameManager.instance.mouseMoveSpeed = 0.2f;   // start scene value: 0.1° a pixel by default
@@ -100,7 +100,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job38_FirstChapterHints()
+    public void FirstChapterHints()
     {
         Boot();
         GameManager.instance.mouseMoveSpeed = 0.2f;
@@ -153,7 +153,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job31_FailScreenAndRevive()
+    public void FailScreenAndRevive()
     {
         Boot();
         LevelScene.Enter(2, 2);
@@ -187,7 +187,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job12_EndlessLevel_CountsWavesAndEndsOnTheFailScreen()
+    public void EndlessLevel_CountsWavesAndEndsOnTheFailScreen()
     {
         Boot();
         LevelScene.chapterType = ChapterType.无尽关卡;
@@ -212,7 +212,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job34_HostageZone_InAnOrdinaryLevel()
+    public void HostageZone_InAnOrdinaryLevel()
     {
         Boot();
         // The hostage's bar prefab, the UI camera and the hostage prefab.
@@ -247,7 +247,7 @@ public class LevelFlowTests : World, System.IDisposable
     static GameObject Fx() { return GameManager.instance.barrelHitEffect = LevelScene.Prefab("Fx"); }
 
     [Fact]
-    public void Job33_OilBarrel_ReachesEveryEnemyInItsRadius()
+    public void OilBarrel_ReachesEveryEnemyInItsRadius()
     {
         Boot();
         LevelScene.Enter(2, 3);
@@ -269,7 +269,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job33_BlackHole_FullDamageAfterABoss()
+    public void BlackHole_FullDamageAfterABoss()
     {
         Boot();
         LevelScene.Enter(2, 2);
@@ -293,7 +293,7 @@ public class LevelFlowTests : World, System.IDisposable
     }
 
     [Fact]
-    public void Job33_WaveCrate()
+    public void WaveCrate()
     {
         Boot();
         LevelScene.Enter(2);
@@ -309,7 +309,7 @@ public class LevelFlowTests : World, System.IDisposable
     static void Kill(Enemy e) { e.ReceiveAttack(new AttackParam { damage = e.HP, enemySite = EnemySite.Body }); LevelScene.Frames(10); }
 
     [Fact]
-    public void Job28_BossWaves_EachBringsItsBossAndTheLastBossHoldsTheEnd()
+    public void BossWaves_EachBringsItsBossAndTheLastBossHoldsTheEnd()
     {
         Boot();
         LevelScene.Enter(2, scene: () =>

@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// Level select (jobs 10-13): choosing and starting a chapter, the award level (32), the endless
+// Level select: choosing and starting a chapter, the award level (32), the endless
 // level (33) and the online-time reward.
 public class LevelSelectTests : World
 {
@@ -54,7 +54,7 @@ public class LevelSelectTests : World
     }
 
     [Fact]
-    public void Job10_ChooseAChapterAndStartIt()
+    public void ChooseAChapterAndStartIt()
     {
         ChoiceLevelPanel panel = OpenLevelSelect(12);
         Assert.Equal(12, panel.curLevelID);
@@ -123,7 +123,7 @@ public class LevelSelectTests : World
     }
 
     [Fact]
-    public void Job11_AwardLevel()
+    public void AwardLevel()
     {
         ChoiceLevelPanel panel = OpenLevelSelect(4);
         GameManager.instance.pigHeadShowObj = Resources.Load<GameObject>("PigHead");
@@ -135,7 +135,7 @@ public class LevelSelectTests : World
         Assert.Equal(32, DataManager.Instance.curSelectChapterI);
         EnterLevelScene();
 
-        // Enemies come as pigs. Shooting them (job 29) leaves the HUD's kill counts: 3 head
+        // Enemies come as pigs. Shooting them leaves the HUD's kill counts: 3 head
         // shots and 4 other kills.
         Assert.True(LevelManager.instance.isInPigHeadTm);
         Assert.True(Spawn().isBecomePig);
@@ -164,7 +164,7 @@ public class LevelSelectTests : World
     }
 
     [Fact]
-    public void Job12_EndlessLevel()
+    public void EndlessLevel()
     {
         ChoiceLevelPanel panel = OpenLevelSelect(7);
         Click(panel.endlessBtns[0].endlessBtn);
@@ -185,7 +185,7 @@ public class LevelSelectTests : World
     }
 
     [Fact]
-    public void Job13_OnlineTimeReward()
+    public void OnlineTimeReward()
     {
         ChoiceLevelPanel panel = OpenLevelSelect(0);
         Resources.Load<GameObject>("UIPrefab/AwardPagePanel").GetComponent<AwardPagePanel>().awardsp = new Texture[5];

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 30, 36, 39: the gun skill, pause and resume, and switching guns by key, in the chapter scene
+// The gun skill, pause and resume, and switching guns by key, in the chapter scene
 // LevelScene builds.
 public class LevelSkillTests : World, IDisposable
 {
@@ -42,7 +42,7 @@ public class LevelSkillTests : World, IDisposable
     }
 
     [Fact]
-    public void Job30_GunSkill()
+    public void GunSkill()
     {
         Enemy enemy = Enter();
         Assert.True(Hud.skill.activeSelf);
@@ -148,7 +148,7 @@ public class LevelSkillTests : World, IDisposable
     }
 
     [Fact]
-    public void Job36_PauseAndResume()
+    public void PauseAndResume()
     {
         Enter();
         Seconds(1.1f);
@@ -194,7 +194,7 @@ public class LevelSkillTests : World, IDisposable
     }
 
     [Fact]
-    public void Job39_SwitchGunByKey()
+    public void SwitchGunByKey()
     {
         Enter();
         Key(KeyCode.Alpha3);

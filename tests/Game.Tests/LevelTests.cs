@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 28, 29, 31, 32 in the chapter scene LevelScene builds.
+// Entering, shooting, dying and reviving, and winning, in the chapter scene LevelScene builds.
 public class LevelTests : World
 {
     static PlayerGun Gun { get { return CameraManager.instance.playerGun; } }
@@ -13,7 +13,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job28_EnterALevel()
+    public void EnterALevel()
     {
         Boot();
         LevelScene.Enter(2);
@@ -30,7 +30,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job29_Shoot()
+    public void Shoot()
     {
         Boot();
         LevelScene.Enter(2);
@@ -51,7 +51,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job31_TakeDamageDieRevive()
+    public void TakeDamageDieRevive()
     {
         Boot();
         LevelScene.Enter(2);
@@ -76,7 +76,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job32_WinALevel()
+    public void WinALevel()
     {
         PlayerPrefs.SetInt("saveUnclockChapterI", 2);
         PlayerPrefs.SetInt("savePassChapterI", 1);

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Menu rewards on the level select (jobs 14-18): seven-day sign-in, Facebook share, hourly
+// Menu rewards on the level select: seven-day sign-in, Facebook share, hourly
 // discounted gun, gun-bag offer, praise prompt and new-mode announcements.
 public class MenuRewardsTests : World, IDisposable
 {
@@ -101,7 +101,7 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
-    public void Job14_SevenDaySignIn()
+    public void SevenDaySignIn()
     {
         // Never signed in: the level select opens the sign-in page, which gives day 1's 50 gold.
         OpenLevelSelect();
@@ -132,7 +132,7 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
-    public void Job15_FacebookShare()
+    public void FacebookShare()
     {
         SignedInToday();
         ChoiceLevelPanel panel = OpenLevelSelect();
@@ -150,7 +150,7 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
-    public void Job16_HourlyDiscountedGun()
+    public void HourlyDiscountedGun()
     {
         // Offers: gun 3 (1000 gold), gun 5 (owned), gun 7 (3000 gold); index 0 counts as the
         // current offer, so the first hour's pick can only be gun 7.
@@ -196,7 +196,7 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
-    public void Job17_GunBagOffer()
+    public void GunBagOffer()
     {
         SignedInToday();
         ChoiceLevelPanel panel = OpenLevelSelect();
@@ -230,7 +230,7 @@ public class MenuRewardsTests : World, IDisposable
     }
 
     [Fact]
-    public void Job18_PraisePromptAndNewModeAnnouncements()
+    public void PraisePromptAndNewModeAnnouncements()
     {
         // Chapters 3 and 4 just won: their win pages raise the award-mode and praise flags.
         PlayerPrefs.SetInt("saveUnclockChapterI", 5);

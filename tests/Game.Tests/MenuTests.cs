@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Main menu and services: panel navigation and back (job 3), the award page (4), sound (6), the
-// play button (7), the top bar's shop (8) and cross-promotion (9).
+// Main menu and services: panel navigation and back, the award page, sound, the play button,
+// the top bar's shop and cross-promotion.
 public class MenuTests : World
 {
     // Boots and gives the start scene's SoundManager its UI click clips (scene content).
@@ -60,7 +60,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job03_PanelNavigationAndBack()
+    public void PanelNavigationAndBack()
     {
         BootMenu();
         LevelSelectPages();
@@ -101,7 +101,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job05_BuyAPackInTheShop()
+    public void BuyAPackInTheShop()
     {
         BootMenu();
         AwardIcons();
@@ -140,7 +140,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job04_AwardPage()
+    public void AwardPage()
     {
         BootMenu();
         AwardPagePanel page = OpenAwardPage(AwardType.BuyGold, 500, 4);
@@ -198,7 +198,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job06_Sound()
+    public void Sound()
     {
         PlayerPrefs.SetFloat("voiceCurSlider", 0.4f);
         BootMenu();
@@ -243,7 +243,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job07_GoToLevelSelect()
+    public void GoToLevelSelect()
     {
         BootMenu();
         LevelSelectPages();
@@ -269,7 +269,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job08_ShopFromTheTopBar()
+    public void ShopFromTheTopBar()
     {
         BootMenu();
         TopPanel top = TopBar();
@@ -340,7 +340,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void Job09_CrossPromotion()
+    public void CrossPromotion()
     {
         GMGSDK.promotionData.Add(Promotion(7, 64));
         BootMenu();

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24-27: the lucky turntable, daily tasks, boxes after a win and videos for an award.
+// The lucky turntable, daily tasks, boxes after a win and videos for an award.
 public class RewardTests : World
 {
     public RewardTests()
@@ -54,7 +54,7 @@ public class RewardTests : World
     }
 
     [Fact]
-    public void Job24_LuckyTurntable()
+    public void LuckyTurntable()
     {
         TurntablePanel panel = Open<TurntablePanel>(EnumUIType.TurntablePanel);
         int[] before = Wallet();
@@ -151,7 +151,7 @@ public class RewardTests : World
     }
 
     [Fact]
-    public void Job23_ExpEarnedRaisesTheLevel()
+    public void ExpEarnedRaisesTheLevel()
     {
         // 290 of level 3's 300 EXP: the bar shows it and no level is gained.
         TaskInput();
@@ -189,7 +189,7 @@ public class RewardTests : World
     }
 
     [Fact]
-    public void Job25_DailyTasks()
+    public void DailyTasks()
     {
         TaskInput();
         // The first look of the day draws ten tasks, 13 and 14 always among them.
@@ -236,7 +236,7 @@ public class RewardTests : World
     }
 
     [Fact]
-    public void Job26_BoxesAfterAWin()
+    public void BoxesAfterAWin()
     {
         BoxPanel panel = Open<BoxPanel>(EnumUIType.BoxPanel);
         int[] before = Wallet();
@@ -291,7 +291,7 @@ public class RewardTests : World
     }
 
     [Fact]
-    public void Job27_VideoForAnAward()
+    public void VideoForAnAward()
     {
         // Main menu video button: the diamonds set for the shop video.
         UnderframePanel under = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UnderframePanel")).GetComponent<UnderframePanel>();
