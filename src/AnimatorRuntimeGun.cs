@@ -175,7 +175,7 @@ public class AnimatorGunShowShoot : StateMachineBehaviour
 {
     private PlayerGun curGun;
     private BulletCreat curSkill;
-    private bool isClic;
+    private bool isAimPointChanged;
     /// <summary>
     /// 进AniState
     /// </summary>
@@ -218,27 +218,27 @@ public class AnimatorGunShowShoot : StateMachineBehaviour
         if (stateInfo.normalizedTime >= 1)
         {
             curGun.SetAnimation(GunState.Idle, false);
-            // isClic is set only while the gun is in Shoot. The aim point goes back to Pullgun
-            // only when this shot changed it and no new shot is running.
+            // isAimPointChanged is set only while the gun is in Shoot. The aim point goes back to
+            // Pullgun only when this shot changed it and no new shot is running.
             GamePanel.instance.isClick = true;
-            if (CameraManager.instance.playerGun.curGunStateType != GunState.Shoot && isClic)
+            if (CameraManager.instance.playerGun.curGunStateType != GunState.Shoot && isAimPointChanged)
             {
-                isClic = false;
+                isAimPointChanged = false;
                 GamePanel.instance.ShowAimPoint(PlayerGun.PointStyle.Pullgun);
             }
         }
         else if (CameraManager.instance.playerGun.curGunStateType == GunState.Shoot)
         {
-            // The saved per-gun setting at gunI chooses Aim or Larger. isClic records that the
-            // style must be restored when the clip ends.
+            // The saved per-gun setting at gunI chooses Aim or Larger. isAimPointChanged records
+            // that the style must be restored when the clip ends.
             if (DataManager.Instance._savePlayers.haveGuns[GamePanel.instance.gunI].isShowAimpoint)
             {
-                isClic = true;
+                isAimPointChanged = true;
                 GamePanel.instance.ShowAimPoint(PlayerGun.PointStyle.Aim);
             }
             else
             {
-                isClic = true;
+                isAimPointChanged = true;
                 GamePanel.instance.ShowAimPoint(PlayerGun.PointStyle.Larger);
             }
         }

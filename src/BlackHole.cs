@@ -84,7 +84,7 @@ public class BlackHole : MonoBehaviour
         {
             if (Vector3.Distance(LevelManager.instance.LevelEnemys[i].curTransform.position, curTransform.position) <= attractRadius)
             {
-                ap.damage = 0x7fffffff;
+                ap.damage = int.MaxValue;
                 if (LevelManager.instance.LevelEnemys[i].isBoss)
                 {
                     ap.damage = LevelManager.instance.LevelEnemys[i].HP * 0.2f;

@@ -44,12 +44,12 @@ public class BulletCreat : MonoBehaviour
             GameObject shell = ResourcePool.Instance.Spawn(CameraManager.instance.playerGun.curGunProperty.ShellPrefab, bulletCreatPropertys[curCreatI].shellCreatPoint.position, bulletCreatPropertys[curCreatI].shellCreatPoint.rotation).gameObject;
             // The second entry (index 1) ejects its shell to the opposite side, so a two-point
             // weapon throws shells left and right.
-            float x = 1;
+            float sideSign = 1;
             if (curCreatI == 1)
-                x = -1;
+                sideSign = -1;
             // Local direction (±1, 1.4, 1) scaled by 0.2 gives an impulse of about 0.35 along the
             // gun's side, up and forward.
-            Vector3 forceV3 = transform.TransformDirection(new Vector3(x, 1.4f, 1)) * 0.2f;
+            Vector3 forceV3 = transform.TransformDirection(new Vector3(sideSign, 1.4f, 1)) * 0.2f;
             shell.GetComponent<Rigidbody>().AddForce(forceV3, ForceMode.Impulse);
         }
         // The index advances after the shell uses it; once it reaches the array length, Update
@@ -84,10 +84,8 @@ public class BulletCreat : MonoBehaviour
                 }
                 else
                 {
-                    float boundX = 0;
-                    float boundY = 0;
-                    boundX = UnityEngine.Random.Range(0, 100) < 50 ? GamePanel.instance.comboAttackCnt * 0.01f : -GamePanel.instance.comboAttackCnt * 0.01f;
-                    boundY = UnityEngine.Random.Range(0, 100) < 50 ? GamePanel.instance.comboAttackCnt * 0.01f : -GamePanel.instance.comboAttackCnt * 0.01f;
+                    float boundX = UnityEngine.Random.Range(0, 100) < 50 ? GamePanel.instance.comboAttackCnt * 0.01f : -GamePanel.instance.comboAttackCnt * 0.01f;
+                    float boundY = UnityEngine.Random.Range(0, 100) < 50 ? GamePanel.instance.comboAttackCnt * 0.01f : -GamePanel.instance.comboAttackCnt * 0.01f;
                     startPoint += CameraManager.instance.mainCameraTf.transform.right * boundX + CameraManager.instance.mainCameraTf.transform.up * boundY;
                 }
             }
@@ -104,9 +102,9 @@ public class BulletCreat : MonoBehaviour
             {
                 // Colliders are deduplicated by transform, so each object counts as one hit, even
                 // where objects share a name.
-                if (!isHaveSameName(raycastHitList, hits[j].transform))
+                if (!isHaveSameTarget(raycastHitList, hits[j].transform))
                 {
-                    raycastHitList.Add(hits[j]); ;
+                    raycastHitList.Add(hits[j]);
                 }
             }
             //穿透次数
@@ -143,7 +141,7 @@ public class BulletCreat : MonoBehaviour
     {
         for (int i = 0; i < hits.Length; i++)
         {
-            bool tagSignal = false;
+            bool swapped = false;
             for (int j = hits.Length - 2; j >= i; j--)
             {
                 if (Vector3.Distance(hits[j + 1].point, CameraManager.instance.curTransform.position) < Vector3.Distance(hits[j].point, CameraManager.instance.curTransform.position))
@@ -151,10 +149,10 @@ public class BulletCreat : MonoBehaviour
                     RaycastHit tmp = hits[j + 1];
                     hits[j + 1] = hits[j];
                     hits[j] = tmp;
-                    tagSignal = true;
+                    swapped = true;
                 }
             }
-            if (!tagSignal)
+            if (!swapped)
                 break;
         }
     }
@@ -337,7 +335,7 @@ public class BulletCreat : MonoBehaviour
     }
 
     //是否有相同的对象
-    bool isHaveSameName(List<RaycastHit> list, Transform target)
+    bool isHaveSameTarget(List<RaycastHit> list, Transform target)
     {
         for (int i = 0; i < list.Count; i++)
         {

@@ -51,13 +51,13 @@ public class ClownEnemyBall : MonoBehaviour
         }
     }
 
-    public void ReceiveAttack(float damage)
+    public void ReceiveAttack(float hurt)
     {
         if (isDead)
         {
             return;
         }
-        curHp -= damage;
+        curHp -= hurt;
         if (curHp <= 0)
         {
             SetDead();

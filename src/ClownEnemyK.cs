@@ -59,7 +59,7 @@ public class ClownEnemyK : Enemy
 		CheckEnemyAttack();
 		CheckSkill0AttackInterval();
 		CheckIsArriveTarget();
-		if (curState == EnemyState.跑步 && (bool)targetTf && !isArriveTarget)
+		if (curState == EnemyState.跑步 && targetTf != null && !isArriveTarget)
 		{
 			// Snaps to arrival when this frame's step would reach or pass the target, so the boss
 			// never overshoots and jitters around the point.
@@ -68,11 +68,11 @@ public class ClownEnemyK : Enemy
 				isArriveTarget = true;
 				return;
 			}
-			Vector3 normalized = (targetTf.position - curTransform.position).normalized;
-			curTransform.Translate(normalized * curMoveSpeed * Time.deltaTime, Space.World);
+			Vector3 moveDir = (targetTf.position - curTransform.position).normalized;
+			curTransform.Translate(moveDir * curMoveSpeed * Time.deltaTime, Space.World);
 			// Only yaw follows the move direction, turned at a rate of 5 per second, so the body
 			// stays upright on slopes.
-			curTransform.rotation = Quaternion.Slerp(curTransform.rotation, Quaternion.Euler(new Vector3(0f, Quaternion.LookRotation(normalized).eulerAngles.y, 0f)), 5f * Time.deltaTime);
+			curTransform.rotation = Quaternion.Slerp(curTransform.rotation, Quaternion.Euler(new Vector3(0f, Quaternion.LookRotation(moveDir).eulerAngles.y, 0f)), 5f * Time.deltaTime);
 		}
 	}
 
@@ -82,7 +82,7 @@ public class ClownEnemyK : Enemy
 		if (isFake)
 		{
 			ResourcePool.Instance.Spawn(clownEnemyHideEffectObj, curTransform.position, Quaternion.identity);
-			base.gameObject.SetActive(value: true);
+			gameObject.SetActive(true);
 			ChangerEnemyState(EnemyState.挑衅);
 			curTransform.rotation = Quaternion.LookRotation(Player.instance.curTransform.position - curTransform.position);
 			curTransform.eulerAngles = new Vector3(0f, curTransform.eulerAngles.y, 0f);
@@ -91,9 +91,10 @@ public class ClownEnemyK : Enemy
 		pathPoints = enemyClass.clownEnemyPathPoints;
 		base.SpawnInit(enemyClass);
 		curAttackCd = attackCd;
-		SecondHead.gameObject.SetActive(value: false);
+		SecondHead.gameObject.SetActive(false);
 		isInit = true;
-		isInSkill0 = (isinSkill1 = false);
+		isInSkill0 = false;
+		isinSkill1 = false;
 		targetTf = enemyClass.CreatPos;
 		skill0AttackCnt = 0;
 		GetNextGoal();
@@ -107,13 +108,13 @@ public class ClownEnemyK : Enemy
 		{
 			if (isBeForzen)
 			{
-				ForzenEnemy(isForzen: false, 0f);
+				ForzenEnemy(false, 0f);
 			}
-			Transform transform = ResourcePool.Instance.Spawn(clownEnemyBoxObj, curTransform.position, Quaternion.identity);
+			Transform boxTf = ResourcePool.Instance.Spawn(clownEnemyBoxObj, curTransform.position, Quaternion.identity);
 			// The box damage comes from the real boss's config row (its monster id and level), not
 			// from the decoy.
-			transform.GetComponent<ClownEnemyBox>().damage = ConfigData.Instance().enemyConfigdata[(int)fakeEnemyRealBody.curMonsterId][fakeEnemyRealBody.level].atk;
-			Object.Destroy(base.gameObject);
+			boxTf.GetComponent<ClownEnemyBox>().damage = ConfigData.Instance().enemyConfigdata[(int)fakeEnemyRealBody.curMonsterId][fakeEnemyRealBody.level].atk;
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -123,7 +124,7 @@ public class ClownEnemyK : Enemy
 			}
 			// While this boss is the locked enemy, each hit deals at least 20% of max HP. For
 			// example, with HP 1000 a 50 hit becomes 200.
-			if ((bool)LevelManager.instance.curLockedEnemy && (LevelManager.instance.curLockedEnemy == this) && ap.damage < HP * 0.2f)
+			if (LevelManager.instance.curLockedEnemy != null && LevelManager.instance.curLockedEnemy == this && ap.damage < HP * 0.2f)
 			{
 				ap.damage = HP * 0.2f;
 			}
@@ -131,7 +132,7 @@ public class ClownEnemyK : Enemy
 			{
 				ReduceHp(ap);
 				// Being the locked enemy kills on any hit, whatever HP is left.
-				if (curHp <= 0f || (bool)LevelManager.instance.curLockedEnemy && (LevelManager.instance.curLockedEnemy == this))
+				if (curHp <= 0f || LevelManager.instance.curLockedEnemy != null && LevelManager.instance.curLockedEnemy == this)
 				{
 					curHp = 0f;
 					isWillDead = true;
@@ -169,7 +170,7 @@ public class ClownEnemyK : Enemy
 					SoundManager.self.SetEffectAC(SoundManager.self.xiaochouHeadHit);
 				}
 				GamePanel.instance.SetBossBlood(HP, curHp);
-				Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isShow: true);
+				Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(true);
 			}
 			base.ReceiveAttack(ap);
 		}
@@ -211,13 +212,13 @@ public class ClownEnemyK : Enemy
 		{
 			// The roll 0..99 splits as 50% plain attack, 30% teleport strikes (skill 0) and 20%
 			// decoys (skill 1).
-			int num = Random.Range(0, 100);
-			if (num < 50)
+			int roll = Random.Range(0, 100);
+			if (roll < 50)
 			{
 				curAttackI = 0;
 				ChangerEnemyState(EnemyState.攻击);
 			}
-			else if (num < 80)
+			else if (roll < 80)
 			{
 				isInSkill0 = true;
 				skill0AttackCnt = 0;
@@ -250,7 +251,7 @@ public class ClownEnemyK : Enemy
 		{
 			for (int i = 0; i < bodyTfs.Length; i++)
 			{
-				bodyTfs[i].gameObject.SetActive(value: true);
+				bodyTfs[i].gameObject.SetActive(true);
 			}
 			ResourcePool.Instance.Spawn(clownEnemyHideEffectObj, curTransform.position, Quaternion.identity);
 			curAttackI = 0;
@@ -273,7 +274,7 @@ public class ClownEnemyK : Enemy
 			GetNextGoal();
 			for (int i = 0; i < bodyTfs.Length; i++)
 			{
-				bodyTfs[i].gameObject.SetActive(value: false);
+				bodyTfs[i].gameObject.SetActive(false);
 			}
 			ResourcePool.Instance.Spawn(clownEnemyHideEffectObj, curTransform.position, Quaternion.identity);
 			curTransform.position = targetTf.position;
@@ -283,21 +284,21 @@ public class ClownEnemyK : Enemy
 		isinSkill1 = true;
 		skill1PointList.Clear();
 		fakeEnemyList.Clear();
-		for (int j = 0; j < pathPoints.Length; j++)
+		for (int i = 0; i < pathPoints.Length; i++)
 		{
-			skill1PointList.Add(pathPoints[j]);
+			skill1PointList.Add(pathPoints[i]);
 		}
 		// Needs at least 5 path points: four are taken without repeats for the decoys, and the
 		// real boss needs one left over.
-		for (int k = 0; k < 4; k++)
+		for (int i = 0; i < 4; i++)
 		{
-			int index2 = Random.Range(0, skill1PointList.Count);
-			ClownEnemyK component = Object.Instantiate(fakeClownEnemyK, skill1PointList[index2].position, Quaternion.identity).GetComponent<ClownEnemyK>();
-			component.isFake = true;
-			component.fakeEnemyRealBody = this;
-			component.SpawnInit(null);
-			fakeEnemyList.Add(component);
-			skill1PointList.RemoveAt(index2);
+			int pointI = Random.Range(0, skill1PointList.Count);
+			ClownEnemyK fake = Instantiate(fakeClownEnemyK, skill1PointList[pointI].position, Quaternion.identity).GetComponent<ClownEnemyK>();
+			fake.isFake = true;
+			fake.fakeEnemyRealBody = this;
+			fake.SpawnInit(null);
+			fakeEnemyList.Add(fake);
+			skill1PointList.RemoveAt(pointI);
 		}
 		targetTf = skill1PointList[Random.Range(0, skill1PointList.Count)];
 		curTransform.position = targetTf.position;
@@ -320,7 +321,7 @@ public class ClownEnemyK : Enemy
 			if (fakeEnemyList[i] != null)
 			{
 				ResourcePool.Instance.Spawn(clownEnemyHideEffectObj, fakeEnemyList[i].curTransform.position, Quaternion.identity);
-				Object.Destroy(fakeEnemyList[i].gameObject);
+				Destroy(fakeEnemyList[i].gameObject);
 			}
 		}
 		fakeEnemyList.Clear();

@@ -41,7 +41,7 @@ public class CrawlEnemy : Enemy
 		CheckAttack();
 		// Moves only while events allow it, it is not dying, and it is not frozen. It keeps
 		// turning toward crawlForward after arriving.
-		if (curRoleMoveState == RoleMoveState.Move && (bool)targetTf && !isArriveGoal && !isBeForzen)
+		if (curRoleMoveState == RoleMoveState.Move && targetTf != null && !isArriveGoal && !isBeForzen)
 		{
 			curTransform.position = Vector3.MoveTowards(curTransform.position, targetTf.position, curMoveSpeed * Time.deltaTime);
 			curTransform.rotation = Quaternion.Slerp(curTransform.rotation, crawlForward, 5f * Time.deltaTime);
@@ -147,13 +147,13 @@ public class CrawlEnemy : Enemy
 		{
 			ReduceHp(ap);
 			// Being the locked enemy kills on any hit.
-			if (curHp <= 0f || (bool)LevelManager.instance.curLockedEnemy && (LevelManager.instance.curLockedEnemy == this))
+			if (curHp <= 0f || LevelManager.instance.curLockedEnemy != null && LevelManager.instance.curLockedEnemy == this)
 			{
 				curHp = 0f;
 				isWillDead = true;
 				SetDeadType(ap);
 			}
-			Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(isShow: true);
+			Singleton<UIManager>.mInstance.panelGame.SetCrossPointActive(true);
 		}
 		base.ReceiveAttack(ap);
 	}
@@ -162,10 +162,7 @@ public class CrawlEnemy : Enemy
 	{
 		if (isBeForzen)
 		{
-			if (isBeForzen)
-			{
-				ResourcePool.Instance.Spawn(GameManager.instance.iceEnemyDeadEffect, ap.hitPoint, Quaternion.identity);
-			}
+			ResourcePool.Instance.Spawn(GameManager.instance.iceEnemyDeadEffect, ap.hitPoint, Quaternion.identity);
 			ChangerEnemyState(EnemyState.销毁);
 		}
 		else

@@ -2,13 +2,11 @@ using UnityEngine;
 
 public class CrossMove : MonoBehaviour {
 
-	public CrossMove () 
-	{}
 	/// <summary>
 	/// Restores full size each time the crosshair is shown, undoing any leftover scaling.
 	/// </summary>
 	void OnEnable(){
-		this.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 	}
 	// Use this for initialization
 	void Start () {

@@ -60,9 +60,8 @@ public class DistanceAttack : MonoBehaviour
             AttackParam ap=new AttackParam();
             // Enemy attack comes from the config table indexed by monster id and then by level.
             ap.damage = ConfigData.Instance().enemyConfigdata[(int)enemy.curMonsterId][enemy.level].atk;
-            if (enemy as BossEnemy != null)
+            if (enemy is BossEnemy bossEnemy)
             {
-                BossEnemy bossEnemy = enemy as BossEnemy;
                 if (bossEnemy.isVoilent)
                 {
                     ap.damage *= bossEnemy.violentDamageAdd;

@@ -22,13 +22,10 @@ public class EnemyClass
     [Header("出场状态")]
     public EnemyState enemyComeState = EnemyState.Normal;
 
-    /// <summary>
-    /// Shown only when enemyComeState has enum value 7.
-    /// </summary>
-    [VisibilityWithEnum("enemyComeState", true, new int[] { 7 })]
+    [VisibilityWithEnum("enemyComeState", true, (int)EnemyState.出场)]
     public int enemyComeStateI;
 
-    [VisibilityWithBoolAndEnum("isAttackPlayer", true, "enemyComeState", true, new int[] { 7 })]
+    [VisibilityWithBoolAndEnum("isAttackPlayer", true, "enemyComeState", true, (int)EnemyState.出场)]
     public float enemyComeStateTm;
 
     [Header("是否是关键怪")]
@@ -236,10 +233,10 @@ public class EnemyCreat : MonoBehaviour
                 }                
 
                 boss.gameObject.SetActive(true);
-                EnemyClass ssw = new EnemyClass();
-                ssw.enemyLevel = BossEnemys[i].enemyLevel;
-                ssw.isKeyEnemy = BossEnemys[i].isKeyEnemy;
-                boss.SpawnInit(ssw);
+                EnemyClass bossClass = new EnemyClass();
+                bossClass.enemyLevel = BossEnemys[i].enemyLevel;
+                bossClass.isKeyEnemy = BossEnemys[i].isKeyEnemy;
+                boss.SpawnInit(bossClass);
                 curBossCreatlist.Add(boss);
             }
         }
@@ -388,9 +385,7 @@ public class EnemyCreat : MonoBehaviour
     // 获取生成点
     Vector3 GetSpawnPoint(EnemyClass enemyClass)
     {
-        Vector3 origin;
-        origin = enemyClass.CreatPos.position;
-        return origin;
+        return enemyClass.CreatPos.position;
     }
 
     bool isThieWaveEnemyAllDead()

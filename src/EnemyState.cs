@@ -1,6 +1,5 @@
 /// <summary>
 /// 敌人状态; the name (plus the clip index for indexed states) is the animator state played.
-/// 出场 must stay 7: EnemyCreat shows enemyComeStateI only for value 7.
 /// </summary>
 public enum EnemyState
 {

@@ -499,11 +499,11 @@ public class GamePanel : MonoBehaviour {
     /// <summary>
     /// 角色血量逻辑示音
     /// </summary>
-    public void ShowRoleBlood(float bloodCount, float curRoleBloodCount)
+    public void ShowRoleBlood(float maxBlood, float curRoleBloodCount)
     {
         // Red bar width is the health fraction of a 300-unit bar at a fixed height of 7. For
-        // example, 50 of 200 gives 75. bloodCount must be nonzero.
-        RoleBloodRed.GetComponent<RectTransform>().sizeDelta = new Vector2((curRoleBloodCount / bloodCount) * 300, 7);
+        // example, 50 of 200 gives 75. maxBlood must be nonzero.
+        RoleBloodRed.GetComponent<RectTransform>().sizeDelta = new Vector2((curRoleBloodCount / maxBlood) * 300, 7);
         bloodCut = true;
         // The shake runs on DOTween's default timing, so it waits while the game is paused.
         RoleBloodTran.DOShakePosition(shakeTime, new Vector3(0, 10, 0), 10, 90, false);
@@ -511,11 +511,11 @@ public class GamePanel : MonoBehaviour {
     /// <summary>
     /// boss血量
     /// </summary>
-    public void SetBossBlood(float Hp, float curHp)
+    public void SetBossBlood(float maxHp, float curHp)
     {
         // Boss bar width is the health fraction of 590 units at height 12. For example, 300 of
         // 1000 gives 177.
-        bossBlood.GetComponent<RectTransform>().sizeDelta = new Vector2(((curHp / Hp) * 590), 12);
+        bossBlood.GetComponent<RectTransform>().sizeDelta = new Vector2(((curHp / maxHp) * 590), 12);
         bossbloodCut = true;
 
         BossHeadImg.transform.DOShakePosition(shakeTime, new Vector3(0, 10, 0), 10, 90, false);
@@ -862,18 +862,17 @@ public class GamePanel : MonoBehaviour {
         {
             wujing.SetActive(false);
             char[] charArray = num.ToString().ToCharArray();
-            int count = num.ToString().Length;
             for (int i = 0; i < charArray.Length; i++)
             {
                 // Subtracting 48, the code of '0', turns each digit character into its value, so
                 // '7' becomes 7. num must not be negative, because '-' would give a negative
                 // index. sprites needs ten entries, one per digit.
                 int number = charArray[i] - 48;
-                GameObject beCreatObj = GameManager.instance.UIPool.SetSpawn(bullteNum, bulletNumTran.position, Quaternion.identity, null, true);
-                beCreatObj.transform.SetParent(bulletNumTran);
+                GameObject digitObj = GameManager.instance.UIPool.SetSpawn(bullteNum, bulletNumTran.position, Quaternion.identity, null, true);
+                digitObj.transform.SetParent(bulletNumTran);
 
-                beCreatObj.transform.localScale = new Vector3(1, 1, 1);
-                beCreatObj.GetComponent<Image>().sprite = sprites[number];
+                digitObj.transform.localScale = new Vector3(1, 1, 1);
+                digitObj.GetComponent<Image>().sprite = sprites[number];
             }
         }
     }
@@ -924,21 +923,21 @@ public class GamePanel : MonoBehaviour {
     /// <summary>
     /// 爆头和非爆头组件的设置
     /// </summary>
-    public GameObject CreatThing(GameObject obj, Vector3 vet, Vector3 vet2, bool flag, int num = 0)
+    public GameObject CreatThing(GameObject prefab, Vector3 pos, Vector3 scale, bool showScore, int score = 0)
     {
-        // The object is spawned without a parent, then vet is reapplied as its local position.
-        beCreatObj = GameManager.instance.UIPool.SetSpawn(obj, vet, Quaternion.identity, null, true);
-        beCreatObj.transform.localPosition = vet;
-        beCreatObj.transform.localScale = vet2;
-        if (flag)
+        // The object is spawned without a parent, then pos is reapplied as its local position.
+        beCreatObj = GameManager.instance.UIPool.SetSpawn(prefab, pos, Quaternion.identity, null, true);
+        beCreatObj.transform.localPosition = pos;
+        beCreatObj.transform.localScale = scale;
+        if (showScore)
         {
-            if (obj == headKill)
+            if (prefab == headKill)
             {
-                ShowScoreNumber(num, beCreatObj.transform, headKillNums, 180, 2.5f);
+                ShowScoreNumber(score, beCreatObj.transform, headKillNums, 180, 2.5f);
             }
-            else if (obj == nomoreKill)
+            else if (prefab == nomoreKill)
             {
-                ShowScoreNumber(num, beCreatObj.transform, scoreNums, 70, 1);
+                ShowScoreNumber(score, beCreatObj.transform, scoreNums, 70, 1);
             }
         }
         return beCreatObj;
@@ -977,30 +976,29 @@ public class GamePanel : MonoBehaviour {
     /// <summary>
     /// 显示获得分数
     /// </summary>
-    public void ShowScoreNumber(int num, Transform tran, Sprite[] sprites, float posX, float dou = 1)
+    public void ShowScoreNumber(int num, Transform tran, Sprite[] sprites, float posX, float spacingScale = 1)
     {
         char[] charArray = num.ToString().ToCharArray();
-        int count = num.ToString().Length;
         for (int i = 0; i < charArray.Length; i++)
         {
             // Same digit conversion as ShowBulletNum: num must be non-negative and sprites needs
             // ten entries.
             int number = charArray[i] - 48;
-            GameObject beCreatObj = GameManager.instance.UIPool.SetSpawn(numberObj, new Vector3(0, 0, 0), Quaternion.identity, tran, true);
-            // Digits are laid out left to right, 15 * dou apart, starting at posX. With 180 and
-            // 2.5, three digits sit at 180, 217.5 and 255.
-            beCreatObj.transform.localPosition = new Vector3(posX + 15 * i * dou, 0, 0);
-            beCreatObj.transform.localScale = new Vector3(1, 1, 1);
-            beCreatObj.GetComponent<Image>().sprite = sprites[number];
-            beCreatObj.GetComponent<Image>().SetNativeSize();
+            GameObject digitObj = GameManager.instance.UIPool.SetSpawn(numberObj, new Vector3(0, 0, 0), Quaternion.identity, tran, true);
+            // Digits are laid out left to right, 15 * spacingScale apart, starting at posX. With 180
+            // and 2.5, three digits sit at 180, 217.5 and 255.
+            digitObj.transform.localPosition = new Vector3(posX + 15 * i * spacingScale, 0, 0);
+            digitObj.transform.localScale = new Vector3(1, 1, 1);
+            digitObj.GetComponent<Image>().sprite = sprites[number];
+            digitObj.GetComponent<Image>().SetNativeSize();
         }
     }
     /// <summary>
     /// boss
     /// </summary>
-    public void IsShowBoss(bool flag)
+    public void IsShowBoss(bool isShow)
     {
-        if (flag)
+        if (isShow)
         {
             BossHeadImg.SetActive(true);
             // The boss name is shown 1 second after the head image appears.
@@ -1134,14 +1132,14 @@ public class GamePanel : MonoBehaviour {
     /// </summary>
     public void SetCreatGetDoldNum(Vector3 tfPos, Transform tf)
     {
-       GameObject objHurtMess = Instantiate(getGoldNum);
-        objHurtMess.transform.SetParent(getGoldNumPar.transform);
-        objHurtMess.transform.localScale = new Vector3(1, 1, 1);
-        objHurtMess.transform.localPosition = CameraManager.instance.mainCameraTf.WorldToViewportPoint(tf.position);
-        objHurtMess.GetComponent<EnemyHurtMess>().SetPostion(tf);
+       GameObject goldNumObj = Instantiate(getGoldNum);
+        goldNumObj.transform.SetParent(getGoldNumPar.transform);
+        goldNumObj.transform.localScale = new Vector3(1, 1, 1);
+        goldNumObj.transform.localPosition = CameraManager.instance.mainCameraTf.WorldToViewportPoint(tf.position);
+        goldNumObj.GetComponent<EnemyHurtMess>().SetPostion(tf);
 
         // Gold pop-ups last 1.5 seconds.
-        Destroy(objHurtMess, 1.5f);
+        Destroy(goldNumObj, 1.5f);
     }
 
     /// <summary>
@@ -1169,12 +1167,12 @@ public class GamePanel : MonoBehaviour {
             default:
                 break;
         }
-       GameObject objHurtMess = Instantiate(objCreat);
-        objHurtMess.transform.SetParent(woodenCreatPre.transform);
-        objHurtMess.transform.localScale = new Vector3(2f, 2f, 2f);
-        objHurtMess.transform.localPosition = woodenCreatPre.transform.localPosition;
+       GameObject itemObj = Instantiate(objCreat);
+        itemObj.transform.SetParent(woodenCreatPre.transform);
+        itemObj.transform.localScale = new Vector3(2f, 2f, 2f);
+        itemObj.transform.localPosition = woodenCreatPre.transform.localPosition;
         // Spawned item pop-ups last 2 seconds and are drawn at twice their size.
-        Destroy(objHurtMess, 2);
+        Destroy(itemObj, 2);
     }
 
     /// <summary>
@@ -1332,8 +1330,7 @@ public class GamePanel : MonoBehaviour {
                     // Clearing isClick blocks RefreshBullet until the timed restore below sets it
                     // again.
                     DataManager.Instance.isClick = false;
-                   int num = CameraManager.instance.playerGun.curBulletNum;
-                   Debug.Log(num);
+                   Debug.Log(CameraManager.instance.playerGun.curBulletNum);
                     // Only curGunI 0 and 1 map to a special gun; any other value only schedules
                     // the restore.
                     if (CameraManager.instance.playerGun.curGunI == 0)

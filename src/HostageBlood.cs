@@ -13,7 +13,7 @@ public class HostageBlood : MonoBehaviour
     float vetY;
     public  Transform blood;
     public GameObject[] helpTalk;
-    bool flag;
+    bool isFirstTalk;
     Transform TF;
     RaycastHit hitInfo;
     // Use this for initialization
@@ -21,7 +21,7 @@ public class HostageBlood : MonoBehaviour
     {
         // SetPostion must be called before Start, since the projection below reads TF without a
         // null check.
-        flag = true;
+        isFirstTalk = true;
         curTime = time;
         headPot = new Vector3(TF.position.x, TF.position.y + 0.5f, TF.position.z);  //获得敌人头部位置
         enemyVet = CameraManager.instance.mainCameraTf.WorldToScreenPoint(headPot); //通过摄像机转换为屏幕坐标
@@ -67,10 +67,10 @@ public class HostageBlood : MonoBehaviour
         if (curTime<0)
         {
             curTime = time;
-            flag = !flag;
+            isFirstTalk = !isFirstTalk;
             for (int i = 0; i < helpTalk.Length; i++)
             {
-                if (flag)
+                if (isFirstTalk)
                 {
                     helpTalk[0].SetActive(true);
                     helpTalk[1].SetActive(false);
@@ -90,13 +90,13 @@ public class HostageBlood : MonoBehaviour
     public bool IsInView(Vector3 worldPos, Transform enemy)
     {
         //获得当前主视角摄像机的Transform  
-        Transform camTransform = CameraManager.instance.curTransform.transform;
+        Transform camTransform = CameraManager.instance.curTransform;
         //求得从目标指向当前摄像机的向量  
         Vector3 targetDir = (worldPos - camTransform.position).normalized;
         //从摄像机发出到目标的射线  
         if (Physics.Raycast(camTransform.position, targetDir, out hitInfo))
         {
-            Transform ObjectHit = hitInfo.collider.gameObject.transform;
+            Transform ObjectHit = hitInfo.collider.transform;
             // Any hit before the target (another object, a different layer or a different Enemy)
             // counts as blocking, so the target is out of view.
             if (ObjectHit.gameObject.layer != ConstData.EnemyLayer || ObjectHit.GetComponentInParent<Enemy>() != enemy.GetComponentInParent<Enemy>())
@@ -125,6 +125,6 @@ public class HostageBlood : MonoBehaviour
         }
         // Width scales with health fraction up to 70 at full health, e.g. 30 of 60 HP gives 35;
         // this needs curHp and HP to be float types or the ratio truncates.
-        this.blood.GetComponent<RectTransform>().sizeDelta = new Vector2(Hostage.Instance.curHp / Hostage.Instance.HP * 70, 6);
+        blood.GetComponent<RectTransform>().sizeDelta = new Vector2(Hostage.Instance.curHp / Hostage.Instance.HP * 70, 6);
     }
 }

@@ -133,8 +133,7 @@ public class LevelManager : MonoBehaviour
         // therefore kept.
         InitData();
 
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene(levelstr));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene(levelstr));
 
         // The game enters GameRun only after loading finishes, so Update does nothing while
         // loading.
@@ -210,11 +209,11 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public bool IsInView(Vector3 worldPos, Enemy enemy)
     {
-        Transform camTransform = CameraManager.instance.curTransform.transform;
+        Transform camTransform = CameraManager.instance.curTransform;
         Vector3 dir = (worldPos - camTransform.position).normalized;
         if (Physics.Raycast(camTransform.position, dir, out hitInfo))
         {
-            Transform trans = hitInfo.collider.gameObject.transform;
+            Transform trans = hitInfo.collider.transform;
             if (trans.gameObject.layer != ConstData.EnemyLayer)
             {
                 return false;

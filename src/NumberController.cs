@@ -101,10 +101,10 @@ public class NumberController : MonoBehaviour
         // Example: 42 becomes "0042" and gives the digits 0,0,4,2. Values over 9999 produce more
         // than 4 digits, and negative values put '-' in the string, which Int32.Parse rejects.
         string tempbit = target.ToString().PadLeft(4, '0');
-        char[] array = tempbit.ToCharArray();
-        for (int i = 0; i < array.Length; i++)
+        char[] digits = tempbit.ToCharArray();
+        for (int i = 0; i < digits.Length; i++)
         {
-            eachBitNums[i] = Int32.Parse(array[i].ToString());
+            eachBitNums[i] = Int32.Parse(digits[i].ToString());
 
         }
 
@@ -116,10 +116,10 @@ public class NumberController : MonoBehaviour
     {
        
         // Leading zeros are skipped, so their columns stay hidden. A target of 0 shows nothing.
-        bool judgefirstbitiszero = false;
+        bool isFirstNonZeroFound = false;
         for (int i = 0; i < numberParents.Length; i++)
         {
-            if (judgefirstbitiszero == false)
+            if (isFirstNonZeroFound == false)
             {
                 if (eachBitNums[i] == 0)
                 {
@@ -127,7 +127,7 @@ public class NumberController : MonoBehaviour
                 }
                 else
                 {
-                    judgefirstbitiszero = true;
+                    isFirstNonZeroFound = true;
                     // Columns from the first nonzero digit onward start spinning at once, then
                     // settle one at a time, intervalTime apart.
                     for (int j = i; j < numberObjs.Length; j++)

@@ -77,7 +77,7 @@ public class OilBox : MonoBehaviour
             {
                 if (!MyTF.GetComponentInParent<Enemy>().isDead)
                 {
-                    ap.damage = 2147483647;
+                    ap.damage = int.MaxValue;
                     ap.enemySite = EnemySite.Body;
                     ap.hitPoint = Vector3.zero;
                     ap.isSpecialDead = true;
@@ -109,7 +109,7 @@ public class OilBox : MonoBehaviour
             // Damage is reset for every enemy because the same ap object is reused. Bosses take
             // 20% of their HP and the fat normal type takes 50%; everything else takes
             // int.MaxValue.
-            ap.damage = 2147483647;
+            ap.damage = int.MaxValue;
             ap.enemySite = EnemySite.Body;
             ap.hitPoint = Vector3.zero;
             ap.isSpecialDead = true;

@@ -73,8 +73,7 @@ public class PanelFailed : MonoBehaviour
     {
         ResourcePool.Instance.SetHideAll();
         GameManager.instance.UIPool.SetHideAll();
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelFailed);
         Singleton<UIManager>.mInstance.OpenUI(DataManager.Instance.uiPanels[DataManager.Instance.uiPanels.Count - 1]);

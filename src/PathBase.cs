@@ -58,20 +58,21 @@ public class PathBase : MonoBehaviour
     //改变速度
     public void ChangeSpeed(float value)
     {
-        float v;
+        float speedRatio;
         if (timeValue == TimeValue.speed)
         {
-            // v is the ratio to the current speed, e.g. 6 / 3 gives 2×; timeScale takes it on, so
-            // it stays the ratio to the tween's own speed. This assumes curMoveSpeed is not zero.
-            v = value / curMoveSpeed;
+            // speedRatio is the ratio to the current speed, e.g. 6 / 3 gives 2×; timeScale takes it
+            // on, so it stays the ratio to the tween's own speed. This assumes curMoveSpeed is not
+            // zero.
+            speedRatio = value / curMoveSpeed;
         }
         else
         {
-            v = curMoveSpeed / value;
+            speedRatio = curMoveSpeed / value;
         }
         curMoveSpeed = value;
         if (curTween != null)
-            curTween.timeScale *= v;
+            curTween.timeScale *= speedRatio;
     }
 
     //获得pathpoints
@@ -82,13 +83,13 @@ public class PathBase : MonoBehaviour
         pathPoints = new Vector3[2];
         for (int i = 0; i < pathPoints.Length; i++)
         {
-            int tyI = stayPoint + i;
-            if (tyI >= pathPointTFs.Length)
+            int pointI = stayPoint + i;
+            if (pointI >= pathPointTFs.Length)
             {
-                tyI = closePoint.GetComponentInChildren<Spring>().curPointI;
+                pointI = closePoint.GetComponentInChildren<Spring>().curPointI;
             }
-            if (pathPointTFs[tyI] != null)
-                pathPoints[i] = pathPointTFs[tyI].position;
+            if (pathPointTFs[pointI] != null)
+                pathPoints[i] = pathPointTFs[pointI].position;
         }
 
     }

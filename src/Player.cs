@@ -146,7 +146,6 @@ public class Player : RoleBase {
 	    CheckPlayerMove ();
         //让人物无障碍贴到对应需贴附位置
 	    if(curRoleMoveState==RoleMoveState.Move&&targetTf!=null){
-	        Vector3 dir = (targetTf.position - curTransform.position).normalized;
 	        curTransform.position = Vector3.MoveTowards(curTransform.position,targetTf.position,curMoveSpeed*Time.deltaTime);
 	    }
 
@@ -384,7 +383,7 @@ public class Player : RoleBase {
 	public void SetPlayerRevive(){
 	    AttackParam ap = new AttackParam();
 	    // int.MaxValue damage with isSpecialDead makes revival kill every nearby enemy outright.
-	    ap.damage = 2147483647;
+	    ap.damage = int.MaxValue;
 	    ap.enemySite = EnemySite.Body;
 	    ap.hitPoint = Vector3.zero;
 	    ap.isSpecialDead = true;
@@ -436,10 +435,10 @@ public class Player : RoleBase {
 	/// <summary>
 	/// 人物加血效果
 	/// </summary>
-	/// <param name="rate">加血比例</param>
-	public override void AddHp(int rate)
+	/// <param name="amount">加血量</param>
+	public override void AddHp(int amount)
 	{
-	    base.AddHp(rate);
+	    base.AddHp(amount);
 		ResourcePool.Instance.Spawn (GameManager.instance.hpAddEffect,curTransform.position,Quaternion.identity);
 	}
 }

@@ -166,11 +166,11 @@ public class PlayerGun : MonoBehaviour {
 		} else {	
 			GameObject curGun;
 			if (curGunI < 100) {
-				curGun = (GameObject)Instantiate (GameManager.instance.playerGunPre [curGunI], curTransform.position, Quaternion.identity);
+				curGun = Instantiate (GameManager.instance.playerGunPre [curGunI], curTransform.position, Quaternion.identity);
 			} else {
 				// Skill guns 102 and up map to playerGunSkill from index 0, e.g. 103 gives index
 				// 1.
-				curGun = (GameObject)Instantiate (GameManager.instance.playerGunSkill [curGunI - 102], curTransform.position, Quaternion.identity);
+				curGun = Instantiate (GameManager.instance.playerGunSkill [curGunI - 102], curTransform.position, Quaternion.identity);
 			}
 			curGun.transform.SetParent (curTransform);
 			

@@ -86,9 +86,9 @@ public class RemoteEnemy : Enemy
             // above its head.
             target = BlackHole.Instance.curTransform;
             var WenHaoEffect = Instantiate(GameManager.instance.enemyWenHaoObj, headPoint.position, Quaternion.identity).transform;
-            WenHaoEffect.transform.SetParent(headPoint);
-            WenHaoEffect.transform.localPosition = Vector3.zero;
-            WenHaoEffect.transform.localEulerAngles = Vector3.zero;
+            WenHaoEffect.SetParent(headPoint);
+            WenHaoEffect.localPosition = Vector3.zero;
+            WenHaoEffect.localEulerAngles = Vector3.zero;
             if(isCanMoveToPlayer)
             {
                 // Set before stopping so other code can tell the enemy is pausing for the bomb; it

@@ -172,7 +172,7 @@ public class RoleBase : MonoBehaviour
         
         if (curSpring != null)
         {
-            curSpring.SetPlayerMove(this);
+            curSpring.SetRoleMove(this);
         }
     }
 
@@ -196,9 +196,9 @@ public class RoleBase : MonoBehaviour
     /// <summary>
     /// Healing is capped at HP and always refreshes the health bar, even when nothing changed.
     /// </summary>
-    public virtual void AddHp(int rate)
+    public virtual void AddHp(int amount)
     {
-        curHp += rate;
+        curHp += amount;
         if (curHp > HP)
         {
             curHp = HP;

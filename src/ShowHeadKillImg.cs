@@ -119,16 +119,15 @@ public class ShowHeadKillImg : MonoBehaviour
         string str = num.ToString();
         char[] strs = str.ToCharArray();
         // A negative num would yield '-' and a negative sprite index.
-        int len = str.Length;
         //循环几位数字
         for(int i = 0;i < strs.Length; i++)
         {
             //获取数字
-            int numberA = strs[i]-48;
+            int digit = strs[i]-48;
             //给组件设置对象
             killNumbers[i].gameObject.SetActive(true);
             //图片值
-            killNumbers[i].sprite = sprites[numberA];
+            killNumbers[i].sprite = sprites[digit];
         }
         //缩放时间
         killNumberObjTranPra.DOScale(killNumScale, killNumScaleTime).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(delegate ()

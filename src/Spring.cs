@@ -64,22 +64,21 @@ public class Spring : MonoBehaviour
     }
 
     /// <summary>
-    /// 设置玩家移动
+    /// 设置角色移动
     /// </summary>
-    public void SetPlayerMove(RoleBase roleBase)
+    public void SetRoleMove(RoleBase role)
     {
         float speed = moveSpeed;
-        if((roleBase as BossEnemy)!=null)
+        if(role is BossEnemy boss)
         {
-            BossEnemy boss = roleBase as BossEnemy;
             if(boss.isVoilent)
             {
                 // Only this move is faster; the trigger's moveSpeed stays for later roles.
                 speed *= boss.violentSpeedAdd;
             }
         }
-        roleBase.moveTween = springPath.SetPathMove(roleBase.curTransform, speed, roleBase.curStayPathPoint);
-        roleBase.PathPoints(springPath.pathPoints);
+        role.moveTween = springPath.SetPathMove(role.curTransform, speed, role.curStayPathPoint);
+        role.PathPoints(springPath.pathPoints);
     }
 
     /// <summary>

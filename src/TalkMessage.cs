@@ -99,7 +99,7 @@ public class TalkMessage : MonoBehaviour {
             TimeScale.SetPause(false);
             isStart = false;
             talkIndex = 0;
-            transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             return;
         }
         Showtalk();

@@ -76,7 +76,7 @@ public class WinPanel : MonoBehaviour {
             score = DataManager.Instance.headKillNumber * DataManager.Instance.headKillScor + DataManager.Instance.score * DataManager.Instance.nomoreKillNumber;
             nomoreKillnum.text = (DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) + "";
             headKillnum.text = (DataManager.Instance.headKillNumber) + "";
-            totalScore.text = Convert.ToString (score) + "";
+            totalScore.text = score.ToString ();
             // Gold-pig levels pay 10 gold per kill of either kind; 7 kills give 70.
             goldAward.text = ((DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) * 10) + "";
             awardNumber = (DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) * 10;
@@ -88,8 +88,8 @@ public class WinPanel : MonoBehaviour {
         } else {
             score = DataManager.Instance.headKillNumber * DataManager.Instance.headKillScor + DataManager.Instance.score * DataManager.Instance.nomoreKillNumber;
             nomoreKillnum.text = (DataManager.Instance.nomoreKillNumber + DataManager.Instance.headKillNumber) + "";
-            headKillnum.text = Convert.ToString (DataManager.Instance.headKillNumber) + "";
-            totalScore.text = Convert.ToString (score) + "";
+            headKillnum.text = DataManager.Instance.headKillNumber.ToString ();
+            totalScore.text = score.ToString ();
             // Diamonds are paid only when the chapter is beyond the passed record. OnEnable
             // advances that record after this runs, so a first clear still qualifies.
             if (DataManager.Instance.savePassChapterI < DataManager.Instance.curSelectChapterI) {
@@ -153,9 +153,8 @@ public class WinPanel : MonoBehaviour {
     IEnumerator StartGoBackCapter() {
         ResourcePool.Instance.SetHideAll();
         GameManager.instance.UIPool.SetHideAll();
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         // Panels are closed and the next menu opened only after the "Clear" scene load finishes.
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.WinPanel);
         if (LevelManager.instance.curChapterType == ChapterType.无尽关卡)

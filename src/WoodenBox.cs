@@ -7,37 +7,33 @@ public class WoodenBox : MonoBehaviour
 {
 
     public SceneItemType curType;
-    /// <summary>
-    /// The integers in these attributes are the SceneItemType values that show each field in the
-    /// inspector.
-    /// </summary>
-    [VisibilityWithEnum("curType", true, new int[] { 1 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Gold)]
     public int goldCnt;
-    [VisibilityWithEnum("curType", true, new int[] { 1 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Gold)]
     public GameObject goldAddObj;
-    [VisibilityWithEnum("curType", true, new int[] { 2 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Hp)]
     public int hpAdd;
-    [VisibilityWithEnum("curType", true, new int[] { 2 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Hp)]
     public GameObject hpAddObj;
-    [VisibilityWithEnum("curType", true, new int[] { 3 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.PigHead)]
     public GameObject pigHeadObj;
 
     //一次性生成几个优狗
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public int dogCnt;
     //血量
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public int hp;
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public float moveSpeed;
     //消失时间
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public float stayTm;
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public float minDistance;
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public float maxDistance;
-    [VisibilityWithEnum("curType", true, new int[] { 4 })]
+    [VisibilityWithEnum("curType", true, (int)SceneItemType.Dog)]
     public float boomRadius;
 
     public GameObject destroyObj;
@@ -92,9 +88,9 @@ public class WoodenBox : MonoBehaviour
                 // Each dog gets its own random half-width between minDistance and maxDistance,
                 // then a random X and Z offset inside that square. Some dogs can therefore land
                 // closer than minDistance.
-                float minx = Random.Range(minDistance, maxDistance);
-                Vector3 dogTfPos = new Vector3(Random.Range(curTransform.position.x - minx, curTransform.position.x + minx), curTransform.position.y, Random.Range(curTransform.position.z - minx, curTransform.position.z + minx));
-                tf = GameObject.Instantiate(GameManager.instance.dogObj, dogTfPos, curTransform.rotation).gameObject.transform;
+                float halfWidth = Random.Range(minDistance, maxDistance);
+                Vector3 dogTfPos = new Vector3(Random.Range(curTransform.position.x - halfWidth, curTransform.position.x + halfWidth), curTransform.position.y, Random.Range(curTransform.position.z - halfWidth, curTransform.position.z + halfWidth));
+                tf = Instantiate(GameManager.instance.dogObj, dogTfPos, curTransform.rotation).transform;
                 tf.GetComponent<GoodDog>().SetInit(hp, moveSpeed, stayTm, boomRadius);
             }
             GamePanel.instance.SetShootWoodenCreatThing(curType);
