@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine core (UnityEngine): the object model, the MonoBehaviour life cycle,
 // coroutines, Time, Resources, PlayerPrefs, Physics ray tests and triggers, Input, Debug.
 // Unity itself can't be had here; this keeps its plain behaviour so the game's scripts run.
-// Frame.Step is the only member that Unity does not have: the host and tests advance frames with it.
+// Frame and the Input key sets are not in Unity: the host and tests advance frames and press keys with them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -359,7 +359,7 @@ namespace UnityEngine
             bool was = gameObject.activeInHierarchy;
             if (_parent != null) _parent.children.Remove(this);
             _parent = p;
-            if (p != null) { p.children.Add(this); if (p.gameObject.isAsset != gameObject.isAsset) { } }
+            if (p != null) p.children.Add(this);
             if (worldPositionStays)
             {
                 position = pos;
@@ -621,26 +621,26 @@ namespace UnityEngine
         }
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject g = new GameObject(src.name);
-            g.SetActiveSilently(src.activeSelf);
-            g.tag = src.tag;
-            g.layer = src.layer;
-            Transform a = src.transform, b = g.transform;
-            b.localPosition = a.localPosition; b.localRotation = a.localRotation; b.localScale = a.localScale;
-            if (a is RectTransform ra && b is RectTransform rb) rb.sizeDelta = ra.sizeDelta;
-            map[src] = g; map[a] = b;
+            GameObject copy = new GameObject(src.name);
+            copy.SetActiveSilently(src.activeSelf);
+            copy.tag = src.tag;
+            copy.layer = src.layer;
+            Transform srcTf = src.transform, copyTf = copy.transform;
+            copyTf.localPosition = srcTf.localPosition; copyTf.localRotation = srcTf.localRotation; copyTf.localScale = srcTf.localScale;
+            if (srcTf is RectTransform srcRect && copyTf is RectTransform copyRect) copyRect.sizeDelta = srcRect.sizeDelta;
+            map[src] = copy; map[srcTf] = copyTf;
             foreach (Component c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.go = g;
-                if (c is Behaviour bc) ((Behaviour)n).SetEnabledSilently(bc.enabled);
-                g.components.Add(n);
-                map[c] = n;
+                Component copyComp = (Component)Activator.CreateInstance(c.GetType(), true);
+                copyComp.go = copy;
+                if (c is Behaviour bc) ((Behaviour)copyComp).SetEnabledSilently(bc.enabled);
+                copy.components.Add(copyComp);
+                map[c] = copyComp;
             }
-            foreach (Transform child in a.children.ToArray())
-                CopyTree(child.gameObject, map).transform.SetParent(b, false);
-            return g;
+            foreach (Transform child in srcTf.children.ToArray())
+                CopyTree(child.gameObject, map).transform.SetParent(copyTf, false);
+            return copy;
         }
         static void Activate(GameObject g)
         {
@@ -959,7 +959,7 @@ namespace UnityEngine.SceneManagement
             Engine.timers.Add(new Engine.Timer
             {
                 at = Time.time,
-                action = () => { op.progress = 0.9f; if (op.allowSceneActivation) { LoadScene(sceneName); op.progress = 1f; op.isDone = true; } else Engine.timers.Add(new Engine.Timer { at = Time.time, action = () => { } }); }
+                action = () => { op.progress = 0.9f; if (op.allowSceneActivation) { LoadScene(sceneName); op.progress = 1f; op.isDone = true; } }
             });
             return op;
         }

@@ -316,8 +316,7 @@ namespace UnityEngine
 
         public bool Intersects(Bounds o)
         {
-            Vector3 a = min, b = max, c = o.min, d = o.max;
-            return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
+            return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
         }
 
         // Slab test. distance is where the ray enters the box (negative when the origin is inside, as in Unity).
