@@ -181,15 +181,17 @@ public class DataManager : MonoBehaviour
     [NonSerialized]
     public string lastOnlineTime;
     public List<EnumUIType> uiPanels = new List<EnumUIType>();
+    // Every timestamp below is a DateTime.Ticks value stored as a decimal string; one tick is 100
+    // ns, so 10,000,000 ticks make a second.
     private DateTime signTime;
     [NonSerialized]
     public long signTimeNum;
-    private long mistiming2;
-    private long minute2;
-    private long second2;
-    private long mistiming3;
-    private long minute3;
-    private long second3;
+    private long discountElapsed;
+    private long discountMinuteLeft;
+    private long discountSecondLeft;
+    private long cooldownElapsed;
+    private long cooldownMinuteLeft;
+    private long cooldownSecondLeft;
     [NonSerialized]
     public string laetInEndlessTime;
     [NonSerialized]
@@ -201,13 +203,8 @@ public class DataManager : MonoBehaviour
     public float discountTime = 3600f;
     [NonSerialized]
     public bool isStartCut = true;
-    private long mistiming;
+    private long awardElapsed;
     private long lastAwardTimeNum;
-    /// <summary>
-    /// Every timestamp below is a DateTime.Ticks value stored as a decimal string; one tick is 100
-    /// ns, so 10,000,000 ticks make a second.
-    /// </summary>
-    private static Action<bool, PushType, AdPlayResultCode, int> er;
 
     /// <summary>
     /// Counts onLineTime down once per frame and formats it as m:ss; stops at zero and never
@@ -225,14 +222,14 @@ public class DataManager : MonoBehaviour
                 this.onLineTime -= Time.deltaTime;
                 // 0.0166666675 is 1/60 as a float; 125.4 s gives minute 2 and second 5, shown as
                 // "2:05".
-                this.minute = (int)((float)this.onLineTime * 0.0166666675f);
-                this.second = (int)((float)this.onLineTime % 60f);
+                this.minute = (int)(this.onLineTime * 0.0166666675f);
+                this.second = (int)(this.onLineTime % 60f);
             }
             else
             {
                 this.onLineTime -= Time.unscaledDeltaTime;
-                this.minute = (int)((float)this.onLineTime * 0.0166666675f);
-                this.second = (int)((float)this.onLineTime % 60f);
+                this.minute = (int)(this.onLineTime * 0.0166666675f);
+                this.second = (int)(this.onLineTime % 60f);
             }
 
             // On expiry the value is clamped to 0 and isStartCut is cleared, so later frames leave
@@ -489,27 +486,27 @@ public class DataManager : MonoBehaviour
             // other guns default to 0, meaning not owned.
             if (index == 0)
             {
-                this._savePlayers.haveGuns[index].isHave = PlayerPrefs.GetInt("SaveGunI" + (object)index + "IsHave", 1) != 1 ? false : true;
-                this._savePlayers.haveGuns[index].isUse = PlayerPrefs.GetInt("SaveGunI" + (object)index + "isUse", 1) != 1 ? false : true;
+                this._savePlayers.haveGuns[index].isHave = PlayerPrefs.GetInt("SaveGunI" + index + "IsHave", 1) == 1;
+                this._savePlayers.haveGuns[index].isUse = PlayerPrefs.GetInt("SaveGunI" + index + "isUse", 1) == 1;
             }
             else
             {
-                this._savePlayers.haveGuns[index].isHave = PlayerPrefs.GetInt("SaveGunI" + (object)index + "IsHave") != 1 ? false : true;
-                this._savePlayers.haveGuns[index].isUse = PlayerPrefs.GetInt("SaveGunI" + (object)index + "isUse") != 1 ? false : true;
+                this._savePlayers.haveGuns[index].isHave = PlayerPrefs.GetInt("SaveGunI" + index + "IsHave") == 1;
+                this._savePlayers.haveGuns[index].isUse = PlayerPrefs.GetInt("SaveGunI" + index + "isUse") == 1;
             }
-            this._savePlayers.haveGuns[index].gunLevel = PlayerPrefs.GetInt("SaveGunI" + (object)index + "Level", 1);
+            this._savePlayers.haveGuns[index].gunLevel = PlayerPrefs.GetInt("SaveGunI" + index + "Level", 1);
         }
         for (int index = 0; index < this._savePlayers.saveSkills.Length; ++index)
-            this._savePlayers.saveSkills[index] = PlayerPrefs.GetInt("SaveSkillI" + (object)index, 0);
+            this._savePlayers.saveSkills[index] = PlayerPrefs.GetInt("SaveSkillI" + index, 0);
         // Lists keep their configured Count; only the values are loaded, with -1 meaning no task
         // stored.
         for (int index = 0; index < this.taskIndex.Count; ++index)
-            this.taskIndex[index] = PlayerPrefs.GetInt("taskIndexI" + (object)index, -1);
+            this.taskIndex[index] = PlayerPrefs.GetInt("taskIndexI" + index, -1);
         for (int index1 = 0; index1 < this.choiseTasks.Count; ++index1)
         {
-            this.choiseTasks[index1].index = PlayerPrefs.GetInt("choiseTasksI" + (object)index1, -1);
-            this.choiseTasks[index1].isFinishi = PlayerPrefs.GetInt("choiseTasksIsFinish" + (object)index1) != 1 ? false : true;
-            this.choiseTasks[index1].isGetAward = PlayerPrefs.GetInt("choiseTasksIsGetAward" + (object)index1) != 1 ? false : true;
+            this.choiseTasks[index1].index = PlayerPrefs.GetInt("choiseTasksI" + index1, -1);
+            this.choiseTasks[index1].isFinishi = PlayerPrefs.GetInt("choiseTasksIsFinish" + index1) == 1;
+            this.choiseTasks[index1].isGetAward = PlayerPrefs.GetInt("choiseTasksIsGetAward" + index1) == 1;
             // Links each chosen task to the matching task object by index; with no match, taskObj
             // keeps its previous value.
             for (int index2 = 0; index2 < this.myTaskMess.Count; ++index2)
@@ -521,26 +518,26 @@ public class DataManager : MonoBehaviour
         this._savePlayers.selectGunIs = PlayerPrefs.GetInt("SaveSelectGunIs", 0);
         // Default health comes from the role config, indexed by current player and saved level, so
         // both must be valid indexes before this runs.
-        this.blood = PlayerPrefs.GetFloat("blood", (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers.level].life);
-        this._savePlayers.curHp = PlayerPrefs.GetFloat("CurHp", (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers.level].life);
+        this.blood = PlayerPrefs.GetFloat("blood", ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers.level].life);
+        this._savePlayers.curHp = PlayerPrefs.GetFloat("CurHp", ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers.level].life);
         this._savePlayers.curEp = PlayerPrefs.GetFloat("CurEp");
         this._savePlayers.lastEp = PlayerPrefs.GetFloat("LastEp");
         this.goldNum = PlayerPrefs.GetInt("GoldNum", 0);
         this.diamondNum = PlayerPrefs.GetInt("DiamondNum", 0);
-        this.isNeedGuide = PlayerPrefs.GetInt("isNeedGuide", 1) == 1 ? true : false;
-        this.isBuyExpDoubleBag = PlayerPrefs.GetInt("isBuyExpDoubleBag", 0) == 1 ? true : false;
-        this.isBuyVip = PlayerPrefs.GetInt("isBuyVip", 0) == 1 ? true : false;
-        this.isBuyGunsBag = PlayerPrefs.GetInt("isBuyGunsBag", 0) == 1 ? true : false;
+        this.isNeedGuide = PlayerPrefs.GetInt("isNeedGuide", 1) == 1;
+        this.isBuyExpDoubleBag = PlayerPrefs.GetInt("isBuyExpDoubleBag", 0) == 1;
+        this.isBuyVip = PlayerPrefs.GetInt("isBuyVip", 0) == 1;
+        this.isBuyGunsBag = PlayerPrefs.GetInt("isBuyGunsBag", 0) == 1;
         this.shareFacebook = PlayerPrefs.GetInt("shareFacebook", 0);
         this.disCountGunIndex = PlayerPrefs.GetInt("disCountGunIndex");
         this.OnlineAwardCount = PlayerPrefs.GetInt("OnlineAwardCount", 1);
         this.getAawardCount = PlayerPrefs.GetInt("getAawardCount", 3);
         this.isShowRedPointTask = PlayerPrefs.GetInt("isShowRedPointTask", 0);
         this.guireStep = PlayerPrefs.GetInt("guireStep", 1);
-        this.isShowNewEndlessLevelImg = PlayerPrefs.GetInt("isShowNewEndlessLevelImg", 0) == 1 ? true : false;
-        this.isShowNewAwardLevelImg = PlayerPrefs.GetInt("isShowNewAwardLevelImg", 0) == 1 ? true : false;
-        this.endlessModelShowTipNum = PlayerPrefs.GetInt("endlessModelShowTipNum", 1) == 1 ? true : false;
-        this.awardModelShowTipNum = PlayerPrefs.GetInt("awardModelShowTipNum", 1) == 1 ? true : false;
+        this.isShowNewEndlessLevelImg = PlayerPrefs.GetInt("isShowNewEndlessLevelImg", 0) == 1;
+        this.isShowNewAwardLevelImg = PlayerPrefs.GetInt("isShowNewAwardLevelImg", 0) == 1;
+        this.endlessModelShowTipNum = PlayerPrefs.GetInt("endlessModelShowTipNum", 1) == 1;
+        this.awardModelShowTipNum = PlayerPrefs.GetInt("awardModelShowTipNum", 1) == 1;
         this.SetRecommendGun();
     }
 
@@ -553,19 +550,19 @@ public class DataManager : MonoBehaviour
         PlayerPrefs.SetInt("PlayerLevel", this._savePlayers.level);
         for (int index = 0; index < this._savePlayers.haveGuns.Length; ++index)
         {
-            PlayerPrefs.SetInt("SaveGunI" + (object)index + "Level", this._savePlayers.haveGuns[index].gunLevel);
-            PlayerPrefs.SetInt("SaveGunI" + (object)index + "IsHave", this._savePlayers.haveGuns[index].isHave ? 1 : 0);
-            PlayerPrefs.SetInt("SaveGunI" + (object)index + "isUse", this._savePlayers.haveGuns[index].isUse ? 1 : 0);
+            PlayerPrefs.SetInt("SaveGunI" + index + "Level", this._savePlayers.haveGuns[index].gunLevel);
+            PlayerPrefs.SetInt("SaveGunI" + index + "IsHave", this._savePlayers.haveGuns[index].isHave ? 1 : 0);
+            PlayerPrefs.SetInt("SaveGunI" + index + "isUse", this._savePlayers.haveGuns[index].isUse ? 1 : 0);
         }
         for (int index = 0; index < this._savePlayers.saveSkills.Length; ++index)
-            PlayerPrefs.SetInt("SaveSkillI" + (object)index, this._savePlayers.saveSkills[index]);
+            PlayerPrefs.SetInt("SaveSkillI" + index, this._savePlayers.saveSkills[index]);
         for (int index = 0; index < this.taskIndex.Count; ++index)
-            PlayerPrefs.SetInt("taskIndexI" + (object)index, this.taskIndex[index]);
+            PlayerPrefs.SetInt("taskIndexI" + index, this.taskIndex[index]);
         for (int index = 0; index < this.choiseTasks.Count; ++index)
         {
-            PlayerPrefs.SetInt("choiseTasksI" + (object)index, this.choiseTasks[index].index);
-            PlayerPrefs.SetInt("choiseTasksIsFinish" + (object)index, this.choiseTasks[index].isFinishi ? 1 : 0);
-            PlayerPrefs.SetInt("choiseTasksIsGetAward" + (object)index, this.choiseTasks[index].isGetAward ? 1 : 0);
+            PlayerPrefs.SetInt("choiseTasksI" + index, this.choiseTasks[index].index);
+            PlayerPrefs.SetInt("choiseTasksIsFinish" + index, this.choiseTasks[index].isFinishi ? 1 : 0);
+            PlayerPrefs.SetInt("choiseTasksIsGetAward" + index, this.choiseTasks[index].isGetAward ? 1 : 0);
         }
         PlayerPrefs.SetInt("SaveSelectGunIs", this._savePlayers.selectGunIs);
         PlayerPrefs.SetFloat("blood", this.blood);
@@ -650,7 +647,7 @@ public class DataManager : MonoBehaviour
     public void ClossGuide()
     {
         // Safe to call when no tutorial panel exists.
-        if ((UnityEngine.Object)Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTutorial) == (UnityEngine.Object)null)
+        if (Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTutorial) == null)
             return;
         Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTutorial).GetComponent<PanelTutorial>().SetEndTeach();
     }
@@ -700,12 +697,10 @@ public class DataManager : MonoBehaviour
     {
         DateTime now = DateTime.Now;
         long ticks = now.Ticks;
-        string str = now.Ticks.ToString();
         long last = long.Parse(lastTime);
         float residueValue = (float)(ticks - last) / TimeSpan.TicksPerDay;
         if ((double)residueValue > 1.0)
         {
-            lastTime = str;
             return true;
         }
         else
@@ -737,8 +732,7 @@ public class DataManager : MonoBehaviour
         DateTime now = DateTime.Now;
         long ticks = now.Ticks;
         long last = long.Parse(lastTime);
-        // 36,000,000,000 ticks equal one hour.
-        float residueValue = (ticks - last) / 36000000000f;
+        float residueValue = (float)(ticks - last) / TimeSpan.TicksPerHour;
         if ((double)residueValue > 1.0)
             return true;
         else
@@ -753,8 +747,8 @@ public class DataManager : MonoBehaviour
     {
         this.signTime = System.DateTime.Now;
         this.signTimeNum = this.signTime.Ticks;
-        this.mistiming2 = this.signTimeNum - long.Parse(Instance.lastHourTime);
-        if (this.mistiming2 > 36000000000L)
+        this.discountElapsed = this.signTimeNum - long.Parse(Instance.lastHourTime);
+        if (this.discountElapsed > TimeSpan.TicksPerHour)
         {
             isChangeReconMendeGun = true;
             ChoiceLevelPanel.instance.isRestDiscountGun = true;
@@ -763,14 +757,13 @@ public class DataManager : MonoBehaviour
         }
         else
         {
-            // 600,000,000 ticks equal one minute; with 20 min elapsed, 40 minutes and 0 seconds
-            // remain, shown as "40:00".
-            this.minute2 = (36000000000L - this.mistiming2) % 36000000000L / 600000000L;
-            this.second2 = (36000000000L - this.mistiming2) % 36000000000L % 600000000L / 10000000L;
-            if (this.second2 > 9L)
-                text.text = string.Concat(new object[] { this.minute2, ":", this.second2 });
+            // With 20 min elapsed, 40 minutes and 0 seconds remain, shown as "40:00".
+            this.discountMinuteLeft = (TimeSpan.TicksPerHour - this.discountElapsed) % TimeSpan.TicksPerHour / TimeSpan.TicksPerMinute;
+            this.discountSecondLeft = (TimeSpan.TicksPerHour - this.discountElapsed) % TimeSpan.TicksPerHour % TimeSpan.TicksPerMinute / TimeSpan.TicksPerSecond;
+            if (this.discountSecondLeft > 9L)
+                text.text = this.discountMinuteLeft + ":" + this.discountSecondLeft;
             else
-                text.text = this.minute2 + ":0" + this.second2;
+                text.text = this.discountMinuteLeft + ":0" + this.discountSecondLeft;
         }
     }
 
@@ -803,16 +796,15 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Cooldown check with 2,400,000,000 ticks, which is 4 minutes. It returns true and hides the
+    /// Cooldown check of 4 minutes. It returns true and hides the
     /// texts when the cooldown is over. Seconds are not zero-padded, so 3 min 5 s shows as "3:5".
     /// </summary>
     public bool JudgeTimeIsMoreMinit(string lastTime, Text TimeText, Text TimeText2 = null, Text TimeText3 = null)
     {
         DateTime now = DateTime.Now;
         long ticks = now.Ticks;
-        string str = now.Ticks.ToString();
-        this.mistiming3 = ticks - long.Parse(lastTime);
-        if (this.mistiming3 > 2400000000L)
+        this.cooldownElapsed = ticks - long.Parse(lastTime);
+        if (this.cooldownElapsed > 4 * TimeSpan.TicksPerMinute)
         {
             TimeText.gameObject.SetActive(false);
             if (TimeText2 != null)
@@ -828,9 +820,9 @@ public class DataManager : MonoBehaviour
         else
         {
             TimeText.gameObject.SetActive(true);
-            this.minute3 = (2400000000L - this.mistiming3) / 600000000L;
-            this.second3 = (2400000000L - this.mistiming3) % 600000000L / 10000000L;
-            TimeText.text = this.minute3 + ":" + this.second3;
+            this.cooldownMinuteLeft = (4 * TimeSpan.TicksPerMinute - this.cooldownElapsed) / TimeSpan.TicksPerMinute;
+            this.cooldownSecondLeft = (4 * TimeSpan.TicksPerMinute - this.cooldownElapsed) % TimeSpan.TicksPerMinute / TimeSpan.TicksPerSecond;
+            TimeText.text = this.cooldownMinuteLeft + ":" + this.cooldownSecondLeft;
             // The extra timer texts appear only once the unlocked chapter reaches 13 or 24.
             if (TimeText2 != null && DataManager.Instance.saveUnclockChapterI >= 13)           //关卡大于13时才显示
             {
@@ -861,9 +853,8 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the turntable red point: with awards left, it shows after 3,000,000,000 ticks (5
-    /// minutes) since "lastAwardTime". With none left, it needs 864,000,000,000 ticks (one day)
-    /// since the last loaded award time.
+    /// Sets the turntable red point: with awards left, it shows 5 minutes after "lastAwardTime".
+    /// With none left, it needs one day since the last loaded award time.
     /// </summary>
     public void ShowResidueTime()
     {
@@ -872,8 +863,8 @@ public class DataManager : MonoBehaviour
             this.lastAwardTimeNum = long.Parse(UnityEngine.PlayerPrefs.GetString("lastAwardTime", "0"));
             this.signTime = System.DateTime.Now;
             this.signTimeNum = this.signTime.Ticks;
-            this.mistiming = this.signTimeNum - this.lastAwardTimeNum;
-            if (this.mistiming > 3000000000L)
+            this.awardElapsed = this.signTimeNum - this.lastAwardTimeNum;
+            if (this.awardElapsed > 5 * TimeSpan.TicksPerMinute)
             {
                 Instance.isShowTurnTableRedPoint = true;
             }
@@ -886,8 +877,8 @@ public class DataManager : MonoBehaviour
         {
             this.signTime = System.DateTime.Now;
             this.signTimeNum = this.signTime.Ticks;
-            this.mistiming = this.signTimeNum - this.lastAwardTimeNum;
-            if (this.mistiming > 864000000000L)
+            this.awardElapsed = this.signTimeNum - this.lastAwardTimeNum;
+            if (this.awardElapsed > TimeSpan.TicksPerDay)
             {
                 Instance.isShowTurnTableRedPoint = true;
             }
