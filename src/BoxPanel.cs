@@ -404,24 +404,24 @@ public class BoxPanel : MonoBehaviour
     public int GetProbabilitynum(int pro1 = 0, int pro2 = 0, int pro3 = 0, int pro4 = 0, int pro5 = 0)
     {
         // Next(0, 100) returns 0 to 99, so a bound of 100 catches every remaining roll.
-        int ran1 = ran.Next(0, 100);
-        if (ran1 < pro1)
+        int roll = ran.Next(0, 100);
+        if (roll < pro1)
         {
             index = 0;
         }
-        else if (ran1 < pro2)
+        else if (roll < pro2)
         {
             index = 1;
         }
-        else if (ran1 < pro3)
+        else if (roll < pro3)
         {
             index = 2;
         }
-        else if (ran1 < pro4)
+        else if (roll < pro4)
         {
             index = 3;
         }
-        else if (ran1 < pro5)
+        else if (roll < pro5)
         {
             index = 4;
         }

@@ -412,19 +412,19 @@ public class ChoiceLevelPanel : MonoBehaviour
             {
                 isRestDiscountGun = false;
 
-                int changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
-                while (FindDiscountGun(changegunId))
+                int changeGunIndex = ran.Next(0, DataManager.Instance.reconmendGun.Length);
+                while (FindDiscountGun(changeGunIndex))
                 {
-                    changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
+                    changeGunIndex = ran.Next(0, DataManager.Instance.reconmendGun.Length);
                 }
-                DataManager.Instance.disCountGunIndex = changegunId;
-                SetDisCountInit(changegunId);
+                DataManager.Instance.disCountGunIndex = changeGunIndex;
+                SetDisCountInit(changeGunIndex);
                 ChangeReconmend();
                 // Stores DateTime.Now as a ticks string. This is the same format ShowRecommend
                 // passes to JudgeTimeIsMoreOneHour, so the hourly timer restarts from this reroll.
-                DateTime changeRemconmend = System.DateTime.Now;
-                nowSignTimeNum = changeRemconmend.Ticks;
-                nowSignTime = changeRemconmend.Ticks.ToString();
+                DateTime now = DateTime.Now;
+                nowSignTimeNum = now.Ticks;
+                nowSignTime = now.Ticks.ToString();
                 DataManager.Instance.lastHourTime = nowSignTime;
                 DataManager.Instance.SetLastHoruTime();
                 DataManager.Instance.SetSaveData();
@@ -625,17 +625,17 @@ public class ChoiceLevelPanel : MonoBehaviour
                 // Draws again until the gun is neither owned nor the current offer. When no such
                 // gun is left, the current offer stays.
                 bool isNewGunLeft = IsNewGunLeft();
-                int changegunId = isNewGunLeft ? ran.Next(0, DataManager.Instance.reconmendGun.Length) : DataManager.Instance.disCountGunIndex;
-                while (isNewGunLeft && FindDiscountGun(changegunId))
+                int changeGunIndex = isNewGunLeft ? ran.Next(0, DataManager.Instance.reconmendGun.Length) : DataManager.Instance.disCountGunIndex;
+                while (isNewGunLeft && FindDiscountGun(changeGunIndex))
                 {
-                    changegunId = ran.Next(0, DataManager.Instance.reconmendGun.Length);
+                    changeGunIndex = ran.Next(0, DataManager.Instance.reconmendGun.Length);
                 }
-                DataManager.Instance.disCountGunIndex = changegunId;
-                SetDisCountInit(changegunId);
+                DataManager.Instance.disCountGunIndex = changeGunIndex;
+                SetDisCountInit(changeGunIndex);
                 ChangeReconmend();
-                DateTime changeRemconmend = System.DateTime.Now;
-                nowSignTimeNum = changeRemconmend.Ticks;
-                nowSignTime = changeRemconmend.Ticks.ToString();
+                DateTime now = DateTime.Now;
+                nowSignTimeNum = now.Ticks;
+                nowSignTime = now.Ticks.ToString();
                 DataManager.Instance.lastHourTime = nowSignTime;
                 DataManager.Instance.SetLastHoruTime();
                 DataManager.Instance.SetSaveData();
@@ -1064,7 +1064,7 @@ public class ChoiceLevelPanel : MonoBehaviour
 
     }
 
-    private bool SetProbability(int pro)
+    private bool HitProbability(int pro)
     {
         // The value is uniform over 0 to 99, so the chance passed in is a percentage. For example,
         // 35 gives a true result 35 times in 100.
@@ -1080,7 +1080,7 @@ public class ChoiceLevelPanel : MonoBehaviour
     {
         
         yield return new WaitForSeconds(time);
-        if(SetProbability(35))
+        if(HitProbability(35))
         {
             videoPage.SetActive(true);
         }

@@ -8,9 +8,6 @@ public class ChoiseLanPanel : MonoBehaviour
 	public Transform gunLan1;
 	public Transform gunLan2;
 	public Sprite[] gunSprits;
-	public ChoiseLanPanel ()
-	{
-	}
 
 	public void SetShowGunLan(){
 	}

@@ -8,10 +8,6 @@ public class CutTimeShow : MonoBehaviour
 		public Image[] timeImg;
 		public Sprite[] sprites;
 
-		public CutTimeShow ()
-		{
-		}
-
 		void OnEnable ()
 		{
 				ShowcCuntDown (cutTime);
@@ -40,7 +36,7 @@ public class CutTimeShow : MonoBehaviour
 	{
 		while (mtime >= 0) {
 		
-			ShowBulletNum (mtime);
+			ShowTimeNum (mtime);
 
 				if (mtime < 10) {
 						timeImg[0].gameObject.SetActive(true);
@@ -66,7 +62,7 @@ public class CutTimeShow : MonoBehaviour
 		
 	}
 	
-	public void ShowBulletNum(int num){
+	public void ShowTimeNum(int num){
 		
 		string str = num.ToString ();
 		char[] strToArr = str.ToCharArray ();

@@ -14,18 +14,18 @@ public class EffectImageChangeScaleAndAlpha : MonoBehaviour
     private void Start()
     {
         // Starting at 6 lets the first pulse fire at once when _intervalTime is 6 or less.
-        this._timer = 6f;
+        _timer = 6f;
     }
 
     private void Update()
     {
-        this._timer += Time.deltaTime;
-        if ((double)this._timer < (double)this._intervalTime)
+        _timer += Time.deltaTime;
+        if (_timer < _intervalTime)
             return;
-        this._timer = 0.0f;
+        _timer = 0f;
         // With Yoyo and 2 loops, it goes to the target and back, so it ends at the starting alpha
         // and scale.
-        DG.Tweening.ShortcutExtensions46.DOFade(((Component)this).gameObject.GetComponent<Image>(), 1f, 1f).SetLoops<Tweener>(2, LoopType.Yoyo);
-        DG.Tweening.ShortcutExtensions.DOScale(((Component)this).gameObject.transform, 0.5f, 1f).SetLoops<Tweener>(2, LoopType.Yoyo);
+        GetComponent<Image>().DOFade(1f, 1f).SetLoops(2, LoopType.Yoyo);
+        transform.DOScale(0.5f, 1f).SetLoops(2, LoopType.Yoyo);
     }
 }

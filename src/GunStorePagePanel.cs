@@ -674,17 +674,14 @@ public class GunStorePagePanel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// id is an index into guns, not a gunID.
-    /// </summary>
-    public void  SetUpgradeMess(int id)
+    public void  SetUpgradeMess(int gunIndex)
     {
         upgradePage.SetActive(true);
-        level.text = guns[id].gunLevel.ToString();
-        dem.text = guns[id].gunDemager.ToString();
-        ammo.text = guns[id].gunBolliterNum.ToString();
-        headkill.text = guns[id].headShot.ToString();
-         gunImag.texture = guns[id].gunImg;
+        level.text = guns[gunIndex].gunLevel.ToString();
+        dem.text = guns[gunIndex].gunDemager.ToString();
+        ammo.text = guns[gunIndex].gunBolliterNum.ToString();
+        headkill.text = guns[gunIndex].headShot.ToString();
+         gunImag.texture = guns[gunIndex].gunImg;
         gunImag.SetNativeSize();
     }
 }

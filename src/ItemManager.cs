@@ -25,8 +25,7 @@ public class ItemManager
     {
         // Counts are stored per item under the key "Item" plus the numeric enum value, with 0 when
         // absent.
-        int num = PlayerPrefs.GetInt("Item" + (int)itemId, 0);
-        return num;
+        return PlayerPrefs.GetInt("Item" + (int)itemId, 0);
     }
 
     /// <summary>

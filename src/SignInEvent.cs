@@ -18,7 +18,7 @@ public class SignInEvent : MonoBehaviour
     private long nowSignTimeNum;//表示玩家当前签到的时间，类型是long
     private string lastSignTime;//上一次签到的时间
     private long lastSignTimeNum;//上次签到的时间long类型
-    private long mistiming;//天数
+    private long elapsedDays;//天数
     public Texture gunSkin1;
     public Texture gunSkin2;
     public Texture gun3;
@@ -31,11 +31,9 @@ public class SignInEvent : MonoBehaviour
         // long.Parse throws if the saved string is empty or not a number, so DataManager must
         // always hold a valid tick count here.
         lastSignTimeNum = long.Parse(lastSignTime);
-        // 864000000000 ticks is one day (10,000,000 ticks per second times 86,400 seconds), so
-        // this is whole days elapsed, truncated toward zero; 23 hours gives 0 and 47 hours gives
-        // 1.
-        mistiming = (nowSignTimeNum - lastSignTimeNum) / 864000000000L;
-        if (mistiming >= 1)
+        // Whole days elapsed, truncated toward zero; 23 hours gives 0 and 47 hours gives 1.
+        elapsedDays = (nowSignTimeNum - lastSignTimeNum) / TimeSpan.TicksPerDay;
+        if (elapsedDays >= 1)
         {
             // "Days" counts sign-ins already claimed and is 0 when the key is absent; every
             // earlier slot is greyed before today's reward is shown.

@@ -299,24 +299,24 @@ public class TaskManager : MonoBehaviour
     /// </summary>
     public void SetSaveTaskDate()
     {
-        PlayerPrefs.SetInt(string.Format("cerHeadKillNum"), cerHeadKillNum);
-        PlayerPrefs.SetInt(string.Format("curShotArmsNum"), curShotArmsNum);
-        PlayerPrefs.SetInt(string.Format("curShotLegsNum"), curShotLegsNum);
-        PlayerPrefs.SetInt(string.Format("curShotVenomNum"), curShotVenomNum);
-        PlayerPrefs.SetInt(string.Format("curGetDiamondNum"), curGetDiamondNum);
-        PlayerPrefs.SetInt(string.Format("curFullBloodPassNum"), curFullBloodPassNum);
-        PlayerPrefs.SetInt(string.Format("curKillNomoreEnemyNum"), curKillFarEnemyNum);
-        PlayerPrefs.SetInt(string.Format("curKillBigEnemyNum"), curKillBigEnemyNum);
-        PlayerPrefs.SetInt(string.Format("curKillCrawEnemylNum"), curKillCrawEnemylNum);
-        PlayerPrefs.SetInt(string.Format("curShotOildrumNum"), curShotOildrumNum);
-        PlayerPrefs.SetInt(string.Format("curShotPigNum"), curShotBoxNum);
-        PlayerPrefs.SetInt(string.Format("curSaveHostageNum"), curSaveHostageNum);
-        PlayerPrefs.SetInt(string.Format("curUseSkillNum"), curUseSkillNum);
-        PlayerPrefs.SetInt(string.Format("curUpgradeGunNum"), curUpgradeGunNum);
-        PlayerPrefs.SetInt(string.Format("curFinishLuckAwardNum"), curFinishLuckAwardNum);
-        PlayerPrefs.SetInt(string.Format("curWatchVideoNum"), curWatchVideoNum);
-        PlayerPrefs.SetInt(string.Format("curFinishAwardLevelNum"), curFinishAwardLevelNum);
-        PlayerPrefs.SetInt(string.Format("curGetOnlineAwardNum"), curGetOnlineAwardNum);
+        PlayerPrefs.SetInt("cerHeadKillNum", cerHeadKillNum);
+        PlayerPrefs.SetInt("curShotArmsNum", curShotArmsNum);
+        PlayerPrefs.SetInt("curShotLegsNum", curShotLegsNum);
+        PlayerPrefs.SetInt("curShotVenomNum", curShotVenomNum);
+        PlayerPrefs.SetInt("curGetDiamondNum", curGetDiamondNum);
+        PlayerPrefs.SetInt("curFullBloodPassNum", curFullBloodPassNum);
+        PlayerPrefs.SetInt("curKillNomoreEnemyNum", curKillFarEnemyNum);
+        PlayerPrefs.SetInt("curKillBigEnemyNum", curKillBigEnemyNum);
+        PlayerPrefs.SetInt("curKillCrawEnemylNum", curKillCrawEnemylNum);
+        PlayerPrefs.SetInt("curShotOildrumNum", curShotOildrumNum);
+        PlayerPrefs.SetInt("curShotPigNum", curShotBoxNum);
+        PlayerPrefs.SetInt("curSaveHostageNum", curSaveHostageNum);
+        PlayerPrefs.SetInt("curUseSkillNum", curUseSkillNum);
+        PlayerPrefs.SetInt("curUpgradeGunNum", curUpgradeGunNum);
+        PlayerPrefs.SetInt("curFinishLuckAwardNum", curFinishLuckAwardNum);
+        PlayerPrefs.SetInt("curWatchVideoNum", curWatchVideoNum);
+        PlayerPrefs.SetInt("curFinishAwardLevelNum", curFinishAwardLevelNum);
+        PlayerPrefs.SetInt("curGetOnlineAwardNum", curGetOnlineAwardNum);
     }
     /// <summary>
     /// Only the stored values are zeroed; the cur fields in memory keep their values until the next
@@ -324,24 +324,24 @@ public class TaskManager : MonoBehaviour
     /// </summary>
     public void SetClearTaskDate()
     {
-        PlayerPrefs.SetInt(string.Format("cerHeadKillNum"),0);
-        PlayerPrefs.SetInt(string.Format("curShotArmsNum"),0);
-        PlayerPrefs.SetInt(string.Format("curShotLegsNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curShotVenomNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curGetDiamondNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curFullBloodPassNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curKillNomoreEnemyNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curKillBigEnemyNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curKillCrawEnemylNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curShotOildrumNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curShotPigNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curSaveHostageNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curUseSkillNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curUpgradeGunNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curFinishLuckAwardNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curWatchVideoNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curFinishAwardLevelNum"), 0);
-        PlayerPrefs.SetInt(string.Format("curGetOnlineAwardNum"), 0);
+        PlayerPrefs.SetInt("cerHeadKillNum",0);
+        PlayerPrefs.SetInt("curShotArmsNum",0);
+        PlayerPrefs.SetInt("curShotLegsNum", 0);
+        PlayerPrefs.SetInt("curShotVenomNum", 0);
+        PlayerPrefs.SetInt("curGetDiamondNum", 0);
+        PlayerPrefs.SetInt("curFullBloodPassNum", 0);
+        PlayerPrefs.SetInt("curKillNomoreEnemyNum", 0);
+        PlayerPrefs.SetInt("curKillBigEnemyNum", 0);
+        PlayerPrefs.SetInt("curKillCrawEnemylNum", 0);
+        PlayerPrefs.SetInt("curShotOildrumNum", 0);
+        PlayerPrefs.SetInt("curShotPigNum", 0);
+        PlayerPrefs.SetInt("curSaveHostageNum", 0);
+        PlayerPrefs.SetInt("curUseSkillNum", 0);
+        PlayerPrefs.SetInt("curUpgradeGunNum", 0);
+        PlayerPrefs.SetInt("curFinishLuckAwardNum", 0);
+        PlayerPrefs.SetInt("curWatchVideoNum", 0);
+        PlayerPrefs.SetInt("curFinishAwardLevelNum", 0);
+        PlayerPrefs.SetInt("curGetOnlineAwardNum", 0);
     }
 
     /// <summary>

@@ -27,8 +27,8 @@ public class TaskPanel : MonoBehaviour
     public Transform tf;
     public List<GameObject> gunImages;
     public Transform gride;
-    private GameObject obj;
-    private GameObject obj1;
+    private GameObject rewardIcon;
+    private GameObject rewardIcon2;
     private bool isleft = false;
     private bool isright = true;
     void Start()
@@ -100,7 +100,7 @@ public class TaskPanel : MonoBehaviour
         {
             if (!DataManager.Instance.choiseTasks[j].isGetAward)
             {
-                GameObject temp = CreatTaskIt(DataManager.Instance.choiseTasks[j].taskObj);
+                CreatTaskIt(DataManager.Instance.choiseTasks[j].taskObj);
             }
         }
 
@@ -234,64 +234,64 @@ public class TaskPanel : MonoBehaviour
         {
 
             case 1:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[10], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[10], gride);
                 break;
             case 2:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gold[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gold[0], gride);
                 break;
             case 3:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gold[1], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gold[1], gride);
                 break;
             case 4:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[3], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[3], gride);
                 break;
             case 5:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.diamond[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.diamond[0], gride);
                 break;
             case 6:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[3], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[3], gride);
                 break;
             case 7:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[2], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[2], gride);
                 break;
             case 8:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[6], gride);
-                obj1 = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[14], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[6], gride);
+                rewardIcon2 = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[14], gride);
                 break;
             case 9:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[8], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[8], gride);
                 break;
             case 10:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[4], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[4], gride);
                 break;
             case 11:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[13], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[13], gride);
                 break;
             case 12:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[0], gride);
                 break;
             case 13:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[9], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[9], gride);
                 break;
             case 14:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[5], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[5], gride);
                 break;
             case 15:
-                obj = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[1], gride);
-                obj1 = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[11], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[1], gride);
+                rewardIcon2 = TaskManager.instence.CrateGunImage(TaskManager.instence.gunsImg[11], gride);
                 break;
 
 
         }
-        // obj and obj1 are fields and are never reset, so they keep the icons from an earlier call
-        // when the level has no case.
-        if (obj != null)
+        // rewardIcon and rewardIcon2 are fields and are never reset, so they keep the icons from an
+        // earlier call when the level has no case.
+        if (rewardIcon != null)
         {
-            gunImages.Add(obj);
+            gunImages.Add(rewardIcon);
         }
-        if (obj1 != null)
+        if (rewardIcon2 != null)
         {
-            gunImages.Add(obj1);
+            gunImages.Add(rewardIcon2);
         }
 
 

@@ -154,8 +154,6 @@ public class TurntablePanel : MonoBehaviour
                     textMess.SetActive(true);
                     TurntableEvent.self.WatchVideoStartTurntable();
                     time = System.DateTime.Now;
-                    long timeValue = time.Ticks;
-                    string timeDate = timeValue.ToString();
                     TaskManager.instence.curFinishLuckAwardNum++;
                 }
 

@@ -109,8 +109,6 @@ public class UnderframePanel : MonoBehaviour
                 UIManager.mInstance.OpenUI(EnumUIType.AwardPagePanel);
                 DataManager.Instance.uiPanels.Add(EnumUIType.AwardPagePanel);
                 time = System.DateTime.Now;
-                long timeValue = time.Ticks;
-                string timeDate = timeValue.ToString();
             }
             else if (adType == PushType.VideoFailed)
             {

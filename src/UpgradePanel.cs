@@ -15,7 +15,7 @@ public class UpgradePanel : MonoBehaviour {
     public Text Lv;
     public List<GameObject> gunImages;
     public Transform gride;
-    GameObject obj, obj1;
+    GameObject rewardIcon, rewardIcon2;
 
     void Start () {
         instace = this;
@@ -77,7 +77,7 @@ public class UpgradePanel : MonoBehaviour {
         // Reopens whatever is now last in uiPanels. If this panel was the only entry, the list is
         // empty and indexing Count - 1 throws.
         Singleton<UIManager>.mInstance.OpenUI (DataManager.Instance.uiPanels[DataManager.Instance.uiPanels.Count - 1]);
-        GMGSDK.SendPageLog (false, "UpdratePanel", DataManager.Instance.uiPanels[DataManager.Instance.uiPanels.Count - 1].ToString () + "", "next");
+        GMGSDK.SendPageLog (false, "UpdratePanel", DataManager.Instance.uiPanels[DataManager.Instance.uiPanels.Count - 1].ToString (), "next");
     }
     /// <summary>
     /// 显示玩家解锁角色等级所获得奖励
@@ -99,92 +99,92 @@ public class UpgradePanel : MonoBehaviour {
             case 2:
                 tip.text = "You Can Use!";
                 DataManager.Instance.selectGunid = 9; //解锁配件枪 参数为回收枪支名称
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[10], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[10], gride);
                 break;
             case 3:
                 tip.text = "Congratulations on getting 100 Golds!";
                 // Currency rewards have nothing to open in the store, so the go button is hidden.
                 goBtn.gameObject.SetActive (false);
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gold[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gold[0], gride);
                 DataManager.Instance.goldNum += 100;
                 break;
             case 4:
                 tip.text = "Congratulations on getting 300 Golds!";
                 goBtn.gameObject.SetActive (false);
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gold[1], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gold[1], gride);
                 DataManager.Instance.goldNum += 300;
                 break;
             case 5:
                 tip.text = "You Can Use!";
                 DataManager.Instance.selectGunid = 2;
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[3], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[3], gride);
                 break;
             case 6:
                 tip.text = "Congratulations on getting 30 Diamonds!";
                 goBtn.gameObject.SetActive (false);
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.diamond[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.diamond[0], gride);
                 DataManager.Instance.diamondNum += 30;
                 break;
             case 7:
                 tip.text = "You Can Use!";
                 DataManager.Instance.selectGunid = 14;
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[2], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[2], gride);
                 break;
             case 8:
                 tip.text = "You Can Use!";
                 DataManager.Instance.selectGunid = 6;
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[14], gride);
-                // The first image is overwritten in obj, so only the second is tracked in
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[14], gride);
+                // The first image is overwritten in rewardIcon, so only the second is tracked in
                 // gunImages. The first stays in the grid after the next clear.
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[6], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[6], gride);
                 break;
             case 9:
                 tip.text = "You Can Use!";
                 DataManager.Instance.selectGunid = 4;
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[8], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[8], gride);
                 break;
             case 10:
                 DataManager.Instance.selectGunid = 13;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[4], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[4], gride);
                 break;
             case 11:
                 DataManager.Instance.selectGunid = 11;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[13], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[13], gride);
                 break;
             case 12:
                 DataManager.Instance.selectGunid = 3;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[0], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[0], gride);
                 break;
             case 13:
                 DataManager.Instance.selectGunid = 5;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[9], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[9], gride);
                 break;
             case 14:
                 DataManager.Instance.selectGunid = 8;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[5], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[5], gride);
                 break;
             case 15:
                 DataManager.Instance.selectGunid = 12;
                 tip.text = "You Can Use!";
-                obj = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[1], gride);
-                // The only case that fills obj1. obj and obj1 are fields that are never reset, so
-                // a later call can add the same stale object to gunImages again.
-                obj1 = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[11], gride);
+                rewardIcon = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[1], gride);
+                // The only case that fills rewardIcon2. rewardIcon and rewardIcon2 are fields that are
+                // never reset, so a later call can add the same stale object to gunImages again.
+                rewardIcon2 = TaskManager.instence.CrateGunImage (TaskManager.instence.gunsImg[11], gride);
                 break;
         }
         Lv.text = "Lv." + DataManager.Instance._savePlayers.level.ToString ();
         // Saves right away so that gold and diamonds granted above are persisted.
         DataManager.Instance.SetSaveData ();
-        if (obj != null) {
-            gunImages.Add (obj);
+        if (rewardIcon != null) {
+            gunImages.Add (rewardIcon);
         }
-        if (obj1 != null) {
-            gunImages.Add (obj1);
+        if (rewardIcon2 != null) {
+            gunImages.Add (rewardIcon2);
         }
     }
 }
